@@ -1,0 +1,11 @@
+using System;
+
+using UnityEngine;
+
+[Serializable]
+public class RTTMUserData : AUserData 
+{
+	public RTTMUserData() : base()
+	{
+	}
+}
