@@ -22,7 +22,7 @@ public class BlinkController : MonoBehaviour {
 	/// </summary>
 	void Start () 
 	{
-		if (Game.Instance && Game.Instance.getGameMode() == eGameMode.RACE)
+		if (Game.Instance && Game.Instance.getGameMode() == eGameMode.Race)
 		{
 			this._carController = this.GetComponent<CarController>();
 

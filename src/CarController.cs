@@ -522,8 +522,8 @@ public class CarController : MonoBehaviour
                     _highspeedTimer -= 1;
                 }
 
-                // In HighMoney, time spent left of x = 0 above 120 km/h counts as bad direction.
-                if(transform.position.x < 0 && _game.getGameMode() == eGameMode.HighMoney){
+                // In TwoWay, time spent left of x = 0 above 120 km/h counts as bad direction.
+                if(transform.position.x < 0 && _game.getGameMode() == eGameMode.TwoWay){
 
                     _badDirectionTimer += Time.fixedDeltaTime;
                     if (_badDirectionTimer > 1)

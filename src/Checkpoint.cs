@@ -105,7 +105,7 @@ public class Checkpoint : MonoBehaviour
         _playerBike = player;
         _opponentBike = opponent;
 		_game = Game.Instance;
-		_raceMode = _game.getGameMode() == eGameMode.MULTIPLAYER;
+		_raceMode = _game.getGameMode() == eGameMode.Race;
 		_opponentFinished = false;
 		NCheckpoint = 0;
     }

@@ -79,7 +79,7 @@ public class Configuration
 
 	public eGameMode getGameMode()
 	{
-		return (eGameMode)PlayerPrefs.GetInt("GameMode", (int)eGameMode.ARCADE);
+		return (eGameMode)PlayerPrefs.GetInt("GameMode", (int)eGameMode.OneWay);
 	}
 
 	public void setGameMode(eGameMode pMode)
@@ -89,7 +89,7 @@ public class Configuration
 
 	public eRaceMode getRaceMode()
 	{
-		return (eRaceMode)PlayerPrefs.GetInt("RaceMode", (int)eRaceMode.CHECKPOINT);
+		return (eRaceMode)PlayerPrefs.GetInt("RaceMode", (int)eRaceMode.RaceIA);
 	}
 
 	public void setRaceMode(eRaceMode pMode)
@@ -110,7 +110,7 @@ public class Configuration
 	}
 	public eBikeCategory GetQuickmatchLevel()
 	{
-		return (eBikeCategory)PlayerPrefs.GetInt("quickmatch_level", (int)eBikeCategory.Standard);
+		return (eBikeCategory)PlayerPrefs.GetInt("quickmatch_level", (int)eBikeCategory.initial);
 	}
 
 	public void SetQuickmatchLevel(eBikeCategory level) {
@@ -192,7 +192,7 @@ public class Configuration
 
 	public eDriver getDriverType()
 	{
-		return (eDriver)PlayerPrefs.GetInt("PlayerConductor", (int)eDriver.MEN1);
+		return (eDriver)PlayerPrefs.GetInt("PlayerConductor", (int)eDriver.DriverMale1);
 	}
 
     public string GetCountry()
@@ -290,7 +290,7 @@ public class Configuration
 
 	public eControls getControls()
 	{
-		return (eControls)PlayerPrefs.GetInt(Common.keyControls, (int)eControls.ACELEROMETRO);
+		return (eControls)PlayerPrefs.GetInt(Common.keyControls, (int)eControls.Tilt);
 	}
 
 	public void setControls(eControls pType)

@@ -34,7 +34,7 @@ Init();
         // opponent bike object is active.
         if (Configuration.Instance.getGameMode() == eGameMode.Race)
         {
-            if (Configuration.Instance.getRaceMode() == eRaceMode.RaceQuickmatch)
+            if (Configuration.Instance.getRaceMode() == eRaceMode.RaceGhostLocal)
             {
                 _arrowIA.SetActive(true);
             }

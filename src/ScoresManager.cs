@@ -132,7 +132,7 @@ public class ScoresManager : MonoBehaviour
             GhostBikeManager ghostBikeManager = Main.Instance.GhostBikeManager;
 
             // Only ghost races and challenges that are actually played pay a category-based win
-            // reward; other race modes keep 0 unless they are RaceBasic.
+            // reward; other race modes keep 0 unless they are RaceIA.
             if (raceMode == eRaceMode.RaceGhostLocal || (raceMode == eRaceMode.RaceFBChallenge && ghostBikeManager.PlayChallenge))
             {
                 eBikeCategory multiplayerBikeCategory = PrefabsList.Instance.getBike(
@@ -154,8 +154,8 @@ public class ScoresManager : MonoBehaviour
                 // coefficient 0.02, base score 30000, coins 600.
                 _winRaceBaseScore = _winRaceBaseScore / CoeficienteScoreCoins;
             }
-            // RaceBasic pays a fixed win score by AI level; an unlisted level leaves it at 0.
-            if (raceMode == eRaceMode.RaceBasic)
+            // Racing the AI pays a fixed win score by AI level; an unlisted level leaves it at 0.
+            if (raceMode == eRaceMode.RaceIA)
             {
                 switch (Configuration.Instance.getIALevel())
                 {

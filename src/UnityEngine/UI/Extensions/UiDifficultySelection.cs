@@ -56,7 +56,7 @@ namespace UnityEngine.UI.Extensions
             // after start.
             _buttonPlay.SetActive(false);
 
-            if (_racemode == eRaceMode.NORMAL)
+            if (_racemode == eRaceMode.RaceIA)
             {
                 // Normal mode prize is base score times the coin coefficient for each level.
                 RewardEasy.text = (ScoresManager.Instance.BaseScoreWinRaceBasic * ScoresManager.Instance.CoeficienteScoreCoins).ToString("n0");
@@ -96,7 +96,7 @@ namespace UnityEngine.UI.Extensions
 		*/
         private void setDefaultOptions()
         {
-            if (_racemode == eRaceMode.NORMAL)
+            if (_racemode == eRaceMode.RaceIA)
             {
                 // An unknown stored string falls back to Easy.
                 switch (PlayerPrefs.GetString("difficulty", "Easy"))
@@ -172,7 +172,7 @@ namespace UnityEngine.UI.Extensions
             SoundControllerUI.Instance.playScrollSound();
             // Each go* method sets both the AI level and the quick match category, so switching
             // race mode keeps a consistent pick.
-            _ialevel = eIALevel.BASIC;
+            _ialevel = eIALevel.Easy;
             _buttonEasy.selectButton(true);
             _buttonNormal.selectButton(false);
             _buttonHard.selectButton(false);
@@ -189,7 +189,7 @@ namespace UnityEngine.UI.Extensions
         {
             Adunion4Unity.Instance.logInformation("### button-uidifficuly-normal");
             SoundControllerUI.Instance.playScrollSound();
-            _ialevel = eIALevel.MEDIUM;
+            _ialevel = eIALevel.Normal;
             _buttonEasy.selectButton(false);
             _buttonNormal.selectButton(true);
             _buttonHard.selectButton(false);
@@ -205,7 +205,7 @@ namespace UnityEngine.UI.Extensions
         {
             Adunion4Unity.Instance.logInformation("### button-uidifficulty-hard");
             SoundControllerUI.Instance.playScrollSound();
-            _ialevel = eIALevel.HARD;
+            _ialevel = eIALevel.Hard;
             _buttonEasy.selectButton(false);
             _buttonNormal.selectButton(false);
             _buttonHard.selectButton(true);
@@ -221,7 +221,7 @@ namespace UnityEngine.UI.Extensions
         {
             Adunion4Unity.Instance.logInformation("### button-uidifficulty-extreme");
             SoundControllerUI.Instance.playScrollSound();
-            _ialevel = eIALevel.EXTREME;
+            _ialevel = eIALevel.Extreme;
             _buttonEasy.selectButton(false);
             _buttonNormal.selectButton(false);
             _buttonHard.selectButton(false);
@@ -245,7 +245,7 @@ namespace UnityEngine.UI.Extensions
                 _active = false;
                 NortaVoController.Instance.ButtonPress("goPlay");
 
-                if (_racemode == eRaceMode.NORMAL)
+                if (_racemode == eRaceMode.RaceIA)
                 {
                     // Config and the analytics event change only when the level differs from the
                     // stored one.

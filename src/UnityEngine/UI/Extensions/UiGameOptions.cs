@@ -787,7 +787,7 @@ namespace UnityEngine.UI.Extensions
 
         public void videoReward(bool b) {
 			if (b) {
-				MyStore.Instance.GiveCoins(150,eCurrency.COINS);
+				MyStore.Instance.GiveCoins(150,eCurrency.coin1);
 			}
 		}
 

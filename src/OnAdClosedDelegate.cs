@@ -1,0 +1,4 @@
+/// <summary>
+/// Called when an ad has closed.
+/// </summary>
+public delegate void OnAdClosedDelegate();

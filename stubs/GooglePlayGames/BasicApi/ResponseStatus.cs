@@ -1,0 +1,11 @@
+// Stand-in for the Google Play Games plugin's BasicApi.ResponseStatus (plugin values; positive is success, see src's CommonTypesUtil).
+namespace GooglePlayGames.BasicApi
+{
+	public enum ResponseStatus
+	{
+		Success = 1,
+		SuccessWithStale = 2,
+		InternalError = -2,
+		NotAuthorized = -3
+	}
+}

@@ -1,0 +1,125 @@
+// Stand-in for the Google Play Games services backend: the account settings (playgames.json) and what was reported or saved (playgames_state.json), both in the data folder.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text.Json;
+using UnityEngine;
+
+namespace GooglePlayGames
+{
+	internal static class PlayGamesStore
+	{
+		public const string SettingsFileName = "playgames.json";
+		public const string StateFileName = "playgames_state.json";
+
+		static readonly JsonSerializerOptions s_options = new JsonSerializerOptions {
+			PropertyNameCaseInsensitive = true,
+			PropertyNamingPolicy = JsonNamingPolicy.CamelCase,
+			WriteIndented = true
+		};
+
+		/// <summary>The settings, or null when the file is missing or unreadable.</summary>
+		public static PlayGamesSettings LoadSettings()
+		{
+			string path = Path.Combine(Application.persistentDataPath, SettingsFileName);
+			if (!File.Exists(path))
+			{
+				return null;
+			}
+			try
+			{
+				return JsonSerializer.Deserialize<PlayGamesSettings>(File.ReadAllText(path), s_options);
+			}
+			catch (JsonException e)
+			{
+				Debug.LogWarning("Play Games: " + SettingsFileName + " is not valid: " + e.Message);
+				return null;
+			}
+		}
+
+		public static PlayGamesState LoadState()
+		{
+			string path = Path.Combine(Application.persistentDataPath, StateFileName);
+			PlayGamesState state = null;
+			if (File.Exists(path))
+			{
+				try
+				{
+					state = JsonSerializer.Deserialize<PlayGamesState>(File.ReadAllText(path), s_options);
+				}
+				catch (JsonException e)
+				{
+					Debug.LogWarning("Play Games: " + StateFileName + " is not valid, starting empty: " + e.Message);
+				}
+			}
+			state = state ?? new PlayGamesState();
+			state.Achievements = state.Achievements ?? new List<AchievementState>();
+			state.Leaderboards = state.Leaderboards ?? new Dictionary<string, List<ScoreState>>();
+			state.SavedGames = state.SavedGames ?? new Dictionary<string, SavedGameState>();
+			return state;
+		}
+
+		public static void SaveState(PlayGamesState state)
+		{
+			Directory.CreateDirectory(Application.persistentDataPath);
+			File.WriteAllText(Path.Combine(Application.persistentDataPath, StateFileName), JsonSerializer.Serialize(state, s_options));
+		}
+	}
+
+	/// <summary>playgames.json: {"signedIn": true, "userName": "Ann", "id": "g1001", "stats": {...}, "achievementPoints": {"id": 10}}.</summary>
+	internal sealed class PlayGamesSettings
+	{
+		public bool SignedIn { get; set; }
+		public string UserName { get; set; }
+		public string Id { get; set; }
+		public PlayerStatsSettings Stats { get; set; }
+		public Dictionary<string, int> AchievementPoints { get; set; }
+	}
+
+	/// <summary>The player stats Play Games would compute; an absent value is unset (-1).</summary>
+	internal sealed class PlayerStatsSettings
+	{
+		public int? NumberOfPurchases { get; set; }
+		public float? AvgSessonLength { get; set; }
+		public int? DaysSinceLastPlayed { get; set; }
+		public int? NumberOfSessions { get; set; }
+		public float? SessPercentile { get; set; }
+		public float? SpendPercentile { get; set; }
+		public float? SpendProbability { get; set; }
+		public float? ChurnProbability { get; set; }
+		public float? TotalSpendNext28Days { get; set; }
+	}
+
+	internal sealed class PlayGamesState
+	{
+		/// <summary>In the order the game first reported them.</summary>
+		public List<AchievementState> Achievements { get; set; }
+		/// <summary>Leaderboard id -> the best score of each player.</summary>
+		public Dictionary<string, List<ScoreState>> Leaderboards { get; set; }
+		/// <summary>Saved game file name -> its contents.</summary>
+		public Dictionary<string, SavedGameState> SavedGames { get; set; }
+	}
+
+	internal sealed class AchievementState
+	{
+		public string Id { get; set; }
+		public double Percent { get; set; }
+		public bool Unlocked { get; set; }
+	}
+
+	internal sealed class ScoreState
+	{
+		public string UserId { get; set; }
+		public string UserName { get; set; }
+		public long Value { get; set; }
+	}
+
+	internal sealed class SavedGameState
+	{
+		public string Description { get; set; }
+		public TimeSpan TotalTimePlayed { get; set; }
+		public DateTime LastModified { get; set; }
+		/// <summary>Base64 in the file.</summary>
+		public byte[] Data { get; set; }
+	}
+}

@@ -1,0 +1,84 @@
+// Stand-in for the Unity engine: WWW and WWWForm, plain HTTP requests that a coroutine can wait for.
+using System.Collections.Generic;
+using System.Net.Http;
+using System.Threading.Tasks;
+
+namespace UnityEngine
+{
+    public class WWW : CustomYieldInstruction, System.IDisposable
+    {
+        static readonly HttpClient s_client = new HttpClient { Timeout = System.TimeSpan.FromSeconds(10) };
+        readonly Task<byte[]> _request;
+        string _error;
+
+        public WWW(string url) : this(url, null, null) { }
+        public WWW(string url, byte[] postData) : this(url, postData, null) { }
+        public WWW(string url, WWWForm form) : this(url, form.data, form.headers) { }
+        public WWW(string url, byte[] postData, Dictionary<string, string> headers)
+        {
+            this.url = url;
+            _request = Send(url, postData, headers);
+        }
+
+        async Task<byte[]> Send(string address, byte[] postData, Dictionary<string, string> headers)
+        {
+            try
+            {
+                HttpRequestMessage request = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, address);
+                if (postData != null) request.Content = new ByteArrayContent(postData);
+                if (headers != null)
+                    foreach (KeyValuePair<string, string> h in headers)
+                        if (!request.Headers.TryAddWithoutValidation(h.Key, h.Value) && request.Content != null)
+                            request.Content.Headers.TryAddWithoutValidation(h.Key, h.Value);
+                HttpResponseMessage response = await s_client.SendAsync(request).ConfigureAwait(false);
+                byte[] body = await response.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
+                if (!response.IsSuccessStatusCode) _error = (int)response.StatusCode + " " + response.ReasonPhrase;
+                return body;
+            }
+            catch (System.Exception e)
+            {
+                _error = e.Message;
+                return new byte[0];
+            }
+        }
+
+        public string url { get; private set; }
+        public bool isDone { get { return _request.IsCompleted; } }
+        public override bool keepWaiting { get { return !isDone; } }
+        public string error { get { _request.Wait(); return _error; } }
+        public byte[] bytes { get { return _request.Result; } }
+        public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
+        public Texture2D texture
+        {
+            get
+            {
+                return error == null ? new Texture2D(2, 2) : null;
+            }
+        }
+        public void Dispose() { }
+    }
+
+    public class WWWForm
+    {
+        readonly List<KeyValuePair<string, string>> _fields = new List<KeyValuePair<string, string>>();
+        byte[] _binary;
+
+        public void AddField(string fieldName, string value) { _fields.Add(new KeyValuePair<string, string>(fieldName, value)); }
+        public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
+        public void AddBinaryData(string fieldName, byte[] contents) { _binary = contents; }
+        public void AddBinaryData(string fieldName, byte[] contents, string fileName) { _binary = contents; }
+        public void AddBinaryData(string fieldName, byte[] contents, string fileName, string mimeType) { _binary = contents; }
+
+        public Dictionary<string, string> headers { get { return new Dictionary<string, string>(); } }
+        public byte[] data
+        {
+            get
+            {
+                if (_binary != null) return _binary;
+                List<string> parts = new List<string>();
+                foreach (KeyValuePair<string, string> f in _fields) parts.Add(System.Uri.EscapeDataString(f.Key) + "=" + System.Uri.EscapeDataString(f.Value ?? ""));
+                return System.Text.Encoding.UTF8.GetBytes(string.Join("&", parts));
+            }
+        }
+    }
+}

@@ -1,0 +1,13 @@
+// Stand-in for UnityEngine.EventSystems.BaseEventData: the data an event handler gets.
+namespace UnityEngine.EventSystems
+{
+    public class BaseEventData
+    {
+        private EventSystem m_EventSystem;
+
+        public BaseEventData(EventSystem eventSystem)
+        {
+            m_EventSystem = eventSystem;
+        }
+    }
+}

@@ -1,0 +1,14 @@
+// Stand-in for UnityEngine.Light: keeps its intensity and enabled state; lights nothing.
+namespace UnityEngine
+{
+    public class Light : Behaviour
+    {
+        private float m_Intensity = 1f;
+
+        public float intensity
+        {
+            get { return m_Intensity; }
+            set { m_Intensity = value; }
+        }
+    }
+}
