@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -11,6 +12,7 @@ public class BxWrapper : MonoBehaviour, IBXListener {
     private OnAdClosedDelegate _OnApplicationExit;
     private OnAdClosedDelegate _OnLose;
     private OnAdClosedDelegate _OnLoaded;
+    private List<BxBannerType> _bannersLoadCompleted = new List<BxBannerType>();
 
     public static BxWrapper Instance {
         get {
@@ -84,6 +86,29 @@ public class BxWrapper : MonoBehaviour, IBXListener {
     public void SetBannerPosition(int position)
     {
         IxviRo.GetInstance().SetBannerPosition(position);
+    }
+
+    /// <summary>
+    /// Shows the banner at the top, where the game keeps it, unless IxviRo has banners off or the
+    /// player removed the ads. Either way the load of that banner type ends here: loaded, or
+    /// failed for lack of a banner to show.
+    /// </summary>
+    public void LoadBanner(BxBannerType bannerType)
+    {
+        if (IxviRo.GetInstance().IsBannerShowAvailable && Configuration.Instance.GetAdsEnabled()) {
+            IxviRo.GetInstance().SetBannerPosition((int)BannerAd.Position.TOP);
+        }
+        if (!_bannersLoadCompleted.Contains(bannerType)) {
+            _bannersLoadCompleted.Add(bannerType);
+        }
+    }
+
+    /// <summary>
+    /// True once LoadBanner has finished for that type, whether the banner loaded or failed.
+    /// </summary>
+    public bool IsBannerLoadCompleted(BxBannerType bannerType)
+    {
+        return _bannersLoadCompleted.Contains(bannerType);
     }
 
     public void OnApplicationExit(OnAdClosedDelegate delegateMethod)

@@ -12,6 +12,8 @@ public class Configuration
 	/// </summary>
 	private static Configuration g_instance;
 
+	private const int VERSION_CODE = 1;
+
 	private BikeConfiguration _bike;
 	private TimeConfiguration _time;
 	private GPSConfiguration _gps;
@@ -52,6 +54,14 @@ public class Configuration
 	{
 		get {return _openFromDynamicLink;}
 		set {_openFromDynamicLink = value;}
+	}
+
+	/// <summary>
+	/// This build's version code, the number the store orders the game's builds by.
+	/// </summary>
+	public int VersionCode
+	{
+		get {return VERSION_CODE;}
 	}
 
 	public void loadData()

@@ -276,7 +276,7 @@ public class Game : MonoBehaviour
         {
             if (_RaceMode == eRaceMode.RaceGhostLocal)
             {
-                ghost = Main.Instance.GhostBikeManager.GetGhostBikeLocal(_playerBikeController.BikeCategory);
+                ghost = Main.Instance.GhostBikeManager.GetGhostBikeLocal(_playerBikeController.BikeCategory, false);
 
                 Configuration.Instance.Gps.AnalyticsEvent(eAnalyticsEvent.event_ingame, "InGame",
                     eAnalyticsEvent.event_ingame.ToString(), "start_ghost_race_local",
@@ -285,7 +285,7 @@ public class Game : MonoBehaviour
             }
             if (_RaceMode == eRaceMode.RaceFBChallenge && !recordGhostBike)
             {
-                ghost = Main.Instance.GhostBikeManager.GetGhostBikeWebService();
+                ghost = Main.Instance.GhostBikeManager.GetGhostBikeWebService(false);
                 Configuration.Instance.Gps.AnalyticsEvent(eAnalyticsEvent.event_ingame, "InGame",
                     eAnalyticsEvent.event_ingame.ToString(), "start_ghost_race_challenge",
                     _playerBikeController.BikeCategory.ToString(), 0);
@@ -346,7 +346,7 @@ public class Game : MonoBehaviour
         else
         {
             Distance = CheckpointDistance;
-            Checkpoint.Init(Distance, _playerBikeController);
+            Checkpoint.Init(Distance, _playerBikeController, null);
         }
 
         _roadSpawner.PlayerBike = _playerBike;
@@ -826,5 +826,27 @@ public class Game : MonoBehaviour
         BxWrapper.Instance.ExitGame();
         GuiManager.Instance.LoadScene(eScenes.SceneMenu);
         FindObjectOfType<CurvyVariationOverTime>().Reset();
+    }
+
+    /// <summary>
+    /// Whether the game takes an incoming link's event now. An invite is always kept (its lobby
+    /// waits for the menu); a bike demonstration is not taken while the race is being run.
+    /// </summary>
+    public bool EventsListener(eGameEvent gameEvent)
+    {
+        if (gameEvent == eGameEvent.OnOpenProfile)
+        {
+            return true;
+        }
+        return _gameState != eGameState.countdown && _gameState != eGameState.play;
+    }
+
+    /// <summary>
+    /// Reports an opened incoming link, with the game mode it came in.
+    /// </summary>
+    public void EventAnalytics(eAnalyticsEvent analyticsEvent)
+    {
+        Configuration.Instance.Gps.AnalyticsEvent(analyticsEvent, "InGame", analyticsEvent.ToString(),
+            "OpenFromDynamicLink", getGameMode().ToString(), 0);
     }
 }

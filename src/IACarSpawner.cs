@@ -36,6 +36,7 @@ public class IACarSpawner : MonoBehaviour
 	private float[]		_PosicionCarriles;
 	private eGameMode	_gameMode;
 	private eRaceMode	_racemode;
+	private eBikeCategory	_category;
 	private bool		_iaRace;
 	private CarController	_playerCar;
 	private int		_lastPos;
@@ -49,6 +50,8 @@ public class IACarSpawner : MonoBehaviour
 	float _lastDrunkDriverPosition;
 
 	public CarController PlayerCar { get { return _playerCar; } }
+	/// <summary> The category whose lane speeds the traffic drives at.</summary>
+	public eBikeCategory Category { get { return _category; } }
 
 	void Start ()
 	{
@@ -70,6 +73,7 @@ public class IACarSpawner : MonoBehaviour
 		_viewDistance = GameObject.Find ("Main Camera").GetComponent<Camera> ().farClipPlane;
 		_gameMode = gamemode;
 		_racemode = racemode;
+		_category = category;
 		_playerCar = player;
 		_lastPos = 0;
 		if (_gameMode != eGameMode.Race)

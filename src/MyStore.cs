@@ -32,6 +32,12 @@ public class ProductCar : Product
 	[SerializeField]
 	private Price _Price;
 
+	public ProductCar(string id, IAPIdProvider iaps, string name, string description, float quantity, eBike pType, Price pPrice) : base(id, iaps, name, description, quantity)
+	{
+		_carType = pType;
+		_Price = pPrice;
+	}
+
 	public eBike CarType{get{return _carType;}}
 	public Price Price{get{return _Price;}}
 }
@@ -70,6 +76,14 @@ public class ProductAccesory : Product
 	
 	[SerializeField]
 	private Price _Price;
+
+	public ProductAccesory(string id, IAPIdProvider iaps, string name, string description, float quantity, eBike pCar, eAccesory pAccesory, int pIndex, Price pPrice) : base(id, iaps, name, description, quantity)
+	{
+		_carType = pCar;
+		_accesoryType = pAccesory;
+		_index = pIndex;
+		_Price = pPrice;
+	}
 
 	public Price Price{get{return _Price;}}
 	public int Index{get{return _index;}}

@@ -10,7 +10,7 @@ public class UIChallengeResult : MonoBehaviour
     [SerializeField] Image imgAvatar1;
     [SerializeField] Image imgAvatar2;
     [SerializeField] StringLanguageSettings _textResult;
-    UIChallengeResultController _ChallengesController;
+    UIChallengesController _ChallengesController;
     /// <summary>
     /// Each button works only once: whichever of back, rematch or share is pressed first clears
     /// _active, and later taps, including Escape, do nothing.

@@ -566,7 +566,7 @@ public class UiMotoSelection : MonoBehaviour
         {
             _gb.moveLeft();
         }
-        StartCoroutine(animAndChangeGui(PrefabsList.Instance.getGui("UiStore")));
+        StartCoroutine(animAndChangeGui("UiStore"));
         NortaVoController.Instance.ButtonPress("goStore");
     }
 
@@ -613,7 +613,7 @@ public class UiMotoSelection : MonoBehaviour
             _gb.moveLeft();
         }
         StartCoroutine(iMoveBikesBack());
-        StartCoroutine(animAndChangeGui(PrefabsList.Instance.getGui("UiPlay")));		
+        StartCoroutine(animAndChangeGui("UiPlay"));		
         NortaVoController.Instance.ButtonPress("goBack");
     }
 
@@ -643,7 +643,7 @@ public class UiMotoSelection : MonoBehaviour
         }
 		Configuration.Instance.Bike.SetCar(_selectedCarType);        
         StartCoroutine(iMoveBikesBack());
-        StartCoroutine(animAndChangeGui(PrefabsList.Instance.getGui("UiCharacterSelection")));
+        StartCoroutine(animAndChangeGui("UiCharacterSelection"));
         NortaVoController.Instance.ButtonPress("goNext");
     }
 

@@ -146,7 +146,7 @@ public class UiTest : MonoBehaviour
 
 	public void AddNotInactivity()
 	{
-		NotificationsAdapter.GetInstance().updateNotification("NotificationInactivity", Language.LanguageSettings.GetString("notificationTitleInactivity"), Language.LanguageSettings.GetString("notificationMessageInactivity"), string.Empty, repeating: false, 172800000L, 2, 0, 0L, "ico_inactivity_notification", "snd_notificacion", null, 11184810);
+		NotificationsAdapter.GetInstance().updateNotification("NotificationInactivity", Language.LanguageSettings.GetString("notificationTitleInactivity"), Language.LanguageSettings.GetString("notificationMessageInactivity"), string.Empty, exactTime: false, 172800000L, 2, 0, 0L, "ico_inactivity_notification", "snd_notificacion", null, 11184810);
 	}
 
 	public void DelNotInactivity()
@@ -156,7 +156,7 @@ public class UiTest : MonoBehaviour
 
 	public void AddNotStarterPack()
 	{
-		NotificationsAdapter.GetInstance().updateNotification("NotificationStarterPack", Language.LanguageSettings.GetString("notificationTitleStarterPack"), string.Format(Language.LanguageSettings.GetString("notificationMessageStarterPack"), 24), string.Empty, repeating: true, 86400000L, 2, 0, 0L, "ico_inactivity_notification", "snd_notificacion", null, 11184810);
+		NotificationsAdapter.GetInstance().updateNotification("NotificationStarterPack", Language.LanguageSettings.GetString("notificationTitleStarterPack"), string.Format(Language.LanguageSettings.GetString("notificationMessageStarterPack"), 24), string.Empty, exactTime: true, 86400000L, 2, 0, 0L, "ico_inactivity_notification", "snd_notificacion", null, 11184810);
 	}
 
 	public void DelNotStarterPack()

@@ -219,12 +219,20 @@ namespace UnityEngine
                 {
                     if (b.gameObject.activeInHierarchy) Awaken(b);
                 }
-                else if (b._awoken)
+                else if (b._awoken && ActiveBelow(b.gameObject, go))
                 {
                     StopCoroutines(b, c => true);
-                    if (b._enabled && b.gameObject.activeSelf || b.gameObject == go) { if (b._enabled) Call(b, "OnDisable", null, false); }
+                    if (b._enabled) Call(b, "OnDisable", null, false);
                 }
             }
+        }
+
+        /// <summary>Whether every object from child up to (not including) top is active itself.</summary>
+        static bool ActiveBelow(GameObject child, GameObject top)
+        {
+            for (Transform t = child.transform; t != null && t._gameObject != top; t = t._parent)
+                if (!t._gameObject._activeSelf) return false;
+            return true;
         }
 
         internal static void ParentChanged(GameObject go, bool wasActive)
@@ -393,14 +401,14 @@ namespace UnityEngine
 
         static MethodInfo Pick(MethodInfo[] ms, object arg, bool hasArg)
         {
-            MethodInfo none = null;
+            MethodInfo none = null, one = null;
             foreach (MethodInfo m in ms)
             {
                 ParameterInfo[] p = m.GetParameters();
                 if (p.Length == 0) none = none ?? m;
-                else if (hasArg && (arg == null ? !p[0].ParameterType.IsValueType : p[0].ParameterType.IsInstanceOfType(arg))) return m;
+                else if (hasArg && (arg == null ? !p[0].ParameterType.IsValueType : p[0].ParameterType.IsInstanceOfType(arg))) one = one ?? m;
             }
-            return none;
+            return arg != null ? one ?? none : none ?? one;
         }
 
         static object Invoke(MonoBehaviour b, MethodInfo m, object arg)

@@ -513,7 +513,7 @@ namespace UnityEngine.UI.Extensions
         public void goMainMenu()
         {
             Adunion4Unity.Instance.ShowVideoAd("33");
-            AdVedioCallBack.Instance.SetCallback(videoReward);
+            AdVedioCallBack.Instance.SetCallback(b => { if (b) MyStore.Instance.GiveCoins(150, eCurrency.coin1); });
             Adunion4Unity.Instance.logInformation("### button-uigameover-menu");
 
             if (_enabled)
