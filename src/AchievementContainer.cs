@@ -54,66 +54,66 @@ public class AchievementContainer : MonoBehaviour {
 
 		if(achivement!=null){
 			
-		// Ids not listed here leave the name and description texts as they were. The gold mine
+		// Ids not listed here leave the name and description texts as they were. The checkpoint
 		// entries share one string pair and differ only by the tier argument.
 		switch(achivement.Id){			
 				
-		case "<ACHIEVEMENT_ID_GOLD_MINE_1>":
+		case Common.IDAchievement_Checkpoint1:
 			_name.GetComponent<StringLanguageSettings>().SetIdString("txtAchievements1",new object[] {"1"});
 			_description.GetComponent<StringLanguageSettings>().SetIdString("txtAchievements2",new object[] {"1"});
 			break;
-		case "<ACHIEVEMENT_ID_GOLD_MINE_2>":
+		case Common.IDAchievement_Checkpoint2:
 			_name.GetComponent<StringLanguageSettings>().SetIdString("txtAchievements1",new object[] {"2"});
 			_description.GetComponent<StringLanguageSettings>().SetIdString("txtAchievements2",new object[] {"2"});
 			break;
-		case "<ACHIEVEMENT_ID_GOLD_MINE_3>":
+		case Common.IDAchievement_Checkpoint3:
 			_name.GetComponent<StringLanguageSettings>().SetIdString("txtAchievements1",new object[] {"3"});
 			_description.GetComponent<StringLanguageSettings>().SetIdString("txtAchievements2",new object[] {"3"});
 			break;
-		case "<ACHIEVEMENT_ID_GOLD_MINE_4>":
+		case Common.IDAchievement_Checkpoint4:
 			_name.GetComponent<StringLanguageSettings>().SetIdString("txtAchievements1",new object[] {"4"});
 			_description.GetComponent<StringLanguageSettings>().SetIdString("txtAchievements2",new object[] {"4"});
 			break;
-		case "<ACHIEVEMENT_ID_GOLD_MINE_5>":
+		case Common.IDAchievement_Checkpoint5:
 			_name.GetComponent<StringLanguageSettings>().SetIdString("txtAchievements1",new object[] {"5"});
 			_description.GetComponent<StringLanguageSettings>().SetIdString("txtAchievements2",new object[] {"5"});
 			break;
 
-		case "<ACHIEVEMENT_ID_PIGGY_BANK_1>":			
+		case Common.IDAchievement_Distance10Kms:			
 			// This title is set straight as text, not through the localization component, so it
 			// stays the same in every language.
 			_name.text = "10 K";
 			_description.GetComponent<StringLanguageSettings>().SetIdString("txtAchievements3",new object[] {"10"});
 			break;
-		case "<ACHIEVEMENT_ID_PIGGY_BANK_2>":
+		case Common.IDAchievement_Distance25Kms:
 			_name.text = "25 K";
 			_description.GetComponent<StringLanguageSettings>().SetIdString("txtAchievements3",new object[] {"25"});
 			break;
-		case "<ACHIEVEMENT_ID_PIGGY_BANK_3>":
+		case Common.IDAchievement_Distance50Kms:
 			_name.text = "50 K";
 			_description.GetComponent<StringLanguageSettings>().SetIdString("txtAchievements3",new object[] {"50"});
 			break;
-		case "<ACHIEVEMENT_ID_PIGGY_BANK_4>":
+		case Common.IDAchievement_Distance100Kms:
 			_name.text = "100 K";
 			_description.GetComponent<StringLanguageSettings>().SetIdString("txtAchievements3",new object[] {"100"});
 			break;
-		case "<ACHIEVEMENT_ID_PIGGY_BANK_5>":
+		case Common.IDAchievement_Distance500Kms:
 			_name.text = "500 K";
 			_description.GetComponent<StringLanguageSettings>().SetIdString("txtAchievements3",new object[] {"500"});
 			break;
-		case "<ACHIEVEMENT_ID_WHEELIE_1>":
+		case Common.IDAchievement_FirstOvertake:
 			_name.GetComponent<StringLanguageSettings>().SetIdString("txtAchievements4");
 			_description.GetComponent<StringLanguageSettings>().SetIdString("txtAchievements5");
 			break;
-		case "<ACHIEVEMENT_ID_WHEELIE_2>":
+		case Common.IDAchievement_ExtremeDie:
 			_name.GetComponent<StringLanguageSettings>().SetIdString("txtAchievements6");
 			_description.GetComponent<StringLanguageSettings>().SetIdString("txtAchievements7");
 			break;
-		case "<ACHIEVEMENT_ID_WHEELIE_3>":
+		case Common.IDAchievement_BuyBike:
 			_name.GetComponent<StringLanguageSettings>().SetIdString("txtAchievements8");
 			_description.GetComponent<StringLanguageSettings>().SetIdString("txtAchievements9");
 			break;
-		case "<ACHIEVEMENT_ID_WHEELIE_4>":
+		case Common.IDAchievement_ChangePaint:
 			_name.GetComponent<StringLanguageSettings>().SetIdString("txtAchievements10");
 			_description.GetComponent<StringLanguageSettings>().SetIdString("txtAchievements11");
 			break;

@@ -110,7 +110,7 @@ public class AchievementsManager : MonoBehaviour
 		// 750.
 		int pasoKMs = (int)((float)_totaldistancemts / 1000);
 
-		GooglePlayServicesHandler.Instance.Achievements.ReportScore(pasoKMs,"CgkI6vKz9IkFEAIQCQ");
+		GooglePlayServicesHandler.Instance.Achievements.ReportScore(pasoKMs,Common.IDLeaderBoard_DistanceKms);
 		_totaldistancemts -= (pasoKMs * 1000);
 	}
 	void ReportAchievements()
@@ -120,12 +120,12 @@ public class AchievementsManager : MonoBehaviour
 		if (_distancemts > 1000)
 		{
 			int pasoKMs = (int)((float)_distancemts / 1000);
-			GooglePlayServicesHandler.Instance.Achievements.IncrementAchievement("CgkI6vKz9IkFEAIQCg",pasoKMs);
-			GooglePlayServicesHandler.Instance.Achievements.IncrementAchievement("CgkI6vKz9IkFEAIQCw",pasoKMs);
-			GooglePlayServicesHandler.Instance.Achievements.IncrementAchievement("CgkI6vKz9IkFEAIQDA",pasoKMs);
-			GooglePlayServicesHandler.Instance.Achievements.IncrementAchievement("CgkI6vKz9IkFEAIQDQ",pasoKMs);
-			GooglePlayServicesHandler.Instance.Achievements.IncrementAchievement("CgkI6vKz9IkFEAIQDg",pasoKMs);
-			_totaldistancemts+=_distancemts;
+			GooglePlayServicesHandler.Instance.Achievements.IncrementAchievement(Common.IDAchievement_Distance10Kms,pasoKMs);
+			GooglePlayServicesHandler.Instance.Achievements.IncrementAchievement(Common.IDAchievement_Distance25Kms,pasoKMs);
+			GooglePlayServicesHandler.Instance.Achievements.IncrementAchievement(Common.IDAchievement_Distance50Kms,pasoKMs);
+			GooglePlayServicesHandler.Instance.Achievements.IncrementAchievement(Common.IDAchievement_Distance100Kms,pasoKMs);
+			GooglePlayServicesHandler.Instance.Achievements.IncrementAchievement(Common.IDAchievement_Distance500Kms,pasoKMs);
+			_totaldistancemts+=(pasoKMs*1000);
 
 			_distancemts-=(pasoKMs*1000);
 		}
@@ -133,43 +133,43 @@ public class AchievementsManager : MonoBehaviour
 		// every cycle until Init clears the count at race end.
 		if (_checkpoints > 0)
 		{
-			GooglePlayServicesHandler.Instance.Achievements.UnlockingAchievement("CgkI6vKz9IkFEAIQAA");
+			GooglePlayServicesHandler.Instance.Achievements.UnlockingAchievement(Common.IDAchievement_Checkpoint1);
 		}
 		if (_checkpoints > 1)
 		{
-			GooglePlayServicesHandler.Instance.Achievements.UnlockingAchievement("CgkI6vKz9IkFEAIQAQ");
+			GooglePlayServicesHandler.Instance.Achievements.UnlockingAchievement(Common.IDAchievement_Checkpoint2);
 		}
 		if (_checkpoints > 2)
 		{
-			GooglePlayServicesHandler.Instance.Achievements.UnlockingAchievement("CgkI6vKz9IkFEAIQAg");
+			GooglePlayServicesHandler.Instance.Achievements.UnlockingAchievement(Common.IDAchievement_Checkpoint3);
 		}
 		if (_checkpoints > 3)
 		{
-			GooglePlayServicesHandler.Instance.Achievements.UnlockingAchievement("CgkI6vKz9IkFEAIQAw");
+			GooglePlayServicesHandler.Instance.Achievements.UnlockingAchievement(Common.IDAchievement_Checkpoint4);
 		}
 		if (_checkpoints > 4)
 		{
-			GooglePlayServicesHandler.Instance.Achievements.UnlockingAchievement("CgkI6vKz9IkFEAIQBA");
+			GooglePlayServicesHandler.Instance.Achievements.UnlockingAchievement(Common.IDAchievement_Checkpoint5);
 		}
 		if (_firstOvertake)
 		{
-			GooglePlayServicesHandler.Instance.Achievements.UnlockingAchievement("CgkI6vKz9IkFEAIQDw");
+			GooglePlayServicesHandler.Instance.Achievements.UnlockingAchievement(Common.IDAchievement_FirstOvertake);
 		}
 		// One-shot flags are cleared after each report so an event is sent once.
 		_firstOvertake=false;
 		if (_extremedie)
 		{
-			GooglePlayServicesHandler.Instance.Achievements.UnlockingAchievement("CgkI6vKz9IkFEAIQEA");
+			GooglePlayServicesHandler.Instance.Achievements.UnlockingAchievement(Common.IDAchievement_ExtremeDie);
 		}
 		_extremedie=false;
 		if (_buybike)
 		{
-			GooglePlayServicesHandler.Instance.Achievements.UnlockingAchievement("CgkI6vKz9IkFEAIQEQ");
+			GooglePlayServicesHandler.Instance.Achievements.UnlockingAchievement(Common.IDAchievement_BuyBike);
 		}
 		_buybike=false;
 		if (_ChangePaint)
 		{
-			GooglePlayServicesHandler.Instance.Achievements.IncrementAchievement("CgkI6vKz9IkFEAIQEg",1);
+			GooglePlayServicesHandler.Instance.Achievements.IncrementAchievement(Common.IDAchievement_ChangePaint,1);
 		}
 		_ChangePaint=false;
 		 

@@ -33,6 +33,7 @@ public class BlinkController : MonoBehaviour {
 			this._collider = this._carController.Collider;
 			this._rigidbody = this._carController.Rigidbody;
 			this._minVelocity = new Vector3(0, 0, 72);
+			this._timeInColission = this._maxTimeInColission;
 		}
 	}
 
@@ -58,7 +59,7 @@ public class BlinkController : MonoBehaviour {
 	protected void OnCollisionEnter (Collision col) 
 	{
 
-		if (this._inGame && !this._isIa && col.gameObject.tag == "IACar")
+		if (this._inGame && !this._isIa && col.gameObject.tag == "IACarCollider")
 		{
 			this.CollisionRace();
 		}

@@ -66,6 +66,12 @@ public class ButtonChallengeHistorial : MonoBehaviour {
                 if (a)
                 {
                     _ChallengesController.SetChallengeAcknowledgedResult(_challengeData, delegate (bool result) {
+                        // The server refused the claim: nothing is paid and the button comes back.
+                        if (!result)
+                        {
+                            _buttonClaim.SetActive(true);
+                            return;
+                        }
                         //mostrar indicador moneda
                         float coins = 0;
                         // The reward's argument order depends on which slot the opponent is in.

@@ -72,9 +72,7 @@ public class ButtonChallengeObj : MonoBehaviour {
             if(_name.text.Length > 20)
                 _name.text = _name.text.Substring(0, 20) + "...";
 
-            // The rect is fixed at 128x128 from the origin, so the avatar texture must be at least
-            // that size or Sprite.Create fails.
-            _image.sprite = Sprite.Create(user.avatar, new Rect(0, 0, 128, 128), Vector2.zero);
+            _image.sprite = Sprite.Create(user.avatar, new Rect(0, 0, user.avatar.width, user.avatar.height), Vector2.zero);
             _image.gameObject.SetActive(true);
 
             _updated = true;
@@ -99,7 +97,7 @@ public class ButtonChallengeObj : MonoBehaviour {
 
         if(user.avatar != null)
         {
-            _image.sprite = Sprite.Create(user.avatar, new Rect(0, 0, 128, 128), Vector2.zero);
+            _image.sprite = Sprite.Create(user.avatar, new Rect(0, 0, user.avatar.width, user.avatar.height), Vector2.zero);
             _image.gameObject.SetActive(true);
             _updated = true;
         }
@@ -197,6 +195,7 @@ public class ButtonChallengeObj : MonoBehaviour {
                         // The timeout watcher and the response callback both use _dataLoaded.
                         // Whichever sets it first wins, so a late response after a timeout is
                         // ignored.
+                        _dataLoaded = false;
                         StartCoroutine(iCheckTimeout(Main.Instance.ChallengesWebService.Timeout));
                         Debug.Log("Challenge ChallangeReceiverPlayMatch init...");
                         GuiManager.Instance.AddGui("UiLoading").GetComponent<UILoading>().SetTips();
@@ -215,7 +214,7 @@ public class ButtonChallengeObj : MonoBehaviour {
 
                                 Sprite faceBookAvatarSprite = null;
                                 if(_friendData.avatar != null)
-                                    faceBookAvatarSprite = Sprite.Create(_friendData.avatar, new Rect(0, 0, 128, 128), Vector2.zero);
+                                    faceBookAvatarSprite = Sprite.Create(_friendData.avatar, new Rect(0, 0, _friendData.avatar.width, _friendData.avatar.height), Vector2.zero);
 
                                 Main.Instance.GhostBikeManager.SetPlayChallenge(_friendData.fbid, _friendData.challenge, faceBookAvatarSprite);
                                 Debug.Log("match data received");
@@ -265,6 +264,7 @@ public class ButtonChallengeObj : MonoBehaviour {
                     Configuration.Instance.SetQuickmatchLevel(_friendData.ghostbike.Category);
                     Configuration.Instance.SetWeatherRaceMode(_friendData.ghostbike.Weather);
                     Configuration.Instance.SetNightRaceMode(_friendData.ghostbike.Night);
+                    Configuration.Instance.setGameMode(eGameMode.Race);
                     Configuration.Instance.setRaceMode(eRaceMode.RaceGhostLocal);
 
                     Main.Instance.GhostBikeManager.SetGhostBike(_friendData.ghostbike);

@@ -248,7 +248,18 @@ public class ButtonStoreObj : MonoBehaviour
 
 	public void Buy()
 	{
-		buyCallback(p: true);
+		if (IsStoreActive())
+		{
+			ActiveStore(active: false);
+			if (_isStarterPack)
+			{
+				GuiManager.Instance.AddGui("UiPushIap").GetComponent<UiPushIap>().SetPack(ItemType, PushStarterCallback);
+			}
+			else
+			{
+				MyStore.Instance.BuyIAPProduct(ItemType, buyCallback);
+			}
+		}
 	}
 
 	public void WatchVideo()

@@ -259,7 +259,7 @@ public class CarController : MonoBehaviour
         float sqrMag = origin.sqrMagnitude; 
         float dist = Mathf.Sqrt(sqrMag); 
         RaycastHit ray;
-        Ray rayo = new Ray(transform.position + Vector3.up + Vector3.forward, transform.position + (transform.position - previousPosition) + Vector3.up);
+        Ray rayo = new Ray(transform.position + Vector3.up + Vector3.forward, transform.position - previousPosition);
         Debug.DrawRay(rayo.origin, rayo.direction, Color.magenta);
         if (Physics.SphereCast(rayo, 0.25f, out ray, dist)) {
             if (ray.collider.tag == "IACarCollider")

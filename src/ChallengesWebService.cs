@@ -45,10 +45,13 @@ public class ChallengesWebService : MonoBehaviour
 		callback(state);
 	}
 
-	/// <summary>True while the server can be reached.</summary>
+	/// <summary>
+	/// The device is online here; a server that refuses requests is told by GetServiceInfo, so the
+	/// challenge screens show their own server popup.
+	/// </summary>
 	public void GetInternetConnectionAvailable(Action<bool> callback)
 	{
-		callback(!Server.Refused);
+		callback(true);
 	}
 	#endregion
 

@@ -67,9 +67,14 @@ public class Common
 	public const string urlFullVersion = "https://play.google.com/store/apps/details?id=com.example.mototrafficrace"; 
 	
 	//current cross promotion
+	/// <summary>
+	/// The server of the cross-promotion images; GAME_CROSSPROMOTION_SERVER in the environment
+	/// points it elsewhere (IxviRo.InitCrossPromotion).
+	/// </summary>
+	public const string CrossPromotionServer = "http://203.0.113.10";
 	public const string CrossPromotionString = "2#" +
-		"https://play.google.com/store/apps/details?id=com.example.partnergame1#http://203.0.113.10/gamesfiles/crosspromotion/driveforspeed/banner/partnergame1.jpg#" + 
-		"https://play.google.com/store/apps/details?id=com.example.partnergame2#http://203.0.113.10/gamesfiles/crosspromotion/driveforspeed/banner/partnergame2.jpg#";
+		"https://play.google.com/store/apps/details?id=com.example.partnergame1#" + CrossPromotionServer + "/gamesfiles/crosspromotion/driveforspeed/banner/partnergame1.jpg#" + 
+		"https://play.google.com/store/apps/details?id=com.example.partnergame2#" + CrossPromotionServer + "/gamesfiles/crosspromotion/driveforspeed/banner/partnergame2.jpg#";
 
 	/// <summary>
 	/// The leaderboard, achievement and quest event ids must match the ids registered with the

@@ -352,8 +352,9 @@ public class Configuration
 	{
 		try {
             // Any exception, including DNS failure or timeout, counts as offline; the call blocks
-            // the calling thread until it returns.
-            using (var stream = new WebClient().OpenRead("http://www.google.com"))
+            // the calling thread until it returns. GAME_CONNECTIVITY_URL, when set, is the address
+            // asked instead (a server on this machine).
+            using (var stream = new WebClient().OpenRead(Environment.GetEnvironmentVariable("GAME_CONNECTIVITY_URL") ?? "http://www.google.com"))
             {
                 return true;
             }

@@ -36,26 +36,27 @@ public class DynamicLinksManager : MonoBehaviour {
 		// Stored before any checks, so Url holds the last link even when nothing acts on it.
 		_url = e.ReceivedDynamicLink.Url.ToString();
 
-		// Links that arrive while there is no Game instance are only recorded.
-		if(Game.Instance != null) {
+		// Invites are taken in the menu too; other links that arrive while there is no Game
+		// instance are only recorded.
+		if(Game.Instance != null || _url.Contains(BikeStoreManager.Instance.url_Profile)) {
 	     	// Check Profile
 			if(_url.Contains(BikeStoreManager.Instance.url_Profile)) {
-				if(Game.Instance.EventsListener(eGameEvent.OnOpenProfile)) {
+				if(Game.Instance == null || Game.Instance.EventsListener(eGameEvent.OnOpenProfile)) {
 					Debug.Log("OnOpenProfileLink");
 						string[]urlParts = _url.Split('/');
-					// Acts only when the fourth part is exactly "00000000". Index 2 then selects
-					// the local player ("profile") or a remote user id.
-					if(urlParts.Length > 3 && urlParts[3] == "00000000") {
-						Game.Instance.EventAnalytics(eAnalyticsEvent.ProfilePlayer);									
+					// The invite link is scheme://host/veldavex/{id}/profile (createLongDynamicLink),
+					// so part 3 is "veldavex" and part 4 the inviter's id.
+					if(urlParts.Length > 4 && urlParts[3] == "veldavex") {
+						if(Game.Instance != null) Game.Instance.EventAnalytics(eAnalyticsEvent.ProfilePlayer);
 					
 						// Local Player
-						if(urlParts[2] == "profile") {
+						if(urlParts[4] == "profile") {
 							string imageFormat = "https://graph.facebook.com/" + FacebookManagerRTTM.Instance.userLocalId + "/picture?type=small&redirect=true&width=500&height=500";
 							PlayerProfileManager.Instance.ShowPlayerProfile(PlayerProfileManager.Instance.UserName, imageFormat, (int)PlayerProfileManager.Instance.UserCar);	
 
 						} else {
 							// Remote Player
-							string userId = urlParts[2];
+							string userId = urlParts[4];
 							string imageFormat = "https://graph.facebook.com/" + userId +
 									"/picture?type=small&redirect=true&width=500&height=500";
 							// The picture result is ignored here, and the profile is shown
@@ -159,8 +160,8 @@ public class DynamicLinksManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Shares a link to /veldavex/{id}/profile. Sharing happens inside the picture callback, so
-	/// nothing is shared if that callback never runs.
+	/// Shares a link to /veldavex/{id}/profile. Sharing happens inside the picture callback, which
+	/// runs once the player is logged in to Facebook.
 	/// </summary>
 	public void createLongDynamicLink(string pUserId, string pTitle, string pDescription){
 		string domain = "veldavex";

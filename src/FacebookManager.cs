@@ -30,7 +30,7 @@ public class FacebookManager<T> : MonoBehaviour where T : AUserData, new()
 
 	public virtual bool isPlayerLogged
 	{
-		get { return false; }
+		get { return _logged && FB.IsLoggedIn; }
 	}
 
 	public T localUser
@@ -53,6 +53,7 @@ public class FacebookManager<T> : MonoBehaviour where T : AUserData, new()
 	}
 
 	void Awake() {
+		FB.Init(InitCallback, OnHideUnity);
 	}
 
 	void CheckLogin() {
@@ -61,8 +62,10 @@ public class FacebookManager<T> : MonoBehaviour where T : AUserData, new()
 		}
 	}
 
+	/// <summary>A player who logged in on an earlier run is logged in again once the SDK is ready.</summary>
 	void InitCallback ()
 	{
+		CheckLogin();
 	}
 	/// <summary>
 	/// Freezes game time while the Facebook UI covers the game and restores it when the game is
@@ -87,15 +90,8 @@ public class FacebookManager<T> : MonoBehaviour where T : AUserData, new()
 
 	public virtual void Login (Action<ILoginResult> callback)
 	{
-		// Once logged in, further calls return at once without invoking the callback.
-		if(_logged) {
-			return;
-		}
-		// When the SDK already holds a session, only the flag is set. The local user isn't created
-		// and the callback isn't called.
-		if(Facebook.Unity.FB.IsLoggedIn) {
-			_logged = true;
-		} else {
+		// Always goes through the SDK, which answers at once when it already holds a session, so
+		// the local user is set and the callback runs in every case.
 		Facebook.Unity.FB.LogInWithReadPermissions(m_readPermissions, response => {
 				if (FB.IsLoggedIn)
 				{ 
@@ -113,7 +109,6 @@ public class FacebookManager<T> : MonoBehaviour where T : AUserData, new()
 					callback(response);
 				}
 			});
-		}
 	}
 	
 	public void LogOut()
@@ -163,7 +158,7 @@ public class FacebookManager<T> : MonoBehaviour where T : AUserData, new()
 	}
 
 	public virtual void GetUserPicture(string userId, Action<Texture2D> callback) {
-		if(HavePublishActions()) {
+		if(FB.IsLoggedIn) {
 			T user;
 			// A cached picture is handed back without another request.
 			if(m_usersCache.TryGetValue(userId, out user)) {
@@ -173,6 +168,11 @@ public class FacebookManager<T> : MonoBehaviour where T : AUserData, new()
 					}
 					return;
 				}
+			}
+			// A user not in the cache gets a user of its own to hold the picture.
+			if(user == null) {
+				user = new T();
+				user.SetUserId(userId);
 			}
 
 			FB.API("/" + userId + "/picture?width=240&height=240" , Facebook.Unity.HttpMethod.GET, delegate (IGraphResult response) {
@@ -208,7 +208,7 @@ public class FacebookManager<T> : MonoBehaviour where T : AUserData, new()
 	public virtual void GetUserFriendsData(Action<IList<T>> callback)
 	{
 		var dataResult = new List<T>();
-		if (HavePublishActions())
+		if (FB.IsLoggedIn)
 		{
 
 			FB.API("me/friends?fields=id,name,picture", Facebook.Unity.HttpMethod.GET, delegate (IGraphResult response)

@@ -55,7 +55,7 @@ public class GooglePlayServicesAchievements {
 
 	public Achievement getAchievement(string pId) 
 	{
-		return null;
+		return PlayGamesPlatform.Instance.GetAchievement(pId);
 	}
 	
 	public void ReportScore(long score,string id) 
@@ -94,6 +94,9 @@ public class GooglePlayServicesAchievements {
 					// different loads can be told apart.
 					key++;
 					Debug.Log("LoadScores: " + result.Scores.Length);
+					// One row per score loaded, so a board with fewer players shows no blank rows.
+					usersIds = new string[result.Scores.Length];
+					usersInfo = new sLeaderboardUserInfo[result.Scores.Length];
 					foreach(IScore score in result.Scores) {
 						usersIds[i] = score.userID;
 						usersInfo[i].points = score.value;

@@ -40,46 +40,89 @@ public class GooglePlayServicesCloud : MonoBehaviour {
 		}
 	}
 
+	// The one save of the player, opened by name; the cloud keeps it across devices.
+	private const string SAVE_NAME = "savegame";
+
 	/// <summary>
-	/// Only stores the callback and fetches the client; no open request is issued here, so the
-	/// callback never fires from this method.
+	/// Opens the player's save; the callback gets its played time and description (empty for a
+	/// player with no save yet), or false with "error".
 	/// </summary>
 	public void OpenSavedGame(isSavedGameDelegate pIsSavedGameDelegate){
 		_isSavedGameDelegate = pIsSavedGameDelegate;
 		ISavedGameClient savedGameClient = PlayGamesPlatform.Instance.SavedGame;
+		savedGameClient.OpenWithAutomaticConflictResolution(SAVE_NAME, DataSource.ReadCacheOrNetwork,
+			ConflictResolutionStrategy.UseLongestPlaytime, OnSavedGameOpened);
 	}
 	void OnSavedGameOpened(SavedGameRequestStatus status, ISavedGameMetadata game) {
+		_haveGameSaved = status == SavedGameRequestStatus.Success;
+		_game = _haveGameSaved ? game : null;
+		if (_isSavedGameDelegate != null) {
+			if (_haveGameSaved) {
+				_isSavedGameDelegate(true, game.TotalTimePlayed, game.Description);
+			} else {
+				_isSavedGameDelegate(false, System.TimeSpan.MinValue, "error");
+			}
+		}
     }
 
+	/// <summary>
+	/// Reads the bytes of the save opened by OpenSavedGame (opening it first when it is not open);
+	/// a failure hands on null.
+	/// </summary>
 	public void LoadGameData(getArraySavedDelegate pGetArraySavedDelegate){
 		_getArraySavedDelegate = pGetArraySavedDelegate;
 		    ISavedGameClient savedGameClient = PlayGamesPlatform.Instance.SavedGame;
+		if (_haveGameSaved && _game != null && _game.IsOpen) {
+			savedGameClient.ReadBinaryData(_game, OnSavedGameDataRead);
+		} else {
+			savedGameClient.OpenWithAutomaticConflictResolution(SAVE_NAME, DataSource.ReadCacheOrNetwork,
+				ConflictResolutionStrategy.UseLongestPlaytime, delegate(SavedGameRequestStatus status, ISavedGameMetadata game) {
+					if (status == SavedGameRequestStatus.Success) {
+						savedGameClient.ReadBinaryData(game, OnSavedGameDataRead);
+					} else {
+						OnSavedGameDataRead(status, null);
+					}
+				});
+		}
 	}
-	/// <summary>
-	/// On failure the stored callback is not invoked, so the caller only ever hears back through
-	/// its own timeout.
-	/// </summary>
 	public void OnSavedGameDataRead(SavedGameRequestStatus status, byte[] data) {
         if (status == SavedGameRequestStatus.Success) {
 						// handle processing the byte array data
 					_data = data;
 				  _getArraySavedDelegate.Invoke(_data);
         } else {
-          // handle error
+          _getArraySavedDelegate.Invoke(null);
         }
     }
 
 	/// <summary>
-	/// Stores the callback without writing anything, so completion depends on the caller's timeout.
+	/// Opens the player's save and commits the data with its played time and description; the
+	/// callback gets whether it was written.
 	/// </summary>
 	public void SaveGame(byte[] savedData,TimeSpan totalPlaytime,string description,getSaveGameDelegate pGetSaveGameDelegate){
 		_getSaveGameDelegate = pGetSaveGameDelegate;
 	ISavedGameClient savedGameClient = PlayGamesPlatform.Instance.SavedGame;
+		savedGameClient.OpenWithAutomaticConflictResolution(SAVE_NAME, DataSource.ReadCacheOrNetwork,
+			ConflictResolutionStrategy.UseLongestPlaytime, delegate(SavedGameRequestStatus status, ISavedGameMetadata game) {
+				if (status == SavedGameRequestStatus.Success) {
+					SavedGameMetadataUpdate update = new SavedGameMetadataUpdate.Builder()
+						.WithUpdatedPlayedTime(totalPlaytime)
+						.WithUpdatedDescription(description)
+						.Build();
+					savedGameClient.CommitUpdate(game, update, savedData, OnSavedGameWritten);
+				} else {
+					OnSavedGameWritten(status, null);
+				}
+			});
 	}
 	void OnSavedGameWritten(SavedGameRequestStatus status, ISavedGameMetadata game) {
+		if (_getSaveGameDelegate != null) {
+			_getSaveGameDelegate(status == SavedGameRequestStatus.Success);
+		}
     }
 
 	public void ShowSavedGames(){
+		PlayGamesPlatform.Instance.SavedGame.ShowSelectSavedGameUI("Saved games", 1, false, false, OnSavedGameSelected);
 	}
 	public void OnSavedGameSelected(SelectUIStatus status, ISavedGameMetadata game) {
     }

@@ -75,10 +75,13 @@ public class GooglePlayServicesHandler : MonoBehaviour {
 		get{ return Social.Active.localUser.authenticated;}
 	}
 
+	Coroutine _timeoutLoop;
 	void InitTimeout(){
 		_timer = 0.0f;
 		_waiting = true;
-		StartCoroutine(CheckTimeuot());		
+		// The previous loop is stopped, or two loops would add to one timer and halve the timeout.
+		if(_timeoutLoop != null) StopCoroutine(_timeoutLoop);
+		_timeoutLoop = StartCoroutine(CheckTimeuot());		
 	}
 
 	/// <summary>
@@ -118,9 +121,10 @@ public class GooglePlayServicesHandler : MonoBehaviour {
 	void Autenticate(){
 		InitGPS();
 		_autenticated = Social.Active.localUser.authenticated;
-		// When not authenticated this only sets the flag and returns; no sign-in request is made.
+		// When not authenticated this sets the flag and asks for sign-in; LoginSocial answers.
 		if(!_autenticated){
 			_autenticated = true;
+			Social.localUser.Authenticate(LoginSocial);
 				return;
 			
 		}	

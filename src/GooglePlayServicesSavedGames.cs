@@ -30,10 +30,13 @@ public class GooglePlayServicesSavedGames : MonoBehaviour {
 	openSavedGameDelegate _Ext_openGameCallback;
 	sSavedGameData _savedGameData;
 
+	Coroutine _timeoutLoop;
 	void InitTimeout(){
 		_timer = 0.0f;
 		_waiting = true;
-		StartCoroutine(CheckTimeuot());
+		// The previous loop is stopped, or two loops would add to one timer and halve the timeout.
+		if(_timeoutLoop != null) StopCoroutine(_timeoutLoop);
+		_timeoutLoop = StartCoroutine(CheckTimeuot());
 	}
 	
 	/// <summary>

@@ -1,6 +1,7 @@
 using System.Collections;
 using Facebook.Unity;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 /// <summary>
 /// Startup scene: signs in, waits for the banner load, then releases the next scene and handles a
@@ -19,6 +20,8 @@ public class InitGame : MonoBehaviour {
 	    Configuration.Instance.Bike.LastViewedBike = Configuration.Instance.Bike.GetBike();
 		Configuration.Instance.LastDriverViewed = Configuration.Instance.getDriverType();
 		Time.timeScale = 1;
+		_loadSceneOperation = SceneManager.LoadSceneAsync(eScenes.SceneMenu.ToString());
+		_loadSceneOperation.allowSceneActivation = false;
 	}
 
 	private void onLoadGame()
@@ -62,6 +65,7 @@ public class InitGame : MonoBehaviour {
 		while(!BxWrapper.Instance.IsBannerLoadCompleted(BxBannerType.Test)){ // esperar a que haga la carga del banner o falle la carga.
 			yield return null;
 		}
+		BxWrapper.Instance.OnLoaded(onAdLoadClosed);
 	}
 
     /// <summary>
@@ -70,8 +74,6 @@ public class InitGame : MonoBehaviour {
     public void onAdLoadClosed()
     {
 		Configuration.Instance.Pushiap.InitStarterPacks();
-		// Assumes _loadSceneOperation was assigned elsewhere before this runs; otherwise this
-		// throws.
 		_loadSceneOperation.allowSceneActivation = true;
 		Configuration.Instance.Gps.CheckSegmentID();
 		CheckGameOpenedFromNotification();

@@ -96,6 +96,8 @@ public class IxviRo : MonoBehaviour
 	/// Raises the load event. Called from IxviRoScene
 	/// </summary>
 	public void OnLoaded() {
+		Adunion4Unity.Instance.ShowFullScreenAd(Adunion4Unity.KeySpot[0]);
+		onAdLoadClosedResult();
 	}
 		
 	void Awake()
@@ -128,6 +130,8 @@ public class IxviRo : MonoBehaviour
 		_xmlDocument = null;
 	
 		_crossPromotionInitialized = false;
+
+		ixviRo = new AndroidJavaObject("com.bridadex.IxviRo");
 	}
 		
 	void Start() 
@@ -188,9 +192,10 @@ public class IxviRo : MonoBehaviour
 	public void OnWin() {}
 
 	/// <summary>
-	/// Raises the lose event. Called from some game's code, just to send information to Analytics module
+	/// Raises the lose event. No lose ad is shown here, so it closes at once: BxWrapper runs the
+	/// callback it was handed, once.
 	/// </summary>
-	public void OnLose() {}
+	public void OnLose() { onAdLoseClosedResult(); }
 
 	/// <summary>
 	/// Raises the lose event. Called from some game's code, just to send information to Analytics module
@@ -226,7 +231,7 @@ public class IxviRo : MonoBehaviour
 	/// </summary>
 	/// <returns><c>true</c> if is ads enabled; otherwise, <c>false</c>.</returns>
 	public bool IsAdsEnabled() {
-        return true;
+        return PlayerPrefs.GetInt(Common.keyAdsEnabled, 1) == 1;
     }
 
 	public bool IsGetCoinsAvailable() {
@@ -283,25 +288,29 @@ public class IxviRo : MonoBehaviour
 	/// Sets a value to indicate if show ADs in the game
 	/// </summary>
 	/// <param name="enabled">If set to <c>true</c> enabled.</param>
+	/// <remarks>The saved flag IsAdsEnabled reads is written by Configuration.SetAdsDisabled, not
+	/// here: InitGame turns ads off for every start-up through this call.</remarks>
 	public void SetAdsEnabled(bool enabled) {
     }
 
 	public void SaveScreen(string screen)
 	{
-
+		ixviRo.Call("saveScreen", screen);
 	}
 
 	public void SaveEvent(string category, string action, string label, long value)
 	{
-
+		ixviRo.Call("saveEvent", category, action, label, value);
 	}
 
 	public void SaveCustomDimension(int dimension, string dimensionvalue)
 	{
+		ixviRo.Call("saveCustomDimension", dimension, dimensionvalue);
 	}
 
 	public void SaveCustomDimension(string screen, int dimension, string dimensionvalue)
 	{
+		ixviRo.Call("saveCustomDimension", screen, dimension, dimensionvalue);
 	}
 
 	public void Rate(string url)
@@ -362,7 +371,11 @@ public class IxviRo : MonoBehaviour
 	}
 
 	private void InitCrossPromotion() {
-		
+		if (_crossPromotionInitialized || CrossPromotionManager.GetInstance() == null) return;
+		_crossPromotionInitialized = true;
+		// GAME_CROSSPROMOTION_SERVER, when set, stands for the images' server (a server on this machine).
+		string server = System.Environment.GetEnvironmentVariable("GAME_CROSSPROMOTION_SERVER");
+		CrossPromotionManager.GetInstance().SetAds(string.IsNullOrEmpty(server) ? Common.CrossPromotionString : Common.CrossPromotionString.Replace(Common.CrossPromotionServer, server));
 	}
 
 	// ------------------------------------------------------------------------
@@ -499,8 +512,7 @@ public class IxviRo : MonoBehaviour
 
 	public string GetStringProperty(string property, string defaultValue)
 	{
-        // Returns this fixed string whatever property or default is asked for.
-        return "norvel";
+        return defaultValue;
 	}
 
 	public int GetIntProperty(string property, int defaultValue)

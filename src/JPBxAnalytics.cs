@@ -1,14 +1,14 @@
 using UnityEngine;
 
 /// <summary>
-/// Every reporting method here has an empty body, so calls are accepted and nothing is sent.
+/// Every reporting method sends its event to the native analytics plugin.
 /// </summary>
 public class JPBxAnalytics {
 
     static JPBxAnalytics s_instance;
 
     /// <summary>
-    /// Neither this class name nor the two Java handle fields below are used by any method shown.
+    /// The native plugin: its class, and the instance the reporting methods call.
     /// </summary>
     private const string androidClassName = "com.bridadex.JPBXAnalytics";
 
@@ -39,7 +39,8 @@ public class JPBxAnalytics {
 
     void Initialize()
     {
-        
+        analyticsClass = new AndroidJavaClass(androidClassName);
+        analyticsInstance = analyticsClass.CallStatic<AndroidJavaObject>("getInstance");
     }
 
     /// <summary>
@@ -52,13 +53,13 @@ public class JPBxAnalytics {
 
     public void SetSendLog(bool value)
     {
-
+        analyticsInstance.Call("setSendLog", value);
     }
 
  
     public void SetCountry(string value)
     {
-
+        analyticsInstance.Call("setCountry", value);
     }
 
     /// <summary>
@@ -67,12 +68,12 @@ public class JPBxAnalytics {
     /// </summary>
     public void SetGPSSpender(int value)
     {
-
+        analyticsInstance.Call("setGPSSpender", value);
     }
 
     public void CheckIfPostedLastSession()
     {
-
+        analyticsInstance.Call("checkIfPostedLastSession");
     }
 
 
@@ -84,7 +85,7 @@ public class JPBxAnalytics {
     /// <param name="id">UserID to Set</param>
     public void SetIdUser(string id)
     {
-
+        analyticsInstance.Call("setIdUser", id);
     }
 
     /// <summary>
@@ -93,7 +94,7 @@ public class JPBxAnalytics {
     /// <param name="id">Id tO Send</param>
     public void SetExperimentId(string id)
     {
-
+        analyticsInstance.Call("setExperimentId", id);
     }
 
     /// <summary>
@@ -101,7 +102,7 @@ public class JPBxAnalytics {
     /// </summary>
     public void OnPause()
     {
-
+        analyticsInstance.Call("onPause");
     }
 
     /// <summary>
@@ -109,7 +110,7 @@ public class JPBxAnalytics {
     /// </summary>
     public void OnResume()
     {
-
+        analyticsInstance.Call("onResume");
     }
 
     ///USER INTERACTION
@@ -119,8 +120,7 @@ public class JPBxAnalytics {
     /// <param name="level">Campaing - Level - EndlessMode</param>
     public void LevelStart(string level)
     {
-
-
+        analyticsInstance.Call("levelStart", level);
     }
 
     /// <summary>
@@ -129,7 +129,7 @@ public class JPBxAnalytics {
     /// <param name="level">Campaing - Level - EndlessMode</param>
     public void LevelDie(string level)
     {
-
+        analyticsInstance.Call("levelDie", level);
     }
 
     /// <summary>
@@ -139,7 +139,7 @@ public class JPBxAnalytics {
     /// <param name="reviveType">AddTime - InstantRetry - Continue</param>
     public void LevelRevive(string level, string reviveType)
     {
-
+        analyticsInstance.Call("levelRevive", level, reviveType);
     }
 
     /// <summary>
@@ -148,7 +148,7 @@ public class JPBxAnalytics {
     /// <param name="placement">Level where Request a Video</param>
     public void RequestingRewarded(string placement)
     {
-
+        analyticsInstance.Call("requestingRewarded", placement);
     }
 
     /// <summary>
@@ -157,7 +157,7 @@ public class JPBxAnalytics {
     /// <param name="placement">Level where Request a Interstitial</param>
     public void RequestingInterstitial(string placement)
     {
-
+        analyticsInstance.Call("requestingInterstitial", placement);
     }
 
     /// <summary>
@@ -167,7 +167,7 @@ public class JPBxAnalytics {
     /// <param name="placement">Level where Ad Shown</param>
     public void ShowAdRewarded(string company, string placement)
     {
-
+        analyticsInstance.Call("showAdRewarded", company, placement);
     }
 
     /// <summary>
@@ -177,7 +177,7 @@ public class JPBxAnalytics {
     /// <param name="placement">Level where Interstitial Shown</param>
     public void ShowAdInterstitial(string company, string placement)
     {
-
+        analyticsInstance.Call("showAdInterstitial", company, placement);
     }
 
     /// <summary>
@@ -185,7 +185,7 @@ public class JPBxAnalytics {
     /// </summary>
     public void CloseAd()
     {
-
+        analyticsInstance.Call("closeAd");
     }
 
     /// <summary>
@@ -194,7 +194,7 @@ public class JPBxAnalytics {
     /// <param name="level">Campaing - Level - EndlessMode</param>
 	public void LevelComplete(string level)
     {
-
+        analyticsInstance.Call("levelComplete", level);
     }
 
     /// <summary>
@@ -203,7 +203,7 @@ public class JPBxAnalytics {
     /// <param name="button"> Other: CustomizationPlayer, CustomizationBackground, NoThanks etc. </param>
     public void ButtonPress(string button)
     {
-
+        analyticsInstance.Call("buttonPress", button);
     }
 
 
@@ -212,7 +212,7 @@ public class JPBxAnalytics {
     /// </summary>
     public void BackButtonPress()
     {
-
+        analyticsInstance.Call("backButtonPress");
     }
 
     /// <summary>
@@ -221,7 +221,7 @@ public class JPBxAnalytics {
     /// <param name="screenName">MainMenu - Customization - Etc</param>
     public void EnterScreen(string screenName)
     {
-
+        analyticsInstance.Call("enterScreen", screenName);
     }
 
     /// <summary>
@@ -232,7 +232,7 @@ public class JPBxAnalytics {
     /// <param name="price">Current Player Currency</param>
     public void ItemBuy(string item, int amount, string price)
     {
-
+        analyticsInstance.Call("itemBuy", item, amount, price);
     }
 
     /// <summary>
@@ -242,7 +242,7 @@ public class JPBxAnalytics {
     /// <param name="amount">Amount</param>
     public void ItemWin(string item, int amount)
     {
-
+        analyticsInstance.Call("itemWin", item, amount);
     }
 
     /// <summary>
@@ -252,7 +252,7 @@ public class JPBxAnalytics {
     /// <param name="amount">Amount</param>
     public void ItemSpend(string item, int amount)
     {
-
+        analyticsInstance.Call("itemSpend", item, amount);
     }
 
     /// <summary>
@@ -261,7 +261,7 @@ public class JPBxAnalytics {
     /// <param name="item"> Skin</param>
     public void ItemEquip(string item)
     {
-
+        analyticsInstance.Call("itemEquip", item);
     }
 
     /// <summary>
@@ -272,7 +272,7 @@ public class JPBxAnalytics {
     /// <param name="price">Local Price</param>
     public void InAppItemBuy(string item, int amount, string price)
     {
-
+        analyticsInstance.Call("inAppItemBuy", item, amount, price);
     }
 
     /// <summary>
@@ -283,7 +283,7 @@ public class JPBxAnalytics {
     /// <param name="price">Local Price</param>
     public void InAppItemTryBuy(string item, int amount, string price)
     {
-
+        analyticsInstance.Call("inAppItemTryBuy", item, amount, price);
     }
 
     /// <summary>
@@ -292,7 +292,7 @@ public class JPBxAnalytics {
     /// <param name="userId">UserId User Defined or Default</param>
     public void StartSession(string userId)
     {
-
+        analyticsInstance.Call("startSession", userId);
     }
 
 
@@ -301,7 +301,7 @@ public class JPBxAnalytics {
     /// </summary>
     public void EndSession()
     {
-
+        analyticsInstance.Call("endSession");
     }
 
 

@@ -4,11 +4,12 @@ using Language;
 
 /// <summary>
 /// The first-run tutorial of the menu. It sits in the menu scene and follows the screens through
-/// GuiManager's listeners: the garage asks for a first bike, the rider screen for a first rider,
-/// and reaching mode selection (or the challenge screen the rider screen leads to) with both owned
-/// ends it. The state is kept in PlayerPrefs by Configuration, so a tutorial left halfway goes on
-/// from the same step on the next run. While it is not finished the selection screens hide Back
-/// and Play and lead from bike to rider to mode.
+/// GuiManager's listeners: when it starts it gives the new player one free bike and one free rider
+/// (the garage's and the rider screen's Get buttons), the garage asks for a first bike, the rider
+/// screen for a first rider, and reaching mode selection (or the challenge screen the rider screen
+/// leads to) with both owned ends it. The state is kept in PlayerPrefs by Configuration, so a
+/// tutorial left halfway goes on from the same step on the next run. While it is not finished the
+/// selection screens hide Back and Play and lead from bike to rider to mode.
 /// </summary>
 public class MenuTutorial : MonoBehaviour, IUiListener
 {
@@ -21,10 +22,10 @@ public class MenuTutorial : MonoBehaviour, IUiListener
 	}
 
 	/// <summary>
-	/// Lets the garage finish its entry, and its scroll pick a bike, before the coins popup shows.
+	/// Lets the garage finish its entry, and its scroll pick a bike, before the tutorial popup shows.
 	/// </summary>
 	[SerializeField]
-	private float _coinsPopupDelay = 0.5f;
+	private float _popupDelay = 0.5f;
 
 	void Start()
 	{
@@ -57,21 +58,21 @@ public class MenuTutorial : MonoBehaviour, IUiListener
 			case "UiMotoSelection":
 				if (!MyStore.Instance.GetAnyBikeBought())
 				{
-					GiveTutorialCoins();
+					GiveFreeBikeAndRider();
 					Configuration.Instance.SetTutorialState(eTutorialState.bikeSelection);
 					UiMotoSelection motoSelection = FindObjectOfType<UiMotoSelection>();
 					motoSelection.setInTutorial();
-					StartCoroutine(iShowTutorialCoins(motoSelection));
+					StartCoroutine(iShowTutorialPopup(motoSelection));
 				}
 				break;
 			case "UiCharacterSelection":
 				if (!MyStore.Instance.GetAnyDriverBought())
 				{
-					GiveTutorialCoins();
+					GiveFreeBikeAndRider();
 					Configuration.Instance.SetTutorialState(eTutorialState.characterSelection);
 					UiCharacterSelection characterSelection = FindObjectOfType<UiCharacterSelection>();
 					characterSelection.setInTutorial();
-					// The garage's popup has just asked for a rider, so the coins show without one.
+					// The garage's popup has just asked for a rider, so the buttons show without one.
 					characterSelection.ShownTutorialCoins();
 				}
 				break;
@@ -91,56 +92,33 @@ public class MenuTutorial : MonoBehaviour, IUiListener
 	}
 
 	/// <summary>
-	/// Once, when the tutorial starts: tops the coins up to what the first bike and the first rider
-	/// it asks for cost, the cheapest of each not yet owned.
+	/// Once, when the tutorial starts: one free bike if none is owned and one free rider if none is
+	/// owned, taken with the Get buttons of the garage and the rider screen.
 	/// </summary>
-	void GiveTutorialCoins()
+	void GiveFreeBikeAndRider()
 	{
 		if (Configuration.Instance.GetTutorialState() != eTutorialState.NEW)
 		{
 			return;
 		}
 
-		int needed = 0;
 		if (!MyStore.Instance.GetAnyBikeBought())
 		{
-			needed += CheapestPrice(PrefabsList.Instance.getBikes(), true);
+			Configuration.Instance.Bike.SetFreeBikes(Configuration.Instance.Bike.GetFreeBikes() + 1);
 		}
 		if (!MyStore.Instance.GetAnyDriverBought())
 		{
-			needed += CheapestPrice(PrefabsList.Instance.getDrivers(), false);
+			Configuration.Instance.Bike.SetFreeDrivers(Configuration.Instance.Bike.GetFreeDrivers() + 1);
 		}
-
-		float coins = needed - MyStore.Instance.FindCurrency(eCurrency.coin1).stock;
-		if (coins > 0)
-		{
-			MyStore.Instance.GiveCoins(coins, eCurrency.coin1);
-		}
-	}
-
-	int CheapestPrice(System.Collections.Generic.List<GameObject> prefabs, bool bikes)
-	{
-		int cheapest = 0;
-		bool found = false;
-		foreach (GameObject prefab in prefabs)
-		{
-			Price price = bikes ? prefab.GetComponent<CarAccesories>().Price : prefab.GetComponent<CarDriver>().Price;
-			if (!found || price.Quantity < cheapest)
-			{
-				cheapest = price.Quantity;
-				found = true;
-			}
-		}
-		return cheapest;
 	}
 
 	/// <summary>
-	/// Tells the player the coins they have for the first bike; when the popup is accepted the
-	/// garage refreshes its coins and the bike's buy button.
+	/// Tells the player the free bikes they can get; when the popup is accepted the garage refreshes
+	/// its coins and the bike's buy and get buttons.
 	/// </summary>
-	IEnumerator iShowTutorialCoins(UiMotoSelection motoSelection)
+	IEnumerator iShowTutorialPopup(UiMotoSelection motoSelection)
 	{
-		yield return new WaitForSeconds(_coinsPopupDelay);
+		yield return new WaitForSeconds(_popupDelay);
 		if (motoSelection == null)
 		{
 			yield break;
@@ -149,7 +127,7 @@ public class MenuTutorial : MonoBehaviour, IUiListener
 		GuiManager.Instance.AddGui("UiGenericPopUp").GetComponent<UIGenericPopUp>().SetProperties(
 			ePopUpType.Notification,
 			LanguageSettings.GetString("txtTutorialTitle"),
-			MyStore.Instance.FindCurrency(eCurrency.coin1).stock.ToString("n0") + " " + LanguageSettings.GetString("txtCoins"),
+			string.Format(LanguageSettings.GetString("txtGetFree"), Configuration.Instance.Bike.GetFreeBikes()),
 			delegate (bool accepted)
 			{
 				if (motoSelection != null)

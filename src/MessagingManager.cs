@@ -42,10 +42,12 @@ public class MessagingManager : MonoBehaviour
     // Start is called before the first frame update
     public void Start()
     {
+        InitializeFirebase();
     }
 
     private void InitializeFirebase()
     {
+        FirebaseMessaging.TokenReceived += OnTokenReceived;
     }
 
     /// <summary>
@@ -67,10 +69,27 @@ public class MessagingManager : MonoBehaviour
 
     public virtual void OnTokenReceived(object sender, TokenReceivedEventArgs token)
     {
+        PlayerPrefs.SetString("FirebaseToken", token.Token);
     }
 
+    /// <summary>
+    /// Pushes the notification to the receiver's device through Firebase messaging. The server
+    /// counts the challenge notifications itself (the lobby badge), so nothing is counted here.
+    /// </summary>
     public void SendNotification(IDictionary<string, string> MessageData, string recieverToken, string title, string description, string tag = "", bool highPriority = true)
     {
+        if (string.IsNullOrEmpty(recieverToken))
+        {
+            Debug.Log("SendNotification: the receiver has no messaging token");
+            return;
+        }
+        FirebaseMessaging.Send(new FirebaseMessage
+        {
+            To = recieverToken,
+            Priority = highPriority ? "high" : "normal",
+            Data = MessageData,
+            Notification = new FirebaseNotification { Title = title, Body = description, Tag = tag }
+        });
     }
 
 
@@ -137,6 +156,7 @@ public class MessagingManager : MonoBehaviour
 
     public void OnDestroy()
     {
+        FirebaseMessaging.TokenReceived -= OnTokenReceived;
     }
 
     /// <summary>

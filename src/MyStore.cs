@@ -407,15 +407,27 @@ public class MyStore : Store
 		SaveStorage();
 	}
 	
+	/// <summary>
+	/// Asks billing for the product. Only a paid purchase is recorded (the product's stock, which
+	/// IsBought reads, and HasBought); the callback then grants what the pack holds.
+	/// </summary>
 	public void BuyIAPProduct(eStoreId pProduct, Action<bool> callback)
-	{		
-		if (PlayerPrefs.GetInt ("HasBought", 0) == 0)
+	{
+		_storeIAP.BuyProduct(pProduct.ToString(), delegate (bool paid)
 		{
-			PlayerPrefs.SetInt("HasBought", 1);
-		}
+			if (paid)
+			{
+				if (PlayerPrefs.GetInt ("HasBought", 0) == 0)
+				{
+					PlayerPrefs.SetInt("HasBought", 1);
+				}
+				FindProduct(pProduct).stock += 1;
+				SaveStorage();
+			}
 
-		if (callback != null)
-			callback(true);
+			if (callback != null)
+				callback(paid);
+		});
 	}
 	
 	public void BuyAccesory (eBike pCar, eAccesory pAccesory, int pIndex, Action<bool> pCallback)
@@ -553,6 +565,8 @@ public class MyStore : Store
 	public byte[] getByteSave()
 	{
 		StoreInventorySerializer s = GetComponent<StoreInventorySerializer>();
+		// Empty bytes empty the serializer, so what an earlier save or load left in it is not saved again.
+		s.DeserializeFromByteArray(null);
 		
 		foreach (Product p in products )
 		{

@@ -41,7 +41,8 @@ public class PlayerProfileManager
 	/// <summary>
 	/// Opens the challenge lobby with that player. Another player's id is kept for the lobby to
 	/// add as a friend; the local player's own profile just opens the lobby. The picture and the
-	/// bike have no place in the lobby. During a race the lobby opens when the menu loads.
+	/// bike have no place in the lobby. During a race or the start the lobby opens when the menu
+	/// loads; without a Facebook login the id waits for the player to open the lobby.
 	/// </summary>
 	public void ShowPlayerProfile(string user, string pictureUrl, int car)
 	{
@@ -50,11 +51,11 @@ public class PlayerProfileManager
 			Configuration.Instance.AddDynamicLinkId(user);
 		}
 
-		if (!GuiManager.Instance)
+		if (!GuiManager.Instance || !FacebookManagerRTTM.Instance || !FacebookManagerRTTM.Instance.isPlayerLogged)
 		{
 			return;
 		}
-		if (GuiManager.Instance.InGame)
+		if (GuiManager.Instance.InGame || !UnityEngine.Object.FindObjectOfType<MainMenuLoader>())
 		{
 			GuiManager.Instance.FirstGui = "UiChallenge";
 		}

@@ -203,7 +203,7 @@ public class SoundController : MonoBehaviour
 	
 		while (_car == null)
 		{
-			_car = Game.Instance.getOpponentBikeController();
+			_car = Game.Instance.getPlayerBikeController();
 			yield return null;
 		}
 		

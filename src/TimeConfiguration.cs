@@ -8,6 +8,8 @@ public class TimeConfiguration
 
 	public TimeConfiguration ()
 	{		
+		// Made when the game starts, so played time counts from here.
+		_InitGameTime = DateTime.Now;
 	}
 
     public DateTime InitGameTime 

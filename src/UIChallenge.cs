@@ -222,6 +222,7 @@ public class UIChallenge : MonoBehaviour, IUiListener
                         // match it.
                         Configuration.Instance.SetWeatherRaceMode(ghostbike.Weather);
                         Configuration.Instance.SetNightRaceMode(ghostbike.Night);
+                        Configuration.Instance.setGameMode(eGameMode.Race);
                         Configuration.Instance.setRaceMode(eRaceMode.RaceGhostLocal);
                         Main.Instance.GhostBikeManager.SetNoChallenge();
                         // The scene loads only when the searching screen calls back.

@@ -284,8 +284,6 @@ public class UIChallengesController : MonoBehaviour
                 for (int i = 0; i < _ChallengesDataList.Count; i++)
                 {
 
-                    // A challenge with status 4 marks every entry in the list as finished, not
-                    // only the entries that match its players.
                     if (challange.Status != 4)
                     {
                         if (_ChallengesDataList[i].fbid == challange.Player1.PlayerIdCollection.FacebookId)
@@ -304,8 +302,14 @@ public class UIChallengesController : MonoBehaviour
                     }
                     else
                     {
-                        Debug.Log("GetActiveChallengesCallback estado == finished");
-                        _ChallengesDataList[i].state = eChallegeState.finished;
+                        // A finished challenge marks only the entries of its players, and never
+                        // becomes a new entry.
+                        isDefined = true;
+                        if (_ChallengesDataList[i].fbid == challange.Player1.PlayerIdCollection.FacebookId || _ChallengesDataList[i].fbid == challange.Player2.PlayerIdCollection.FacebookId)
+                        {
+                            Debug.Log("GetActiveChallengesCallback estado == finished");
+                            _ChallengesDataList[i].state = eChallegeState.finished;
+                        }
                     }
                 }
 
@@ -473,11 +477,9 @@ public class UIChallengesController : MonoBehaviour
 
                     _ChallengesDataList.Add(CPD);
                 }
-                // The flag is set only inside the loop. If players is null or empty, it is never
-                // set, and the load waits for the timeout.
-                _bxChallengesStatsLoaded = true;
             }
         }
+        _bxChallengesStatsLoaded = true;
     }
 
     void SetStats()
@@ -513,9 +515,7 @@ public class UIChallengesController : MonoBehaviour
 
         _facebookManager.GetUserPicture(_localFBUserId, delegate (Texture2D picture)
         {
-            // Assumes the picture is at least 128x128, because the sprite rectangle is fixed at
-            // that size.
-            _localFBUserAvatar = Sprite.Create(picture, new Rect(0, 0, 128, 128), Vector2.zero);
+            _localFBUserAvatar = picture == null ? null : Sprite.Create(picture, new Rect(0, 0, picture.width, picture.height), Vector2.zero);
         });
     }
 
@@ -759,11 +759,11 @@ public class UIChallengesController : MonoBehaviour
                         // avatar was already set on the other side.
                         if (CHD.oponentBxId == CHD.player2.BxId)
                         {
-                            CHD.player2.AvatarSprite = Sprite.Create(_ChallengesDataList[j].avatar, new Rect(0, 0, 128, 128), Vector2.zero);
+                            CHD.player2.AvatarSprite = Sprite.Create(_ChallengesDataList[j].avatar, new Rect(0, 0, _ChallengesDataList[j].avatar.width, _ChallengesDataList[j].avatar.height), Vector2.zero);
                         }
                         else
                         {
-                            CHD.player1.AvatarSprite = Sprite.Create(_ChallengesDataList[j].avatar, new Rect(0, 0, 128, 128), Vector2.zero);
+                            CHD.player1.AvatarSprite = Sprite.Create(_ChallengesDataList[j].avatar, new Rect(0, 0, _ChallengesDataList[j].avatar.width, _ChallengesDataList[j].avatar.height), Vector2.zero);
                         }
                     }
                 }
@@ -823,38 +823,30 @@ public class UIChallengesController : MonoBehaviour
             {
                 state = 1;
             }
-            else if (a.state == b.state)
-            {
-                state = 0;
-            }
             else
             {
-                switch (a.state)
-                {
-                    case eChallegeState.send:
-                        if (b.state == eChallegeState.play)
-                        {
-                            state = 1;
-                        }
-                        else if (b.state == eChallegeState.sent)
-                        {
-                            state = -1;
-                        }
-                        break;
-                    case eChallegeState.sent:
-                        // Because of the equality test above, a "sent" entry here never matches b,
-                        // so it sorts after every other state.
-                        state = 1;
-                        break;
-                    case eChallegeState.play:
-                        state = -1;
-                        break;
-                    default:
-                        break;
-                }
+                state = SortOrder(a.state).CompareTo(SortOrder(b.state));
             }
             return state;
         });
+    }
+
+    /// <summary>Play first, then send, invite and sent; finished entries last.</summary>
+    private static int SortOrder(eChallegeState state)
+    {
+        switch (state)
+        {
+            case eChallegeState.play:
+                return 0;
+            case eChallegeState.send:
+                return 1;
+            case eChallegeState.invite:
+                return 2;
+            case eChallegeState.sent:
+                return 3;
+            default:
+                return 4;
+        }
     }
 
     public List<ChallengeHistorialData> GetFinishedChallengesUIData()

@@ -18,6 +18,7 @@ public class UIServerChallengeCheck : MonoBehaviour {
 	public void CheckServer(System.Action<bool> callback)
 	{
 		_callback = callback;		
+		_dataLoaded = false;
 		// The timeout coroutine starts before the request so a reply that never arrives still ends
 		// in a popup and a false result.
 		StartCoroutine(iCheckTimeout(Main.Instance.ChallengesWebService.Timeout));
@@ -113,9 +114,10 @@ public class UIServerChallengeCheck : MonoBehaviour {
 				               			Language.LanguageSettings.GetString("txtTimeOutTitle"),
 				               			Language.LanguageSettings.GetString("txtTimeOutDesc"),
 				               			delegate(bool a) {
-							// If the service answers after the timeout popup is shown, the
-							// callback may already be cleared when this runs.
-							_callback(false);
+							// If the service answered after the timeout popup was shown, the
+							// callback is already cleared when this runs.
+							if (_callback != null)
+								_callback(false);
 							_callback = null;
 						});
 				

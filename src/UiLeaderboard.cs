@@ -21,7 +21,7 @@ public class UiLeaderboard : MonoBehaviour {
 
         if (GooglePlayServicesHandler.Instance.Logued){
             // Requests 6 entries; the same request runs after a successful sign-in.
-            GooglePlayServicesHandler.Instance.Achievements.GetLeaderboardDescriptions("YOUR_LEADERBOARD_ID", 6, showLeaderboard);
+            GooglePlayServicesHandler.Instance.Achievements.GetLeaderboardDescriptions(Common.IDLeaderBoard_DistanceKms, 6, showLeaderboard);
         }else{
             GooglePlayServicesHandler.Instance.Login(new LoginDelegate(LoginToGetLeaderBoard));
         }
@@ -30,7 +30,7 @@ public class UiLeaderboard : MonoBehaviour {
 	void LoginToGetLeaderBoard(bool result){
         if (result)
         {
-            GooglePlayServicesHandler.Instance.Achievements.GetLeaderboardDescriptions("YOUR_LEADERBOARD_ID", 6, showLeaderboard);
+            GooglePlayServicesHandler.Instance.Achievements.GetLeaderboardDescriptions(Common.IDLeaderBoard_DistanceKms, 6, showLeaderboard);
         }
         else
         {

@@ -151,8 +151,8 @@ public class UiPushIap : MonoBehaviour
     }
 
     /// <summary>
-    /// Grants what the bought pack holds and marks its product bought, which is what IsBought, and
-    /// the store and push rotation behind it, read.
+    /// Grants what the bought pack holds; MyStore.BuyIAPProduct has already marked its product
+    /// bought.
     /// </summary>
     void GivePack()
     {
@@ -175,9 +175,6 @@ public class UiPushIap : MonoBehaviour
                 MyStore.Instance.GiveCoins(PushiapManager.Instance.GetPackCoins(_pack), eCurrency.coin1);
                 break;
         }
-
-        MyStore.Instance.FindProduct(_pack).stock += 1;
-        MyStore.Instance.SaveStorage();
     }
 
     void onAdRewardedClosed(bool value)

@@ -136,7 +136,7 @@ public class UiRevive : MonoBehaviour
 			_BuyLivesButton.SetActive(value: false);
 			_VideoButton.SetActive(value: false);
 			_timerActive = false;
-			buyCallback(p: true);
+			MyStore.Instance.BuyIAPProduct(eStoreId.Revives, buyCallback);
 			NortaVoController.Instance.ButtonPress("BuyReviveLives");
 		}
 	}

@@ -44,6 +44,12 @@ public class UiStore : MonoBehaviour
 		}
 	}
 
+	private void Start()
+	{
+		_animator = GetComponent<Animator>();
+		GooglePlayServicesHandler.Instance.PlayerStats.GetPlayerStatType(GetPlayerStatTypeCallback);
+	}
+
 	private void Update()
 	{
 		if (Input.GetKeyDown(KeyCode.Escape) && GuiManager.Instance.getIsFrontGui(base.gameObject))
@@ -55,7 +61,7 @@ public class UiStore : MonoBehaviour
 	private void GetPlayerStatTypeCallback(ePlayerStatType type)
 	{
 		_playerStatType = type;
-		createScroll();
+		Refresh();
 	}
 
 	private void createScroll()

@@ -258,7 +258,7 @@ public class UiTest : MonoBehaviour
 
 	public void FacebookInvite()
 	{
-		FacebookManagerRTTM.Instance.SendRequest(_userRequestId, "mensaje de test", delegate(IGraphResult result)
+		FacebookManagerRTTM.Instance.SendRequest("mensaje de test", _userRequestId, delegate(IGraphResult result)
 		{
 		});
 	}
@@ -322,13 +322,13 @@ public class UiTest : MonoBehaviour
 		{
 			Debug.Log("GetUserPicture: " + _userRequestId);
 			_userPicture.gameObject.SetActive(value: true);
-			_userPicture.defaultMaterial.mainTexture = result;
+			_userPicture.sprite = Sprite.Create(result, new Rect(0f, 0f, result.width, result.height), new Vector2(0.5f, 0.5f));
 		});
 	}
 
 	public void SetIDGhostFileP()
 	{
-		if (_idfile < UnityEngine.Object.FindObjectOfType<GhostBikeFilesList>().GetFileCount())
+		if (_idfile < UnityEngine.Object.FindObjectOfType<GhostBikeFilesList>().GetFileCount() - 1)
 		{
 			_idfile = PlayerPrefs.GetInt("ghostfile_id", 0);
 			_idfile++;

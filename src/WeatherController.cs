@@ -459,9 +459,7 @@ public class WeatherController : MonoBehaviour
         _Rain.SetActive(false);
         _Tstorm.SetActive(false);
         _Snow.SetActive(false);
-        // The fog particle root is switched off here too, yet its child systems are still
-        // collected below for frame rate reduction.
-        _Fog.SetActive(false);
+        _Fog.SetActive(true);
 
         if (_night)
         {

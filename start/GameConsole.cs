@@ -19,6 +19,12 @@ public class GameConsole
 
     public static void Print(LogType type, string text)
     {
+        if (type == LogType.Exception)
+        {
+            // The exception and where the game threw it; the engine's own frames add nothing.
+            string[] lines = text.Split('\n');
+            text = lines[0] + (lines.Length > 1 ? " " + lines[1].Trim() : "");
+        }
         Console.Out.WriteLine((type == LogType.Log ? "" : type + ": ") + text);
     }
 
@@ -73,14 +79,22 @@ public class GameConsole
     {
         int dot = target.LastIndexOf('.');
         if (dot <= 0) { _out.WriteLine("tap: Type.Method expected"); return; }
-        string typeName = target.Substring(0, dot), methodName = target.Substring(dot + 1);
-        Component front = Front(typeName);
+        string typeName = target.Substring(0, dot), methodName = target.Substring(dot + 1), named = null;
+        int bracket = typeName.IndexOf('[');
+        if (bracket > 0 && typeName.EndsWith("]"))
+        {
+            named = typeName.Substring(bracket + 1, typeName.Length - bracket - 2);
+            typeName = typeName.Substring(0, bracket);
+        }
+        Component front = Front(typeName, named);
         if (front == null) { _out.WriteLine("tap: no active " + typeName); return; }
         foreach (MethodInfo m in front.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public))
         {
             ParameterInfo[] p = m.GetParameters();
             if (m.Name != methodName || p.Length != (arg == null ? 0 : 1)) continue;
-            object[] values = arg == null ? null : new[] { Convert(arg, p[0].ParameterType) };
+            object[] values;
+            try { values = arg == null ? null : new[] { Convert(arg, p[0].ParameterType, front) }; }
+            catch (Exception e) { _out.WriteLine("tap: " + arg + " is no " + p[0].ParameterType.Name + " (" + e.Message + ")"); return; }
             try { m.Invoke(front, values); }
             catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
             Host.Frame();
@@ -89,9 +103,17 @@ public class GameConsole
         _out.WriteLine("tap: " + typeName + " has no public " + methodName + (arg == null ? "()" : "(arg)"));
     }
 
-    static object Convert(string arg, Type type)
+    /// <summary>The argument a button passes: a value, or an object of the screen named by arg.</summary>
+    static object Convert(string arg, Type type, Component front)
     {
         if (type == typeof(string)) return arg;
+        if (typeof(Component).IsAssignableFrom(type) || type == typeof(GameObject))
+        {
+            Transform screen = GuiOf(front.transform) ?? front.transform;
+            foreach (Transform t in screen.GetComponentsInChildren<Transform>())
+                if (t.name == arg) return type == typeof(GameObject) ? (object)t.gameObject : t.GetComponent(type) ?? throw new ArgumentException("no " + type.Name + " on " + arg);
+            throw new ArgumentException("no object " + arg + " on the screen");
+        }
         if (type == typeof(int)) return int.Parse(arg, CultureInfo.InvariantCulture);
         if (type == typeof(float)) return float.Parse(arg, CultureInfo.InvariantCulture);
         if (type == typeof(bool)) return bool.Parse(arg);
@@ -99,19 +121,26 @@ public class GameConsole
         return System.Convert.ChangeType(arg, type, CultureInfo.InvariantCulture);
     }
 
-    /// <summary>The active component of that type name on the front screen (lowest z), else the first found.</summary>
-    public static Component Front(string typeName)
+    /// <summary>The active component of that type name on the front screen (lowest z), else the first found;
+    /// with a name, only one on an object of that name or under it.</summary>
+    public static Component Front(string typeName, string named = null)
     {
         Component best = null;
         float bestZ = float.MaxValue;
         foreach (Component c in UnityEngine.Object.FindObjectsOfType<Component>())
         {
-            if (c.GetType().Name != typeName) continue;
+            if (c.GetType().Name != typeName || named != null && !Named(c.transform, named)) continue;
             Transform gui = GuiOf(c.transform);
             float z = gui != null ? gui.position.z : float.MaxValue - 1f;
             if (best == null || z < bestZ) { best = c; bestZ = z; }
         }
         return best;
+    }
+
+    static bool Named(Transform t, string name)
+    {
+        for (; t != null; t = t.parent) if (t.name == name) return true;
+        return false;
     }
 
     static Transform GuiOf(Transform t)

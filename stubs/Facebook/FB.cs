@@ -6,10 +6,24 @@ using UnityEngine;
 
 namespace Facebook.Unity
 {
+	public delegate void InitDelegate();
+
+	public delegate void HideUnityDelegate(bool isUnityShown);
+
 	public static class FB
 	{
 		static FacebookAccount s_account;
 		static int s_lastObjectNumber;
+
+		/// <summary>Nothing to load here: the SDK is ready at once. No session survives a restart, so the game logs in again.</summary>
+		public static void Init(InitDelegate onInitComplete = null, HideUnityDelegate onHideUnity = null)
+		{
+			Debug.Log("Facebook: initialized");
+			if (onInitComplete != null)
+			{
+				onInitComplete();
+			}
+		}
 
 		public static bool IsLoggedIn
 		{

@@ -123,6 +123,17 @@ namespace GooglePlayGames
 			}
 		}
 
+		/// <summary>The state of a reported achievement (unlocked once reported at 100%); null when signed out or never reported.</summary>
+		public Achievement GetAchievement(string achId)
+		{
+			if (!mLocalUser.authenticated)
+			{
+				return null;
+			}
+			AchievementState achievement = PlayGamesStore.LoadState().Achievements.Find(a => a.Id == achId);
+			return achievement == null ? null : new Achievement { Id = achievement.Id, IsUnlocked = achievement.Unlocked };
+		}
+
 		/// <summary>Keeps the signed-in player's best score on that leaderboard. False when signed out.</summary>
 		public void ReportScore(long score, string board, Action<bool> callback)
 		{

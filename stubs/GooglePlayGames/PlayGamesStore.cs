@@ -1,4 +1,4 @@
-// Stand-in for the Google Play Games services backend: the account settings (playgames.json) and what was reported or saved (playgames_state.json), both in the data folder.
+// Stand-in for the Google Play Games services backend: the account settings (playgames.json, in the data folder) and what was reported or saved (playgames_state.json, in the data folder or the account's cloudFolder).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -37,9 +37,24 @@ namespace GooglePlayGames
 			}
 		}
 
+		/// <summary>
+		/// The folder of playgames_state.json, the part the Play Games servers keep: "cloudFolder" of
+		/// playgames.json (relative to the data folder) when given, so data folders naming the same
+		/// folder are devices of one account; else the data folder itself.
+		/// </summary>
+		static string StateFolder()
+		{
+			PlayGamesSettings settings = LoadSettings();
+			if (settings == null || string.IsNullOrEmpty(settings.CloudFolder))
+			{
+				return Application.persistentDataPath;
+			}
+			return Path.GetFullPath(Path.Combine(Application.persistentDataPath, settings.CloudFolder));
+		}
+
 		public static PlayGamesState LoadState()
 		{
-			string path = Path.Combine(Application.persistentDataPath, StateFileName);
+			string path = Path.Combine(StateFolder(), StateFileName);
 			PlayGamesState state = null;
 			if (File.Exists(path))
 			{
@@ -61,12 +76,13 @@ namespace GooglePlayGames
 
 		public static void SaveState(PlayGamesState state)
 		{
-			Directory.CreateDirectory(Application.persistentDataPath);
-			File.WriteAllText(Path.Combine(Application.persistentDataPath, StateFileName), JsonSerializer.Serialize(state, s_options));
+			string folder = StateFolder();
+			Directory.CreateDirectory(folder);
+			File.WriteAllText(Path.Combine(folder, StateFileName), JsonSerializer.Serialize(state, s_options));
 		}
 	}
 
-	/// <summary>playgames.json: {"signedIn": true, "userName": "Ann", "id": "g1001", "stats": {...}, "achievementPoints": {"id": 10}}.</summary>
+	/// <summary>playgames.json: {"signedIn": true, "userName": "Ann", "id": "g1001", "stats": {...}, "achievementPoints": {"id": 10}, "cloudFolder": "../cloud-ann"}.</summary>
 	internal sealed class PlayGamesSettings
 	{
 		public bool SignedIn { get; set; }
@@ -74,6 +90,8 @@ namespace GooglePlayGames
 		public string Id { get; set; }
 		public PlayerStatsSettings Stats { get; set; }
 		public Dictionary<string, int> AchievementPoints { get; set; }
+		/// <summary>Where the account's saved games, achievements and scores are kept; see StateFolder.</summary>
+		public string CloudFolder { get; set; }
 	}
 
 	/// <summary>The player stats Play Games would compute; an absent value is unset (-1).</summary>

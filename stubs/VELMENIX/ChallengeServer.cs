@@ -155,21 +155,26 @@ namespace VELMENIX.Communication
         }
 
         /// <summary>
-        /// Up to count players other than the session player, in the order they joined. `from` is
-        /// the game's remote setting, opaque to this server.
+        /// Up to count players other than the session player and its friends, in the order they
+        /// joined. `from` is the game's remote setting, opaque to this server.
         /// </summary>
         public List<Player> GetRandomPlayerList(int from, int count)
         {
             return Session(state =>
             {
                 List<Player> players = new List<Player>();
+                List<string> friends;
+                if (!state.Friends.TryGetValue(_sessionPlayerId, out friends))
+                {
+                    friends = new List<string>();
+                }
                 foreach (Player player in state.Players)
                 {
                     if (players.Count >= count)
                     {
                         break;
                     }
-                    if (player.PlayerId != _sessionPlayerId)
+                    if (player.PlayerId != _sessionPlayerId && !friends.Contains(player.PlayerId))
                     {
                         players.Add(player);
                     }
@@ -304,7 +309,10 @@ namespace VELMENIX.Communication
             });
         }
 
-        /// <summary>Marks the result of a finished challenge as seen by both players.</summary>
+        /// <summary>
+        /// Marks the result of a finished challenge as seen by both players. A result already
+        /// acknowledged is refused, so its reward is claimed once.
+        /// </summary>
         public bool AcknowledgeChallengeResult(Challenge challenge)
         {
             if (challenge == null || _sessionPlayerId == null)
@@ -314,7 +322,7 @@ namespace VELMENIX.Communication
             return Update(state =>
             {
                 StoredChallenge stored = state.FindChallenge(challenge.ChallengeId);
-                if (stored == null || stored.Status != Challenge.StatusFinished
+                if (stored == null || stored.Status != Challenge.StatusFinished || stored.Player1Acknowledged
                     || (stored.Player1Id != _sessionPlayerId && stored.Player2Id != _sessionPlayerId))
                 {
                     return false;

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's bridge to the Android device (AndroidJavaObject/Class).
-// A call it does not know answers null or default; the notification plugin's calls are kept and logged.
+// A call it does not know answers null or default; the notification plugin's calls are kept and logged, and so are the analytics plugins' calls.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -15,6 +15,19 @@ namespace UnityEngine
         /// <summary>Extras of the launching intent; read from device.json {"extras": {...}} in the data folder when absent.</summary>
         public static Dictionary<string, string> Extras;
         public static bool NotificationsServiceActive = true;
+        /// <summary>The analytics plugins' classes (the game's behaviour analytics and the IxviRo event, screen and dimension senders).</summary>
+        public static readonly string[] AnalyticsClasses = { "com.bridadex.JPBXAnalytics", "com.bridadex.IxviRo" };
+        /// <summary>Every call to an analytics plugin, "method(args)", in order.</summary>
+        public static readonly List<string> AnalyticsCalls = new List<string>();
+
+        /// <summary>A device as a new install finds it.</summary>
+        public static void Reset()
+        {
+            Notifications.Clear();
+            AnalyticsCalls.Clear();
+            Extras = null;
+            NotificationsServiceActive = true;
+        }
 
         internal static string Extra(string key)
         {
@@ -84,6 +97,14 @@ namespace UnityEngine
                     return null;
                 case "getNotificationsList":
                     return string.Join(",", AndroidDevice.Notifications.Keys);
+                case "getInstance":
+                    return new AndroidJavaObject(_className);
+            }
+            if (Array.IndexOf(AndroidDevice.AnalyticsClasses, _className) >= 0)
+            {
+                string call = method + "(" + string.Join(", ", args) + ")";
+                AndroidDevice.AnalyticsCalls.Add(call);
+                Debug.Log("Device " + _className + ": " + call);
             }
             return null;
         }

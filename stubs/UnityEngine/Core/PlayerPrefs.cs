@@ -15,9 +15,8 @@ namespace UnityEngine
         }
 
         static Store s_store;
+        static string s_file;
         static bool s_dirty;
-
-        static string FilePath { get { return Path.Combine(Application.persistentDataPath, "PlayerPrefs.json"); } }
 
         static Store Data
         {
@@ -25,7 +24,8 @@ namespace UnityEngine
             {
                 if (s_store == null)
                 {
-                    s_store = File.Exists(FilePath) ? JsonSerializer.Deserialize<Store>(File.ReadAllText(FilePath)) : new Store();
+                    s_file = Path.Combine(Application.persistentDataPath, "PlayerPrefs.json");
+                    s_store = File.Exists(s_file) ? JsonSerializer.Deserialize<Store>(File.ReadAllText(s_file)) : new Store();
                 }
                 return s_store;
             }
@@ -54,7 +54,7 @@ namespace UnityEngine
         {
             if (!s_dirty || s_store == null) return;
             s_dirty = false;
-            File.WriteAllText(FilePath, JsonSerializer.Serialize(s_store, new JsonSerializerOptions { WriteIndented = true }));
+            File.WriteAllText(s_file, JsonSerializer.Serialize(s_store, new JsonSerializerOptions { WriteIndented = true }));
         }
 
         /// <summary>Forgets what is in memory, so the next read loads the data folder's file.</summary>

@@ -63,6 +63,13 @@ namespace UnityEngine
 
         internal static void Step(float dt)
         {
+            // A wheel's motor torque pushes its body forward by torque / radius, without tyre grip.
+            foreach (WheelCollider wheel in Object.FindObjectsOfType<WheelCollider>())
+            {
+                Rigidbody driven = wheel.attachedRigidbody;
+                if (wheel.IsLive && driven != null && !driven.isKinematic && wheel.motorTorque != 0f && wheel.radius > 0f && driven.mass > 0f)
+                    driven.velocity = driven.velocity + wheel.transform.forward * (wheel.motorTorque / wheel.radius / driven.mass * dt);
+            }
             foreach (Rigidbody body in Object.FindObjectsOfType<Rigidbody>())
             {
                 if (body != null)

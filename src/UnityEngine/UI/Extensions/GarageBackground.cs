@@ -19,6 +19,8 @@ namespace UnityEngine.UI.Extensions
 
 		private Vector3 _positionToMove = Vector3.zero;
 
+		private Coroutine _move;
+
 		private void Start()
 		{
 			_franjas.transform.position = _positions[0].transform.position;
@@ -33,9 +35,9 @@ namespace UnityEngine.UI.Extensions
 			if (_actualPosition < 3)
 			{
 				_actualPosition++;
-				StopCoroutine(moveTo());
+				if (_move != null) StopCoroutine(_move);
 				_positionToMove = _positions[_actualPosition].transform.position;
-				StartCoroutine(moveTo());
+				_move = StartCoroutine(moveTo());
 			}
 		}
 
@@ -44,9 +46,9 @@ namespace UnityEngine.UI.Extensions
 			if (_actualPosition > 0)
 			{
 				_actualPosition--;
-				StopCoroutine(moveTo());
+				if (_move != null) StopCoroutine(_move);
 				_positionToMove = _positions[_actualPosition].transform.position;
-				StartCoroutine(moveTo());
+				_move = StartCoroutine(moveTo());
 			}
 		}
 

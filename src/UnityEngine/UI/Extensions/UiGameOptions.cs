@@ -638,10 +638,8 @@ namespace UnityEngine.UI.Extensions
                 }
                 else
                 {
-                    // This runs the restart at once and also registers it with BxWrapper.OnLose,
-                    // so if OnLose later invokes the callback, restart can be reached twice.
+                    // The restart runs when the lose ad closes.
                     BxWrapper.Instance.OnLose(this.goRestartCallback);
-                    this.goRestartCallback();
                 }
 
                 NortaVoController.Instance.ButtonPress("goRestart");
@@ -682,10 +680,8 @@ namespace UnityEngine.UI.Extensions
             }
             else
             {
-                // Same pattern as restart: goMenuCallback runs now and is also handed to
-                // BxWrapper.OnLose, which may call it again.
+                // Same pattern as restart: goMenuCallback runs when the lose ad closes.
                 BxWrapper.Instance.OnLose(this.goMenuCallback);
-                this.goMenuCallback();
             }
 
             NortaVoController.Instance.ButtonPress("goMenu");

@@ -457,7 +457,6 @@ namespace UnityEngine.UI.Extensions
                 else
                 {
                     BxWrapper.Instance.OnLose(goRestarCallback);
-                    goRestarCallback();
                 }
 
                 NortaVoController.Instance.ButtonPress("GoRestart");
@@ -530,7 +529,6 @@ namespace UnityEngine.UI.Extensions
                 else
                 {
                     BxWrapper.Instance.OnLose(goMainMenuCallback);
-                    goMainMenuCallback();
                 }
 
                 NortaVoController.Instance.ButtonPress("GoMainMenu");

@@ -1,0 +1,370 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Language;
+using UnityEngine;
+using VELMENIX.ChallangeMatchmaking.Model;
+using VELMENIX.Communication;
+using Xunit;
+
+/// <summary>
+/// Players on one challenge server: each has a data folder with its Facebook account, and the app
+/// is started on one of them at a time.
+/// </summary>
+static class ChallengePlayers
+{
+    static GameConsole s_console;
+    static StringWriter s_out;
+
+    /// <summary>A new server folder for the players made after it.</summary>
+    public static string NewServer()
+    {
+        World.Restart();
+        string server = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(server);
+        Environment.SetEnvironmentVariable("GAME_SERVER", server);
+        return server;
+    }
+
+    /// <summary>A device signed in to Facebook as id/name, with these friends ("id:name").</summary>
+    public static string NewPlayer(string id, string name, params string[] friends)
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(dir);
+        List<string> list = new List<string>();
+        foreach (string friend in friends)
+        {
+            string[] parts = friend.Split(':');
+            list.Add("{\"id\": \"" + parts[0] + "\", \"name\": \"" + parts[1] + "\"}");
+        }
+        File.WriteAllText(Path.Combine(dir, "facebook.json"), "{\"id\": \"" + id + "\", \"name\": \"" + name + "\", \"friends\": [" + string.Join(", ", list) + "]}");
+        return dir;
+    }
+
+    /// <summary>Closes the app on the device in use and starts it on this one, to the main menu, past the first-run tutorial.</summary>
+    public static void Boot(string device)
+    {
+        Use(device);
+        World.Boot();
+        s_out = new StringWriter();
+        s_console = new GameConsole(new StringReader(string.Empty), s_out);
+        Assert.True(Host.RunUntil(() => OnShow("UiPlay"), 30f), "the boot reaches the main menu: " + string.Join("\n", Host.Exceptions));
+        Configuration.Instance.SetTutorialState(MenuTutorial.eTutorialState.finished);
+        Configuration.Instance.SetTutorialControlsShowed();
+    }
+
+    /// <summary>The app closed on the device in use and the data folder switched, with nothing started.</summary>
+    public static void Use(string device)
+    {
+        PlayerPrefs.Save();
+        World.Restart();
+        Environment.SetEnvironmentVariable("GAME_DATA", device);
+    }
+
+    /// <summary>Runs console commands; a tap that finds nothing to press, or that throws, fails the test.</summary>
+    public static void Do(params string[] lines)
+    {
+        foreach (string line in lines)
+        {
+            string thrown = null;
+            Action<LogType, string> log = (type, text) => { if (type == LogType.Exception && thrown == null) thrown = text; };
+            Host.LogReceived += log;
+            s_console.Execute(line);
+            Host.LogReceived -= log;
+            Assert.True(s_out.ToString().Length == 0, line + ": " + s_out);
+            Assert.True(thrown == null, line + ": " + thrown);
+        }
+    }
+
+    public static bool OnShow(string gui)
+    {
+        foreach (GameObject g in GameObject.FindGameObjectsWithTag("Gui")) if (g.name == gui) return true;
+        return false;
+    }
+
+    public static string Screen(string gui)
+    {
+        foreach (string line in GameConsole.Screens().Split('\n'))
+            if (line.StartsWith("[" + gui + "]")) return line.Trim();
+        return null;
+    }
+
+    /// <summary>From the main menu: the garage, the mode selection, the challenge mode and Play; answers the loaded lobby.</summary>
+    public static UIChallenge OpenLobby()
+    {
+        Do("tap GuiManager.ChangeGui UiMotoSelection", "wait 1", "tap UiMotoSelection.goNext", "wait 1");
+        Assert.True(OnShow("UiModeSelectionV2"), GameConsole.Screens());
+        Do("tap UiModeSelection.goChallenge", "wait 0.2", "tap UiModeSelection.goPlay");
+        return WaitLobby();
+    }
+
+    public static UIChallenge WaitLobby()
+    {
+        Assert.True(Host.RunUntil(() => Rows() != null && !OnShow("UiLoading"), 30f), GameConsole.Screens() + string.Join("\n", Host.Exceptions));
+        if (OnShow("UiGenericPopUp")) Do("tap UIGenericPopUp.Accept", "wait 0.2");
+        return UnityEngine.Object.FindObjectOfType<UIChallenge>();
+    }
+
+    /// <summary>The lobby's rows, in the order shown; null while it loads.</summary>
+    public static List<ChallengePlayerData> Rows()
+    {
+        UIChallenge lobby = UnityEngine.Object.FindObjectOfType<UIChallenge>();
+        return lobby == null ? null : (List<ChallengePlayerData>)Inspector.Get(lobby, "_playerList");
+    }
+
+    public static ChallengePlayerData Row(string name)
+    {
+        return Rows().Find(r => r.name == name);
+    }
+
+    public static float Coins { get { return MyStore.Instance.FindCurrency(eCurrency.coin1).stock; } }
+
+    /// <summary>The server as the player of that Facebook id sees it (the current data folder must be set).</summary>
+    public static ChallengeServer ServerAs(string facebookId)
+    {
+        ChallengeServer server = new ChallengeServer();
+        Assert.True(server.Authenticate(facebookId));
+        return server;
+    }
+
+    public static string CustomData(eBike p1Bike, float p1Time, eBike p2Bike = eBike.Vespa, float p2Time = 0f)
+    {
+        return new ChallengeCustomDataSerializer().Serialize(new ChallengeCustomData { p1_bike = p1Bike, p1_time = p1Time, p2_bike = p2Bike, p2_time = p2Time, match_version = 1f });
+    }
+}
+
+public class ChallengeTests
+{
+    const string Ann = "1001:Ann", Bob = "1002:Bob";
+
+    // ---- jobs -------------------------------------------------------------------------------
+
+    [Fact]
+    public void Lobby_ListsTheFacebookFriends_WithTheirServerRecord_AndSignsThePlayerIn()
+    {
+        ChallengePlayers.NewServer();
+        string a = ChallengePlayers.NewPlayer("1001", "Ann", Bob);
+        string b = ChallengePlayers.NewPlayer("1002", "Bob", Ann);
+
+        ChallengePlayers.Boot(b);
+        Assert.False(FacebookManagerRTTM.Instance.isPlayerLogged);
+        ChallengePlayers.OpenLobby();
+        Assert.True(FacebookManagerRTTM.Instance.isPlayerLogged);
+        Assert.Equal("Bob", Configuration.Instance.GetPlayerName());
+
+        ChallengePlayers.Boot(a);
+        ChallengePlayers.OpenLobby();
+        ChallengePlayerData bob = Assert.Single(ChallengePlayers.Rows());
+        Assert.Equal("1002", bob.fbid);
+        Assert.Equal(eChallegeState.send, bob.state);
+        Assert.False(bob.isRandomPlayer);
+        Assert.Contains("Bob", ChallengePlayers.Screen("UiChallenge"));
+        // The 240-pixel picture is shown whole.
+        Assert.Equal(240, bob.avatar.width);
+        Assert.Empty(Host.Exceptions);
+
+        // The next start is signed in already, and the server holds this device's messaging token.
+        ChallengePlayers.Boot(a);
+        Assert.True(FacebookManagerRTTM.Instance.isPlayerLogged);
+        string token = PlayerPrefs.GetString("FirebaseToken");
+        Assert.StartsWith("token-", token);
+        Assert.Equal(token, ChallengePlayers.ServerAs("1001").GetPlayerByFacebookId("1001").PlayerIdCollection.Ids["firebase_messaging_token"]);
+    }
+
+    [Fact]
+    public void History_ClaimsTheRewardOfAWonChallenge_Once()
+    {
+        ChallengePlayers.NewServer();
+        string a = ChallengePlayers.NewPlayer("1001", "Ann", Bob);
+        string b = ChallengePlayers.NewPlayer("1002", "Bob", Ann);
+        ChallengePlayers.Boot(b);
+        ChallengePlayers.OpenLobby();
+        ChallengePlayers.Boot(a);
+        ChallengePlayers.OpenLobby();
+
+        // Ann's run of 60 s, which Bob raced in 70 s.
+        Challenge sent = ChallengePlayers.ServerAs("1001").StartChallenge("1002", ChallengePlayers.CustomData(eBike.Vespa, 60f), "run");
+        sent.CustomData = ChallengePlayers.CustomData(eBike.Vespa, 60f, eBike.Vespa, 70f);
+        Assert.True(ChallengePlayers.ServerAs("1002").FinishChallenge(sent, false));
+
+        ChallengePlayers.Boot(a);
+        float coins = ChallengePlayers.Coins;
+        UIChallenge lobby = ChallengePlayers.OpenLobby();
+        Assert.Equal("1", ((UnityEngine.UI.Text)Inspector.Get(lobby, "_countText")).text);
+        ChallengePlayers.Do("tap UIChallenge.GoHistorial", "wait 0.5");
+        ButtonChallengeHistorial item = (ButtonChallengeHistorial)GameConsole.Front("ButtonChallengeHistorial");
+        Assert.True(((GameObject)Inspector.Get(item, "_buttonClaim")).activeSelf);
+        Assert.Contains("Bob", ChallengePlayers.Screen("UiChallengeHistorial"));
+
+        ChallengePlayers.Do("tap ButtonChallengeHistorial.ClaimOnClick", "wait 0.5");
+        float reward = ChallengePlayers.Coins - coins;
+        Assert.True(reward > 0);
+        Assert.False(((GameObject)Inspector.Get(item, "_buttonClaim")).activeSelf);
+        Assert.True(((GameObject)Inspector.Get(item, "_buttonShare")).activeSelf);
+        // A second claim is refused by the server and pays nothing.
+        ChallengePlayers.Do("tap ButtonChallengeHistorial.ClaimOnClick", "wait 0.5");
+        Assert.Equal(coins + reward, ChallengePlayers.Coins);
+
+        // On the next visit the result is there, with nothing more to claim.
+        ChallengePlayers.Boot(a);
+        Assert.Equal(coins + reward, ChallengePlayers.Coins);
+        lobby = ChallengePlayers.OpenLobby();
+        Assert.False(((GameObject)Inspector.Get(lobby, "_countContainer")).activeSelf);
+        ChallengePlayers.Do("tap UIChallenge.GoHistorial", "wait 0.5");
+        item = (ButtonChallengeHistorial)GameConsole.Front("ButtonChallengeHistorial");
+        Assert.False(((GameObject)Inspector.Get(item, "_buttonClaim")).activeSelf);
+        Assert.True(((GameObject)Inspector.Get(item, "_buttonShare")).activeSelf);
+    }
+
+    [Fact]
+    public void Invite_TheLinkAnnSharesMakesHerAFriendInTheLobbyOfWhoOpensIt()
+    {
+        ChallengePlayers.NewServer();
+        string a = ChallengePlayers.NewPlayer("1001", "Ann");
+        string c = ChallengePlayers.NewPlayer("1003", "Cid");
+        ChallengePlayers.Boot(a);
+        ChallengePlayers.OpenLobby();
+        List<string> logged = new List<string>();
+        Action<LogType, string> log = (type, text) => logged.Add(text);
+        Host.LogReceived += log;
+        ChallengePlayers.Do("tap UIChallenge.GoInvite");
+        Host.LogReceived -= log;
+        string shared = logged.Find(l => l.StartsWith("Facebook: Ann (1001) would share link "));
+        Assert.NotNull(shared);
+        string link = shared.Substring("Facebook: Ann (1001) would share link ".Length).Split(' ')[0];
+
+        // Cid opens the app by the link, before he has signed in to Facebook.
+        ChallengePlayers.Use(c);
+        File.WriteAllText(Path.Combine(c, "firebase.json"), "{\"link\": \"" + link + "\"}");
+        ChallengePlayers.Boot(c);
+        Assert.True(Configuration.Instance.OpenFromDynamicLink);
+        ChallengePlayers.OpenLobby();
+        ChallengePlayerData ann = ChallengePlayers.Row("Ann");
+        Assert.NotNull(ann);
+        Assert.True(ann.newBxFriend);
+        Assert.False(ann.isRandomPlayer);
+        Assert.Equal(eChallegeState.send, ann.state);
+        Assert.Equal(string.Empty, PlayerPrefs.GetString("dynamiclink_ids"));
+        Assert.Empty(Host.Exceptions);
+
+        // Both are friends on the server: Cid is in Ann's lobby too.
+        ChallengePlayers.Boot(a);
+        ChallengePlayers.OpenLobby();
+        Assert.Equal(eChallegeState.send, ChallengePlayers.Row("Cid").state);
+        Assert.False(ChallengePlayers.Row("Cid").isRandomPlayer);
+    }
+
+    [Fact]
+    public void ServerRefusing_TheLobbyShowsTheServerPopup_AndGoesBack()
+    {
+        string server = ChallengePlayers.NewServer();
+        string a = ChallengePlayers.NewPlayer("1001", "Ann", Bob);
+        File.WriteAllText(Path.Combine(server, "server.json"), "{\"refuse\": true}");
+        ChallengePlayers.Boot(a);
+        ChallengePlayers.Do("tap GuiManager.ChangeGui UiMotoSelection", "wait 1", "tap UiMotoSelection.goNext", "wait 1",
+            "tap UiModeSelection.goChallenge", "wait 0.2", "tap UiModeSelection.goPlay", "wait 2");
+        Assert.True(ChallengePlayers.OnShow("UiChallenge"));
+        // The lobby's first-visit tutorial is in front.
+        ChallengePlayers.Do("tap UIGenericPopUp.Accept", "wait 0.2");
+        Assert.Equal("[UiGenericPopUp] " + LanguageSettings.GetString("txtServerErrorTitle") + " | " + LanguageSettings.GetString("txtServerErrorDesc"),
+            ChallengePlayers.Screen("UiGenericPopUp"));
+        ChallengePlayers.Do("tap UIGenericPopUp.Accept", "wait 2");
+        Assert.False(ChallengePlayers.OnShow("UiChallenge"));
+        Assert.True(ChallengePlayers.OnShow("UiModeSelectionV2"));
+        Assert.Empty(Host.Exceptions);
+    }
+
+    // ---- rules ------------------------------------------------------------------------------
+
+    [Fact]
+    public void Rows_TakeTheirStateFromTheChallenges_AndSortPlaySendSent()
+    {
+        ChallengePlayers.NewServer();
+        string a = ChallengePlayers.NewPlayer("1001", "Ann", Bob, "1003:Cid", "1004:Dan");
+        ChallengePlayers.Use(a);
+        foreach (string id in new[] { "1002", "1003", "1004" })
+        {
+            ChallengePlayers.ServerAs(id);
+        }
+        // Ann challenged Dan; Cid challenged Ann.
+        ChallengePlayers.ServerAs("1001").StartChallenge("1004", ChallengePlayers.CustomData(eBike.Vespa, 60f), "run");
+        ChallengePlayers.ServerAs("1003").StartChallenge("1001", ChallengePlayers.CustomData(eBike.YamahaR1, 55f), "run");
+
+        ChallengePlayers.Boot(a);
+        ChallengePlayers.OpenLobby();
+        List<ChallengePlayerData> rows = ChallengePlayers.Rows();
+        Assert.Equal(new[] { "Cid", "Bob", "Dan" }, rows.ConvertAll(r => r.name).ToArray());
+        Assert.Equal(new[] { eChallegeState.play, eChallegeState.send, eChallegeState.sent }, rows.ConvertAll(r => r.state).ToArray());
+        Assert.Equal(eBike.YamahaR1, rows[0].bike);
+        Assert.NotNull(rows[0].challenge);
+    }
+
+    [Fact]
+    public void Sort_GivesOneOrderWhateverTheOrderRowsCameIn()
+    {
+        World.NewDevice();
+        GameObject go = new GameObject("lobby");
+        UIChallengesController controller = go.AddComponent<UIChallengesController>();
+        eChallegeState[] states = { eChallegeState.finished, eChallegeState.sent, eChallegeState.play, eChallegeState.send, eChallegeState.finished, eChallegeState.play };
+        string expected = null;
+        for (int shift = 0; shift < states.Length; shift++)
+        {
+            List<ChallengePlayerData> rows = new List<ChallengePlayerData>();
+            for (int i = 0; i < states.Length; i++)
+            {
+                int k = (i + shift) % states.Length;
+                rows.Add(new ChallengePlayerData { name = k.ToString(), state = states[k], isRandomPlayer = k == 1, newBxFriend = k == 3 });
+            }
+            Inspector.Set(controller, "_ChallengesDataList", rows);
+            typeof(UIChallengesController).GetMethod("DataSort", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(controller, null);
+            string order = string.Join(",", rows.ConvertAll(r => r.state + (r.isRandomPlayer ? "/random" : "") + (r.newBxFriend ? "/new" : "")));
+            if (expected == null) expected = order;
+            Assert.Equal(expected, order);
+        }
+        Assert.Equal("send/new,play,play,finished,finished,sent/random", expected);
+    }
+
+    [Fact]
+    public void CustomData_RoundTrips_AndTheReceiversPartReadsZeroBeforeHeRaces()
+    {
+        ChallengeCustomDataSerializer serializer = new ChallengeCustomDataSerializer();
+        ChallengeCustomData data = new ChallengeCustomData { p1_bike = eBike.KTMDakar, p1_time = 61.25f, p2_bike = eBike.YamahaR1, p2_time = 58.5f, match_version = 1f };
+        ChallengeCustomData back = serializer.Deserialize(serializer.Serialize(data));
+        Assert.Equal(eBike.KTMDakar, back.p1_bike);
+        Assert.Equal(61.25f, back.p1_time);
+        Assert.Equal(eBike.YamahaR1, back.p2_bike);
+        Assert.Equal(58.5f, back.p2_time);
+        Assert.Equal(1f, back.match_version);
+
+        ChallengeCustomData sent = serializer.Deserialize("{\"p1_bike\": " + (int)eBike.Vespa + ", \"p1_time\": 70.5, \"match_version\": 1}");
+        Assert.Equal(eBike.Vespa, sent.p1_bike);
+        Assert.Equal(70.5f, sent.p1_time);
+        Assert.Equal(0f, sent.p2_time);
+        Assert.Equal(0f, serializer.Deserialize(string.Empty).p1_time);
+    }
+
+    [Fact]
+    public void Claim_TheServerRefusing_PaysNothing_AndTheButtonComesBack()
+    {
+        ChallengePlayers.NewServer();
+        string a = ChallengePlayers.NewPlayer("1001", "Ann", Bob);
+        string b = ChallengePlayers.NewPlayer("1002", "Bob", Ann);
+        ChallengePlayers.Boot(b);
+        ChallengePlayers.OpenLobby();
+        ChallengePlayers.Use(a);
+        Challenge sent = ChallengePlayers.ServerAs("1001").StartChallenge("1002", ChallengePlayers.CustomData(eBike.Vespa, 60f), "run");
+        sent.CustomData = ChallengePlayers.CustomData(eBike.Vespa, 60f, eBike.Vespa, 0f);
+        Assert.True(ChallengePlayers.ServerAs("1002").FinishChallenge(sent, false));
+
+        ChallengePlayers.Boot(a);
+        float coins = ChallengePlayers.Coins;
+        ChallengePlayers.OpenLobby();
+        ChallengePlayers.Do("tap UIChallenge.GoHistorial", "wait 0.5");
+        ButtonChallengeHistorial item = (ButtonChallengeHistorial)GameConsole.Front("ButtonChallengeHistorial");
+        // The server no longer knows this result.
+        ((ChallengeHistorialData)Inspector.Get(item, "_challengeData")).challenge = new Challenge();
+        ChallengePlayers.Do("tap ButtonChallengeHistorial.ClaimOnClick", "wait 0.5");
+        Assert.Equal(coins, ChallengePlayers.Coins);
+        Assert.True(((GameObject)Inspector.Get(item, "_buttonClaim")).activeSelf);
+    }
+}
