@@ -87,7 +87,9 @@ public class UIChallenge : MonoBehaviour, IUiListener
 
     void OnDestroy()
     {
-        GuiManager.Instance.RemoveListener(this);
+        // On closing the app the GuiManager may be gone first.
+        if (GuiManager.Instance)
+            GuiManager.Instance.RemoveListener(this);
     }
     #endregion
     /// <summary>

@@ -806,7 +806,7 @@ public class UIChallengesController : MonoBehaviour
 
             // Random players always sort after friends. Among entries of the same kind, new
             // friends added through invite links come first. After that the order is play, then
-            // send, then sent.
+            // send, then sent, then finished.
             if (a.isRandomPlayer == true && b.isRandomPlayer == false)
             {
                 state = 1;

@@ -5,6 +5,7 @@ public static class Program
 {
     public static int Main(string[] args)
     {
+        LocalServer.StartUnlessSet();
         UnityEngine.Host.LogReceived += GameConsole.Print;
         Composition.Register();
         UnityEngine.Host.Boot(Composition.FirstScene);

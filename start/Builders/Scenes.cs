@@ -52,6 +52,7 @@ public static class Scenes
         Inspector.Set(ghosts, "_GhostBikeParser", ghosts.gameObject.AddComponent<GhostBikeSerializer_JSon>());
         ghosts.gameObject.AddComponent<GhostBikeFilesList>();
         ghosts.gameObject.AddComponent<GhostBikeNameGenerator>();
+        Under<FPS>(main);
         Under<ChallengesWebService>(main);
         Under<UIServerChallengeCheck>(main);
 
@@ -82,6 +83,7 @@ public static class Scenes
         canvas.AddComponent<Canvas>().renderMode = RenderMode.ScreenSpaceOverlay;
         CoinPool(canvas);
         new GameObject("ScoresManager").AddComponent<ScoresManager>();
+        Inspector.Set(new GameObject("FramesPerSecond").AddComponent<FramesPerSecond>(), "_interval", 10f);
 
         GameObject garage = new GameObject("GarageBackground");
         GarageBackground background = garage.AddComponent<GarageBackground>();

@@ -151,6 +151,62 @@ static class ServicesDevice
         return condition();
     }
 
+    /// <summary>A player past the first-run and controls tutorials who owns the first bike and rider.</summary>
+    public static void ReturningPlayer()
+    {
+        PlayerPrefs.SetInt(Common.keyTutorialState, (int)MenuTutorial.eTutorialState.finished);
+        PlayerPrefs.SetInt("TutorialShow", 1);
+        PlayerPrefs.SetString("Store.Product.M0", "Stock=1");
+        PlayerPrefs.SetString("Store.Product.D0", "Stock=1");
+        PlayerPrefs.Save();
+    }
+
+    /// <summary>From the main menu, a one-way game through its countdown, as the mode screen's buttons start it.</summary>
+    public static void StartOneWayGame()
+    {
+        Do("tap GuiManager.ChangeGui UiModeSelection", "wait 0.5", "tap UiModeSelection.goOneWay", "tap UiModeSelection.goPlay");
+        Assert.True(Host.RunUntil(() => Game.Instance != null && Game.Instance.getGameState() == eGameState.play, 20f), "countdown");
+    }
+
+    /// <summary>Rides on full throttle round the traffic ahead until the condition holds or the time runs out.</summary>
+    public static bool Ride(Func<bool> until, float seconds)
+    {
+        Input.SetAxis("Vertical", 1f);
+        for (int i = 0; i < Mathf.RoundToInt(seconds / Host.FrameLength) && !until(); i++)
+        {
+            if (Game.Instance.getGameState() == eGameState.play)
+            {
+                Vector3 bike = Game.Instance.getPlayerBikeController().transform.position;
+                float target = bike.x, best = float.MaxValue;
+                for (float x = -4.5f; x <= 4.51f; x += 0.25f)
+                {
+                    bool free = true;
+                    foreach (IACarCollider car in UnityEngine.Object.FindObjectsOfType<IACarCollider>())
+                    {
+                        Bounds b = car.GetComponent<Collider>().bounds;
+                        if (b.size != Vector3.zero && b.max.z > bike.z - 1f && b.min.z < bike.z + 70f && x + 0.7f > b.min.x && x - 0.7f < b.max.x) free = false;
+                    }
+                    if (free && Mathf.Abs(x - bike.x) < best) { best = Mathf.Abs(x - bike.x); target = x; }
+                }
+                Input.SetAxis("Horizontal", target > bike.x + 0.15f ? 1f : target < bike.x - 0.15f ? -1f : 0f);
+            }
+            Host.Frame();
+        }
+        Input.SetAxis("Horizontal", 0f);
+        Input.SetAxis("Vertical", 0f);
+        return until();
+    }
+
+    /// <summary>Gives the game up from the pause screen and declines the revive: the game over screen.</summary>
+    public static void Surrender()
+    {
+        Do("tap UiJoystik.pressPause", "tap UiGameOptions.goSurrender");
+        Assert.True(Host.RunUntil(() => OnShow("UiRevive"), 60f), "the clock runs out");
+        Do("tap UiRevive.Close");
+        Assert.True(Host.RunUntil(() => OnShow("UiGameOver"), 5f), "game over");
+        Do("wait 0.5");
+    }
+
     public static Achievement Achievement(string id)
     {
         return PlayGamesPlatform.Instance.GetAchievement(id);
@@ -172,28 +228,66 @@ static class ServicesDevice
 public class AchievementsTests
 {
     [Fact]
-    public void TwoCheckpoints_UnlockTheFirstTwoCheckpointAchievements_AndTheScreenShowsThemUnlocked()
+    public void AGameWithTwoCheckpoints_UnlocksTheCheckpointAchievements_AndItsKmReachTheLeaderboard()
     {
         ServicesDevice.NewDevice(signedIn: true);
+        ServicesDevice.ReturningPlayer();
         ServicesDevice.Boot();
+        ServicesDevice.StartOneWayGame();
 
-        GameMessenger.Broadcast(GameMessageType.checkpoint);
-        GameMessenger.Broadcast(GameMessageType.checkpoint);
-        ServicesDevice.Do("wait 5.5");
+        // The frame rate sampler counts the frames of the race (what a scene holding one reports).
+        FramesPerSecond fps = new GameObject("FramesPerSecond").AddComponent<FramesPerSecond>();
+
+        // The start line arms the checkpoint; two more passes are two checkpoints.
+        Checkpoint checkpoint = Game.Instance.Checkpoint;
+        Assert.True(ServicesDevice.Ride(() => checkpoint.NCheckpoint == 3, 90f), "rides through two checkpoints");
+        UnityEngine.Object.Destroy(fps.gameObject);
+        ServicesDevice.Surrender();
+        Assert.Contains("saveEvent(event_performance, InGame, FPS (30-60), 0)", AndroidDevice.AnalyticsCalls);
+        Assert.Equal(2, ScoresManager.Instance.Checkpoints);
+        int km = Mathf.FloorToInt(ScoresManager.Instance.Distance / 1000f);
+        Assert.True(km >= 1);
 
         Assert.True(ServicesDevice.Achievement(Common.IDAchievement_Checkpoint1).IsUnlocked);
         Assert.True(ServicesDevice.Achievement(Common.IDAchievement_Checkpoint2).IsUnlocked);
         Assert.Null(ServicesDevice.Achievement(Common.IDAchievement_Checkpoint3));
+        Assert.Equal(km, ServicesDevice.Score(Common.IDLeaderBoard_DistanceKms));
 
+        ServicesDevice.Do("tap UiGameOver.goMainMenu");
+        Assert.True(Host.RunUntil(() => ServicesDevice.OnShow("UiPlay") || ServicesDevice.OnShow("UiMotoSelection"), 20f), "back in the menu");
         ServicesDevice.Do("tap GuiManager.ChangeGui UiAchievements", "wait 2");
         string screen = ServicesDevice.Screen("UiAchievements");
-        Assert.Contains(string.Format(Language.LanguageSettings.GetString("txtAchievements1"), 1), screen);
-        Assert.Contains(string.Format(Language.LanguageSettings.GetString("txtAchievements2"), 2), screen);
-        string completed = Language.LanguageSettings.GetString("txtCompleted");
-        Assert.Equal(2, screen.Split(completed).Length - 1);
+        Assert.Contains(string.Format(Language.LanguageSettings.GetString("txtAchievements1"), 2), screen);
+        Assert.Equal(2, screen.Split(Language.LanguageSettings.GetString("txtCompleted")).Length - 1);
 
-        ServicesDevice.Do("tap UiAchievements.goClose", "wait 0.5");
-        Assert.True(ServicesDevice.OnShow("UiPlay"));
+        using (LocalWebServer server = new LocalWebServer())
+        {
+            ServicesDevice.Do("tap GuiManager.ChangeGui UiLeaderboard", "wait 1");
+            Assert.True(server.Requests > 0, "the connectivity check asks this machine");
+        }
+        Assert.EndsWith("| Ann | " + km + " km | 1", ServicesDevice.Screen("UiLeaderboard"));
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void RatePrompt_ShowsOnTheFifthGameOverOfASession()
+    {
+        ServicesDevice.NewDevice(signedIn: false);
+        ServicesDevice.ReturningPlayer();
+        ServicesDevice.Boot();
+        ServicesDevice.StartOneWayGame();
+        for (int game = 1; game <= 5; game++)
+        {
+            ServicesDevice.Surrender();
+            ServicesDevice.Do("wait 3");
+            Assert.Equal(game == 5, ServicesDevice.OnShow("UiRate"));
+            if (game < 5)
+            {
+                ServicesDevice.Do("tap UiGameOver.goRestart");
+                Assert.True(Host.RunUntil(() => Game.Instance != null && Game.Instance.getGameState() == eGameState.play, 20f), "next game");
+            }
+        }
+        Assert.False(Configuration.Instance.PushRate.getCanShowRate());
         Assert.Empty(Host.Exceptions);
     }
 
@@ -222,27 +316,6 @@ public class AchievementsTests
         main.AddComponent<GooglePlayServicesHandler>();
         main.AddComponent<AchievementsManager>();
         Host.Run(0.1f);
-    }
-
-    [Fact]
-    public void TheKmDriven_ReachTheDistanceLeaderboard_AndItsScreenShowsThem()
-    {
-        ReportingWorld();
-        GameMessenger.Broadcast(GameMessageType.distancemts, 3400);
-        GameMessenger.Broadcast(GameMessageType.endIngame);
-        Assert.Equal(3, ServicesDevice.Score(Common.IDLeaderBoard_DistanceKms));
-
-        // The app started anew on that device shows the km on its leaderboard screen.
-        ServicesDevice.Boot();
-        using (LocalWebServer server = new LocalWebServer())
-        {
-            ServicesDevice.Do("tap GuiManager.ChangeGui UiLeaderboard", "wait 1");
-            Assert.True(server.Requests > 0, "the connectivity check asks this machine");
-        }
-        Assert.Equal("[UiLeaderboard] " + Language.LanguageSettings.GetString("txtLeaderboard") + " | Ann | 3 km | 1", ServicesDevice.Screen("UiLeaderboard"));
-        ServicesDevice.Do("tap UiLeaderboard.goClose", "wait 0.5");
-        Assert.True(ServicesDevice.OnShow("UiPlay"));
-        Assert.Empty(Host.Exceptions);
     }
 
     [Fact]

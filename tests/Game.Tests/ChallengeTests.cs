@@ -119,6 +119,52 @@ static class ChallengePlayers
 
     public static float Coins { get { return MyStore.Instance.FindCurrency(eCurrency.coin1).stock; } }
 
+    /// <summary>From the lobby's row: the race, through the countdown.</summary>
+    public static void StartRace(string row, string method)
+    {
+        ButtonChallengeObj button = null;
+        foreach (ButtonChallengeObj b in UnityEngine.Object.FindObjectsOfType<ButtonChallengeObj>())
+            if (((UnityEngine.UI.Text)Inspector.Get(b, "_name")).text == row) button = b;
+        Assert.NotNull(button);
+        typeof(ButtonChallengeObj).GetMethod(method).Invoke(button, null);
+        Assert.True(Host.RunUntil(() => Game.Instance != null && Game.Instance.getGameState() == eGameState.play, 30f), "countdown: " + GameConsole.Screens() + string.Join("\n", Host.Exceptions));
+    }
+
+    /// <summary>Rides on full throttle round the traffic ahead until the race ends.</summary>
+    public static void RideToTheEnd(float seconds)
+    {
+        Input.SetAxis("Vertical", 1f);
+        int frames = Mathf.RoundToInt(seconds / Host.FrameLength);
+        for (int i = 0; i < frames && Game.Instance.getGameState() == eGameState.play; i++)
+        {
+            Steer();
+            Host.Frame();
+        }
+        Input.SetAxis("Vertical", 0f);
+        Input.SetAxis("Horizontal", 0f);
+    }
+
+    /// <summary>The horizontal axis toward the nearest line the traffic ahead leaves free.</summary>
+    static void Steer()
+    {
+        Vector3 bike = Game.Instance.getPlayerBikeController().transform.position;
+        List<Bounds> ahead = new List<Bounds>();
+        foreach (IACarCollider car in UnityEngine.Object.FindObjectsOfType<IACarCollider>())
+        {
+            Bounds b = car.GetComponent<Collider>().bounds;
+            if (b.size != Vector3.zero && b.max.z > bike.z - 1f && b.min.z < bike.z + 70f) ahead.Add(b);
+        }
+        float target = bike.x, best = float.MaxValue;
+        for (float x = -4.5f; x <= 4.51f; x += 0.25f)
+        {
+            bool free = true;
+            foreach (Bounds b in ahead)
+                if (x + 0.7f > b.min.x && x - 0.7f < b.max.x) free = false;
+            if (free && Mathf.Abs(x - bike.x) < best) { best = Mathf.Abs(x - bike.x); target = x; }
+        }
+        Input.SetAxis("Horizontal", target > bike.x + 0.15f ? 1f : target < bike.x - 0.15f ? -1f : 0f);
+    }
+
     /// <summary>The server as the player of that Facebook id sees it (the current data folder must be set).</summary>
     public static ChallengeServer ServerAs(string facebookId)
     {
@@ -169,6 +215,92 @@ public class ChallengeTests
         string token = PlayerPrefs.GetString("FirebaseToken");
         Assert.StartsWith("token-", token);
         Assert.Equal(token, ChallengePlayers.ServerAs("1001").GetPlayerByFacebookId("1001").PlayerIdCollection.Ids["firebase_messaging_token"]);
+    }
+
+    [Fact]
+    public void Send_AnnWinsARaceAgainstBob_HisLobbyHasItToPlay()
+    {
+        ChallengePlayers.NewServer();
+        string a = ChallengePlayers.NewPlayer("1001", "Ann", Bob);
+        string b = ChallengePlayers.NewPlayer("1002", "Bob", Ann);
+        ChallengePlayers.Boot(b);
+        ChallengePlayers.OpenLobby();
+        ChallengePlayers.Boot(a);
+        ChallengePlayers.OpenLobby();
+        List<string> logged = new List<string>();
+        Action<LogType, string> log = (type, text) => logged.Add(text);
+        Host.LogReceived += log;
+
+        ChallengePlayers.StartRace("Bob", "ChallengeOnClick");
+        Assert.Equal(eRaceMode.RaceFBChallenge, Configuration.Instance.getRaceMode());
+        ChallengePlayers.RideToTheEnd(120f);
+        Assert.True(Game.Instance.getFinishRace() && Game.Instance.getWinRace(), "won: " + Game.Instance.getGameState() + " " + string.Join("\n", Host.Exceptions));
+        float time = Game.Instance.getFinishRaceTime();
+        Host.Run(2f);
+        Host.LogReceived -= log;
+        Assert.Contains(logged, l => l.StartsWith("FirebaseMessaging: sent to token-") && l.Contains("NotificationType=NotificationChallenged"));
+
+        ChallengePlayers.Boot(b);
+        // The badge in mode selection counts it.
+        ChallengePlayers.Do("tap GuiManager.ChangeGui UiMotoSelection", "wait 1", "tap UiMotoSelection.goNext", "wait 1");
+        UiModeSelection_NotificationsCount badge = UnityEngine.Object.FindObjectOfType<UiModeSelection_NotificationsCount>();
+        Assert.True(((GameObject)Inspector.Get(badge, "_challengesCountContainer")).activeSelf);
+        Assert.Equal("1", ((UnityEngine.UI.Text)Inspector.Get(badge, "_challengesCount")).text);
+        ChallengePlayers.Do("tap UiModeSelection.goChallenge", "wait 0.2", "tap UiModeSelection.goPlay");
+        ChallengePlayers.WaitLobby();
+        ChallengePlayerData ann = ChallengePlayers.Row("Ann");
+        Assert.Equal(eChallegeState.play, ann.state);
+        Assert.Equal(Configuration.Instance.Bike.GetBike(), ann.bike);
+        Assert.Equal(time, new ChallengeCustomDataSerializer().Deserialize(ann.challenge.CustomData).p1_time);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void Play_BobRacesAnnsGhost_TheResultGoesBackToAnnsHistory()
+    {
+        ChallengePlayers.NewServer();
+        string a = ChallengePlayers.NewPlayer("1001", "Ann", Bob);
+        string b = ChallengePlayers.NewPlayer("1002", "Bob", Ann);
+        ChallengePlayers.Boot(b);
+        ChallengePlayers.OpenLobby();
+        ChallengePlayers.Boot(a);
+        ChallengePlayers.OpenLobby();
+        ChallengePlayers.StartRace("Bob", "ChallengeOnClick");
+        ChallengePlayers.RideToTheEnd(120f);
+        float annTime = Game.Instance.getFinishRaceTime();
+        Host.Run(2f);
+
+        ChallengePlayers.Boot(b);
+        ChallengePlayers.OpenLobby();
+        List<string> logged = new List<string>();
+        Action<LogType, string> log = (type, text) => logged.Add(text);
+        Host.LogReceived += log;
+        ChallengePlayers.StartRace("Ann", "PlayOnClick");
+        Assert.Equal(eGameMode.Race, Configuration.Instance.getGameMode());
+        Assert.True(Main.Instance.GhostBikeManager.PlayChallenge);
+        Assert.NotNull(UnityEngine.Object.FindObjectOfType<GhostBikeController>());
+        ChallengePlayers.RideToTheEnd(120f);
+        Assert.True(Game.Instance.getFinishRace(), "finished: " + string.Join("\n", Host.Exceptions));
+        float bobTime = Game.Instance.getFinishRaceTime();
+        bool bobWon = Game.Instance.getWinRace();
+        Assert.Equal(bobTime < annTime, bobWon);
+        Host.Run(2f);
+        Host.LogReceived -= log;
+        Assert.Contains(logged, l => l.StartsWith("FirebaseMessaging: sent to token-") && l.Contains("NotificationType=NotificationChallengeFinished"));
+
+        // Ann's history holds both times; the badge counts what she can claim.
+        ChallengePlayers.Boot(a);
+        UIChallenge lobby = ChallengePlayers.OpenLobby();
+        Assert.Equal(eChallegeState.send, ChallengePlayers.Row("Bob").state);
+        // Ann's wins and losses against Bob.
+        Assert.Equal(bobWon ? 0 : 1, ChallengePlayers.Row("Bob").win);
+        Assert.Equal(bobWon ? 1 : 0, ChallengePlayers.Row("Bob").loss);
+        Assert.Equal(!bobWon, ((GameObject)Inspector.Get(lobby, "_countContainer")).activeSelf);
+        ChallengePlayers.Do("tap UIChallenge.GoHistorial", "wait 0.5");
+        string history = ChallengePlayers.Screen("UiChallengeHistorial");
+        Assert.Contains(annTime.ToString("n2"), history);
+        Assert.Contains(bobTime.ToString("n2"), history);
+        Assert.Empty(Host.Exceptions);
     }
 
     [Fact]

@@ -27,6 +27,7 @@ namespace UnityEngine
         static int s_suspend;
         static int s_prefabDepth;
         static float s_fixedAccumulator;
+        static bool s_focusPending;
 
         /// <summary>Every log line as it comes (type, text).</summary>
         public static event Action<LogType, string> LogReceived;
@@ -48,11 +49,16 @@ namespace UnityEngine
             s_pendingDestroy.Clear(); s_delayedDestroy.Clear(); s_scenes.Clear(); s_prefabBuilders.Clear(); s_prefabs.Clear(); s_loads.Clear();
             s_suspend = 0; s_prefabDepth = 0; s_fixedAccumulator = 0f;
             Exceptions.Clear(); QuitRequested = false; ActiveScene = string.Empty;
-            Time.ResetClock(); Input.ResetState(); PlayerPrefs.Reload();
+            Time.ResetClock(); Input.ResetState(); PlayerPrefs.Reload(); AndroidDevice.Reset();
+            s_focusPending = false;
         }
 
         /// <summary>Loads the first scene, as the player does when the app opens.</summary>
-        public static void Boot(string firstScene) { LoadNow(firstScene); }
+        public static void Boot(string firstScene)
+        {
+            LoadNow(firstScene);
+            s_focusPending = true;
+        }
 
         /// <summary>Runs the game for the given seconds of frames.</summary>
         public static void Run(float seconds)
@@ -98,6 +104,12 @@ namespace UnityEngine
                 ResumeCoroutines(Coroutine.Kind.FixedUpdate);
             }
             RunStarts();
+            if (s_focusPending)
+            {
+                // The app comes to the front once it has started, as on a phone.
+                s_focusPending = false;
+                foreach (MonoBehaviour b in s_behaviours.ToArray()) if (Live(b) && b.gameObject.activeInHierarchy) Call(b, "OnApplicationFocus", true, true);
+            }
             RunMessage("Update");
             RunInvokes();
             ResumeCoroutines(Coroutine.Kind.Update);
