@@ -166,7 +166,7 @@ public class RaceTests
         Assert.True(Host.RunUntil(() => State == eGameState.play, 3f), "countdown after the pause");
         Assert.True(Ride(() => Bike.transform.position.z > z + 20f, 3f), "rides on");
 
-        UnityEngine.Object.FindObjectOfType<UiJoystik>().pressPause();
+        UnityEngine.Object.FindObjectOfType<UiHudQuest>().pressPause();
         Assert.Equal(eGameState.pause, State);
         UnityEngine.Object.FindObjectOfType<UiGameOptions>().goSurrender();
         Assert.True(Bike.Finish);

@@ -262,7 +262,7 @@ namespace UnityEngine.UI.Extensions
 
                     if (_game.getWinRace())
                     {
-                        LabelGameOver.text = LanguageSettings.GetString("txtYouWin");
+                        LabelGameOver.text = LanguageSettings.GetString("txtYouWon");
                         _scoreCheckpointsCoins = ScoresManager.Instance.Coins.WinRace;
                     }
                     else
