@@ -126,6 +126,8 @@ static class ChallengePlayers
         foreach (ButtonChallengeObj b in UnityEngine.Object.FindObjectsOfType<ButtonChallengeObj>())
             if (((UnityEngine.UI.Text)Inspector.Get(b, "_name")).text == row) button = b;
         Assert.NotNull(button);
+        // The race's traffic seed comes from the engine's generator: one seed, one race.
+        UnityEngine.Random.InitState(7);
         typeof(ButtonChallengeObj).GetMethod(method).Invoke(button, null);
         Assert.True(Host.RunUntil(() => Game.Instance != null && Game.Instance.getGameState() == eGameState.play, 30f), "countdown: " + GameConsole.Screens() + string.Join("\n", Host.Exceptions));
     }
