@@ -123,6 +123,7 @@ public static class RaceScene
 
         new GameObject("IACarPool");
         new GameObject("ScoresManager").AddComponent<ScoresManager>();
+        Inspector.Set(new GameObject("FramesPerSecond").AddComponent<FramesPerSecond>(), "_interval", 10f);
 
         Checkpoint checkpoint = new GameObject("Checkpoint").AddComponent<Checkpoint>();
         Inspector.Set(checkpoint, "_cuadros", Inspector.Child(checkpoint.gameObject, "Cuadros"));

@@ -150,6 +150,7 @@ public static class RaceScreens
     {
         GameObject root = Inspector.Gui("UiJoystick");
         UiJoystik joystick = root.AddComponent<UiJoystik>();
+        root.AddComponent<UiTestIngame>();
         GameObject tilt = Inspector.Child(root, "Input1");
         Button(tilt, "Throttle", null);
         Button(tilt, "Brake", null);
