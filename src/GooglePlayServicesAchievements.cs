@@ -36,6 +36,7 @@ public class GooglePlayServicesAchievements {
 	//increments an achievement a given number of times
 	public void IncrementAchievement(string id,int progress) {
 		 if (Social.Active.localUser.authenticated) {
+			PlayGamesPlatform.Instance.IncrementAchievement(id, progress, (bool success) => {});
 		 }
 	}
 

@@ -99,6 +99,37 @@ namespace GooglePlayGames
 			}
 		}
 
+		/// <summary>Adds steps to an incremental achievement; with its total from playgames.json ("achievementSteps"),
+		/// the progress follows and reaching the total unlocks it. False when signed out.</summary>
+		public void IncrementAchievement(string achievementID, int steps, Action<bool> callback)
+		{
+			bool reported = false;
+			if (mLocalUser.authenticated && !string.IsNullOrEmpty(achievementID))
+			{
+				PlayGamesState state = PlayGamesStore.LoadState();
+				AchievementState achievement = state.Achievements.Find(a => a.Id == achievementID);
+				if (achievement == null)
+				{
+					achievement = new AchievementState { Id = achievementID };
+					state.Achievements.Add(achievement);
+				}
+				achievement.Steps += Math.Max(0, steps);
+				PlayGamesSettings settings = PlayGamesStore.LoadSettings();
+				int total;
+				if (settings != null && settings.AchievementSteps != null && settings.AchievementSteps.TryGetValue(achievementID, out total) && total > 0)
+				{
+					achievement.Percent = Math.Min(100.0, 100.0 * achievement.Steps / total);
+					achievement.Unlocked = achievement.Unlocked || achievement.Steps >= total;
+				}
+				PlayGamesStore.SaveState(state);
+				reported = true;
+			}
+			if (callback != null)
+			{
+				callback(reported);
+			}
+		}
+
 		/// <summary>One description per achievement the game has reported, with its points from playgames.json (0 when not listed).</summary>
 		public void LoadAchievementDescriptions(Action<IAchievementDescription[]> callback)
 		{

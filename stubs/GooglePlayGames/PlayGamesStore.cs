@@ -82,7 +82,7 @@ namespace GooglePlayGames
 		}
 	}
 
-	/// <summary>playgames.json: {"signedIn": true, "userName": "Ann", "id": "g1001", "stats": {...}, "achievementPoints": {"id": 10}, "cloudFolder": "../cloud-ann"}.</summary>
+	/// <summary>playgames.json: {"signedIn": true, "userName": "Ann", "id": "g1001", "stats": {...}, "achievementPoints": {"id": 10}, "achievementSteps": {"id": 25}, "cloudFolder": "../cloud-ann"}.</summary>
 	internal sealed class PlayGamesSettings
 	{
 		public bool SignedIn { get; set; }
@@ -90,6 +90,7 @@ namespace GooglePlayGames
 		public string Id { get; set; }
 		public PlayerStatsSettings Stats { get; set; }
 		public Dictionary<string, int> AchievementPoints { get; set; }
+		public Dictionary<string, int> AchievementSteps { get; set; }
 		/// <summary>Where the account's saved games, achievements and scores are kept; see StateFolder.</summary>
 		public string CloudFolder { get; set; }
 	}
@@ -123,6 +124,7 @@ namespace GooglePlayGames
 		public string Id { get; set; }
 		public double Percent { get; set; }
 		public bool Unlocked { get; set; }
+		public int Steps { get; set; }
 	}
 
 	internal sealed class ScoreState

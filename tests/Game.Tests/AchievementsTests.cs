@@ -343,6 +343,20 @@ public class AchievementsTests
     }
 
     [Fact]
+    public void DistanceAchievements_AddTheKmDriven_AndUnlockAtTheirTotal()
+    {
+        ReportingWorld();
+        File.WriteAllText(Path.Combine(Application.persistentDataPath, "playgames.json"),
+            "{\"signedIn\": true, \"userName\": \"Ann\", \"id\": \"g1001\", \"achievementSteps\": {\"" + Common.IDAchievement_Distance10Kms + "\": 3}}");
+        GameMessenger.Broadcast(GameMessageType.distancemts, 2500);
+        Host.Run(5.1f);
+        Assert.False(ServicesDevice.Achievement(Common.IDAchievement_Distance10Kms).IsUnlocked);
+        GameMessenger.Broadcast(GameMessageType.distancemts, 600);
+        Host.Run(5.1f);
+        Assert.True(ServicesDevice.Achievement(Common.IDAchievement_Distance10Kms).IsUnlocked);
+    }
+
+    [Fact]
     public void CrossPromotionBanner_ShowsAnAdOfTheConfiguredList_ServedFromThisMachine()
     {
         using (LocalWebServer server = new LocalWebServer())
