@@ -197,7 +197,7 @@ public class Configuration
 	}
 	public void SetNightRaceMode(bool pMode)
 	{
-		_NightRaceMode = false;
+		_NightRaceMode = pMode;
 	}
 
 	public eDriver getDriverType()

@@ -49,6 +49,9 @@ public class GhostBikeRecorder : MonoBehaviour
         if (Game.Instance != null && Game.Instance.getWinRace())
         {
             _ghost.Time = Game.Instance.getFinishRaceTime();
+            // Read at the end: recording starts before WeatherController.Init sets the race's weather.
+            _ghost.Weather = WeatherController.Instance.GetWeather();
+            _ghost.Night = WeatherController.Instance.GetNight();
             _callback(_ghost);
             
         }
@@ -87,8 +90,6 @@ public class GhostBikeRecorder : MonoBehaviour
 
         _ghost.Country = Configuration.Instance.GetCountry();
         _ghost.TrafficSeed = trafficseed;
-        _ghost.Weather = WeatherController.Instance.GetWeather();
-        _ghost.Night = WeatherController.Instance.GetNight();
 
         // Records one state right away; _timer starts at 0, so the first sample is taken at once.
         RecordState();

@@ -37,8 +37,6 @@ public class GhostBikeSerializer_LSon : GhostBikeSerializerAbstract
 		lvGhostBike.Time = float.Parse( credentialsDataDict["time"]);
 		lvGhostBike.Bike = (eBike)int.Parse( credentialsDataDict["bike"]); // moto
 		lvGhostBike.Category = (eBikeCategory)int.Parse( credentialsDataDict["category"]); // category
-		// Colour channels come back as whole numbers because Serialize writes them with "f0", so a
-		// channel of 0.6 is stored as "1" and reloads as 1.
 		Dictionary<string,string> dictColor = QuasarixSON.Parse(credentialsDataDict["paint"]);
 		lvGhostBike.Color = new Color(float.Parse(dictColor["r"]), float.Parse(dictColor["g"]), float.Parse(dictColor["b"]));
 		lvGhostBike.Driver = (eDriver)int.Parse( credentialsDataDict["driver"]); // driver
@@ -93,11 +91,9 @@ public class GhostBikeSerializer_LSon : GhostBikeSerializerAbstract
 		// color
 		Dictionary<string,string> lvColorDict = new Dictionary<string, string>();
 		Color lvTempColor = ghost.Color;
-		// "f0" rounds each 0..1 channel to 0 or 1, so paint is kept only as one of eight corner
-		// colours, e.g. (0.3, 0.7, 1.0) becomes (0, 1, 1).
-		lvColorDict["r"] = lvTempColor.r.ToString("f0");
-		lvColorDict["g"] = lvTempColor.g.ToString("f0");
-		lvColorDict["b"] = lvTempColor.b.ToString("f0");
+		lvColorDict["r"] = lvTempColor.r.ToString("f2");
+		lvColorDict["g"] = lvTempColor.g.ToString("f2");
+		lvColorDict["b"] = lvTempColor.b.ToString("f2");
 		// The colour map is encapsulated so it survives as a single value inside the outer map.
 		lvCredentialsDict["paint"] = QuasarixSON.Encapsulate(QuasarixSON.Serialize(lvColorDict));
 

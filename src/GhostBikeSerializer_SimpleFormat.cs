@@ -89,10 +89,9 @@ public class GhostBikeSerializer_SimpleFormat : GhostBikeSerializerAbstract
 		dataString = dataString + _separador + ((int)ghost.Weather).ToString();
 		dataString = dataString + _separador + (ghost.Night ? "1":"0");
 		Color lvTempColor = ghost.Color;
-		// Channels are rounded to 0 or 1 by "f0", the same as the LSon format.
-		dataString = dataString + _separador + lvTempColor.r.ToString("f0");
-		dataString = dataString + _separador + lvTempColor.g.ToString("f0");
-		dataString = dataString + _separador + lvTempColor.b.ToString("f0");
+		dataString = dataString + _separador + lvTempColor.r.ToString("f2");
+		dataString = dataString + _separador + lvTempColor.g.ToString("f2");
+		dataString = dataString + _separador + lvTempColor.b.ToString("f2");
 
 		for(int i=0; i<ghost.States.Count; i++){
 			// Each state begins with '#', so the string never ends with a trailing separator.

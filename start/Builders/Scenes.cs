@@ -50,8 +50,8 @@ public static class Scenes
         Under<DailyGiftManager>(main);
         GhostBikeManager ghosts = Under<GhostBikeManager>(main);
         Inspector.Set(ghosts, "_GhostBikeParser", ghosts.gameObject.AddComponent<GhostBikeSerializer_JSon>());
-        ghosts.gameObject.AddComponent<GhostBikeFilesList>();
-        ghosts.gameObject.AddComponent<GhostBikeNameGenerator>();
+        GhostData.Files(ghosts.gameObject.AddComponent<GhostBikeFilesList>());
+        GhostData.Names(ghosts.gameObject.AddComponent<GhostBikeNameGenerator>());
         Under<FPS>(main);
         Under<ChallengesWebService>(main);
         Under<UIServerChallengeCheck>(main);

@@ -281,6 +281,9 @@ public class ChallengeTests
         Assert.Equal(eGameMode.Race, Configuration.Instance.getGameMode());
         Assert.True(Main.Instance.GhostBikeManager.PlayChallenge);
         Assert.NotNull(UnityEngine.Object.FindObjectOfType<GhostBikeController>());
+        // Bob brakes a second at the start, so his ride is not Ann's to the frame.
+        Input.SetAxis("Vertical", -1f);
+        Host.Run(1f);
         ChallengePlayers.RideToTheEnd(120f);
         Assert.True(Game.Instance.getFinishRace(), "finished: " + string.Join("\n", Host.Exceptions));
         float bobTime = Game.Instance.getFinishRaceTime();

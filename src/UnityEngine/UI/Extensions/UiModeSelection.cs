@@ -286,7 +286,7 @@ namespace UnityEngine.UI.Extensions
         public void goRaceVsGhost()
         {
             Adunion4Unity.Instance.logInformation("### button-uimode-racevsghost");
-           
+            SetButtons(eGameMode.Race, eRaceMode.RaceGhostLocal);
         }
 
         public void goChallenge()
