@@ -111,7 +111,7 @@ static class ServicesDevice
         }
         s_out = new StringWriter();
         s_console = new GameConsole(new StringReader(string.Empty), s_out);
-        Assert.True(Host.RunUntil(() => OnShow("UiPlay"), 30f), "the boot reaches the main menu: " + string.Join("\n", Host.Exceptions));
+        Assert.True(Host.RunUntil(() => World.OnShow("UiPlay"), 30f), "the boot reaches the main menu: " + string.Join("\n", Host.Exceptions));
     }
 
     /// <summary>Console commands; one that finds nothing to tap fails the test.</summary>
@@ -124,11 +124,6 @@ static class ServicesDevice
         }
     }
 
-    public static bool OnShow(string gui)
-    {
-        foreach (GameObject g in GameObject.FindGameObjectsWithTag("Gui")) if (g.name == gui) return true;
-        return false;
-    }
 
     /// <summary>The texts of that screen, as the console's `screen` prints them.</summary>
     public static string Screen(string gui)
@@ -201,9 +196,9 @@ static class ServicesDevice
     public static void Surrender()
     {
         Do("tap UiJoystik.pressPause", "tap UiGameOptions.goSurrender");
-        Assert.True(Host.RunUntil(() => OnShow("UiRevive"), 60f), "the clock runs out");
+        Assert.True(Host.RunUntil(() => World.OnShow("UiRevive"), 60f), "the clock runs out");
         Do("tap UiRevive.Close");
-        Assert.True(Host.RunUntil(() => OnShow("UiGameOver"), 5f), "game over");
+        Assert.True(Host.RunUntil(() => World.OnShow("UiGameOver"), 5f), "game over");
         Do("wait 0.5");
     }
 
@@ -254,7 +249,7 @@ public class AchievementsTests
         Assert.Equal(km, ServicesDevice.Score(Common.IDLeaderBoard_DistanceKms));
 
         ServicesDevice.Do("tap UiGameOver.goMainMenu");
-        Assert.True(Host.RunUntil(() => ServicesDevice.OnShow("UiPlay") || ServicesDevice.OnShow("UiMotoSelection"), 20f), "back in the menu");
+        Assert.True(Host.RunUntil(() => World.OnShow("UiPlay") || World.OnShow("UiMotoSelection"), 20f), "back in the menu");
         ServicesDevice.Do("tap GuiManager.ChangeGui UiAchievements", "wait 2");
         string screen = ServicesDevice.Screen("UiAchievements");
         Assert.Contains(string.Format(Language.LanguageSettings.GetString("txtAchievements1"), 2), screen);
@@ -280,7 +275,7 @@ public class AchievementsTests
         {
             ServicesDevice.Surrender();
             ServicesDevice.Do("wait 3");
-            Assert.Equal(game == 5, ServicesDevice.OnShow("UiRate"));
+            Assert.Equal(game == 5, World.OnShow("UiRate"));
             if (game < 5)
             {
                 ServicesDevice.Do("tap UiGameOver.goRestart");
@@ -300,7 +295,7 @@ public class AchievementsTests
         ServicesDevice.Do("tap GuiManager.ChangeGui UiAchievements", "wait 20");
         Assert.Contains(Language.LanguageSettings.GetString("txtNotLogged"), ServicesDevice.Screen("UiGenericPopUp"));
         ServicesDevice.Do("tap UIGenericPopUp.Accept", "wait 0.5");
-        Assert.True(ServicesDevice.OnShow("UiPlay"));
+        Assert.True(World.OnShow("UiPlay"));
         Assert.Empty(Host.Exceptions);
     }
 
@@ -388,13 +383,13 @@ public class AchievementsTests
         ServicesDevice.Do("tap GuiManager.AddGui UiTest", "wait 0.5");
         Assert.StartsWith("[UiTest] ID 0", ServicesDevice.Screen("UiTest"));
         ServicesDevice.Do("tap UiTest.testCheckpoint", "tap UiTest.test5km", "tap UiTest.Close", "wait 0.5");
-        Assert.False(ServicesDevice.OnShow("UiTest"));
+        Assert.False(World.OnShow("UiTest"));
 
         // A debug build keeps a banner screen on top while ads are on.
         ServicesDevice.Do("tap BxWrapper.SetAdsEnabled true", "wait 0.5");
-        Assert.True(ServicesDevice.OnShow("UiTestBanner"));
+        Assert.True(World.OnShow("UiTestBanner"));
         ServicesDevice.Do("tap BxWrapper.SetAdsEnabled false", "wait 0.5");
-        Assert.False(ServicesDevice.OnShow("UiTestBanner"));
+        Assert.False(World.OnShow("UiTestBanner"));
         Assert.Empty(Host.Exceptions);
     }
 
@@ -406,7 +401,7 @@ public class AchievementsTests
         Assert.False(Main.Instance.DebugTools);
 
         ServicesDevice.Do("tap BxWrapper.SetAdsEnabled true", "wait 0.5");
-        Assert.False(ServicesDevice.OnShow("UiTestBanner"));
+        Assert.False(World.OnShow("UiTestBanner"));
     }
 
     [Fact]

@@ -4,11 +4,6 @@ using Xunit;
 
 public class BootTests
 {
-    static bool OnShow(string gui)
-    {
-        foreach (GameObject g in GameObject.FindGameObjectsWithTag("Gui")) if (g.name == gui) return true;
-        return false;
-    }
 
     [Fact]
     public void Boot_ReachesTheMainMenu_InTheDeviceLanguage_SignedInByTheSettingsFile()
@@ -16,7 +11,7 @@ public class BootTests
         string data = World.NewDevice();
         File.WriteAllText(Path.Combine(data, "playgames.json"), "{\"signedIn\": true, \"userName\": \"Ann\", \"id\": \"g1\"}");
         World.Boot();
-        Assert.True(Host.RunUntil(() => OnShow("UiPlay"), 10f));
+        Assert.True(Host.RunUntil(() => World.OnShow("UiPlay"), 10f));
         Assert.True(Social.localUser.authenticated);
         Assert.Contains(Language.LanguageSettings.GetString("txtPlay"), GameConsole.Screens());
         Assert.Empty(Host.Exceptions);
@@ -27,13 +22,13 @@ public class BootTests
     {
         World.NewDevice();
         World.Boot();
-        Assert.True(Host.RunUntil(() => OnShow("UiPlay"), 25f));
+        Assert.True(Host.RunUntil(() => World.OnShow("UiPlay"), 25f));
         Assert.False(Social.localUser.authenticated);
         MyStore.Instance.GiveCoins(1234, eCurrency.coin1);
         Host.Run(0.1f);
 
         World.Boot();
-        Assert.True(Host.RunUntil(() => OnShow("UiPlay"), 25f));
+        Assert.True(Host.RunUntil(() => World.OnShow("UiPlay"), 25f));
         Assert.Equal(1234, MyStore.Instance.FindCurrency(eCurrency.coin1).stock);
     }
 }

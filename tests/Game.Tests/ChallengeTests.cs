@@ -48,7 +48,7 @@ static class ChallengePlayers
         World.Boot();
         s_out = new StringWriter();
         s_console = new GameConsole(new StringReader(string.Empty), s_out);
-        Assert.True(Host.RunUntil(() => OnShow("UiPlay"), 30f), "the boot reaches the main menu: " + string.Join("\n", Host.Exceptions));
+        Assert.True(Host.RunUntil(() => World.OnShow("UiPlay"), 30f), "the boot reaches the main menu: " + string.Join("\n", Host.Exceptions));
         Configuration.Instance.SetTutorialState(MenuTutorial.eTutorialState.finished);
         Configuration.Instance.SetTutorialControlsShowed();
     }
@@ -76,11 +76,6 @@ static class ChallengePlayers
         }
     }
 
-    public static bool OnShow(string gui)
-    {
-        foreach (GameObject g in GameObject.FindGameObjectsWithTag("Gui")) if (g.name == gui) return true;
-        return false;
-    }
 
     public static string Screen(string gui)
     {
@@ -93,15 +88,15 @@ static class ChallengePlayers
     public static UIChallenge OpenLobby()
     {
         Do("tap GuiManager.ChangeGui UiMotoSelection", "wait 1", "tap UiMotoSelection.goNext", "wait 1");
-        Assert.True(OnShow("UiModeSelectionV2"), GameConsole.Screens());
+        Assert.True(World.OnShow("UiModeSelectionV2"), GameConsole.Screens());
         Do("tap UiModeSelection.goChallenge", "wait 0.2", "tap UiModeSelection.goPlay");
         return WaitLobby();
     }
 
     public static UIChallenge WaitLobby()
     {
-        Assert.True(Host.RunUntil(() => Rows() != null && !OnShow("UiLoading"), 30f), GameConsole.Screens() + string.Join("\n", Host.Exceptions));
-        if (OnShow("UiGenericPopUp")) Do("tap UIGenericPopUp.Accept", "wait 0.2");
+        Assert.True(Host.RunUntil(() => Rows() != null && !World.OnShow("UiLoading"), 30f), GameConsole.Screens() + string.Join("\n", Host.Exceptions));
+        if (World.OnShow("UiGenericPopUp")) Do("tap UIGenericPopUp.Accept", "wait 0.2");
         return UnityEngine.Object.FindObjectOfType<UIChallenge>();
     }
 
@@ -139,32 +134,11 @@ static class ChallengePlayers
         int frames = Mathf.RoundToInt(seconds / Host.FrameLength);
         for (int i = 0; i < frames && Game.Instance.getGameState() == eGameState.play; i++)
         {
-            Steer();
+            World.Steer();
             Host.Frame();
         }
         Input.SetAxis("Vertical", 0f);
         Input.SetAxis("Horizontal", 0f);
-    }
-
-    /// <summary>The horizontal axis toward the nearest line the traffic ahead leaves free.</summary>
-    static void Steer()
-    {
-        Vector3 bike = Game.Instance.getPlayerBikeController().transform.position;
-        List<Bounds> ahead = new List<Bounds>();
-        foreach (IACarCollider car in UnityEngine.Object.FindObjectsOfType<IACarCollider>())
-        {
-            Bounds b = car.GetComponent<Collider>().bounds;
-            if (b.size != Vector3.zero && b.max.z > bike.z - 1f && b.min.z < bike.z + 70f) ahead.Add(b);
-        }
-        float target = bike.x, best = float.MaxValue;
-        for (float x = -4.5f; x <= 4.51f; x += 0.25f)
-        {
-            bool free = true;
-            foreach (Bounds b in ahead)
-                if (x + 0.7f > b.min.x && x - 0.7f < b.max.x) free = false;
-            if (free && Mathf.Abs(x - bike.x) < best) { best = Mathf.Abs(x - bike.x); target = x; }
-        }
-        Input.SetAxis("Horizontal", target > bike.x + 0.15f ? 1f : target < bike.x - 0.15f ? -1f : 0f);
     }
 
     /// <summary>The server as the player of that Facebook id sees it (the current data folder must be set).</summary>
@@ -400,14 +374,14 @@ public class ChallengeTests
         ChallengePlayers.Boot(a);
         ChallengePlayers.Do("tap GuiManager.ChangeGui UiMotoSelection", "wait 1", "tap UiMotoSelection.goNext", "wait 1",
             "tap UiModeSelection.goChallenge", "wait 0.2", "tap UiModeSelection.goPlay", "wait 2");
-        Assert.True(ChallengePlayers.OnShow("UiChallenge"));
+        Assert.True(World.OnShow("UiChallenge"));
         // The lobby's first-visit tutorial is in front.
         ChallengePlayers.Do("tap UIGenericPopUp.Accept", "wait 0.2");
         Assert.Equal("[UiGenericPopUp] " + LanguageSettings.GetString("txtServerErrorTitle") + " | " + LanguageSettings.GetString("txtServerErrorDesc"),
             ChallengePlayers.Screen("UiGenericPopUp"));
         ChallengePlayers.Do("tap UIGenericPopUp.Accept", "wait 2");
-        Assert.False(ChallengePlayers.OnShow("UiChallenge"));
-        Assert.True(ChallengePlayers.OnShow("UiModeSelectionV2"));
+        Assert.False(World.OnShow("UiChallenge"));
+        Assert.True(World.OnShow("UiModeSelectionV2"));
         Assert.Empty(Host.Exceptions);
     }
 

@@ -35,7 +35,7 @@ public class DailyGiftTests
 
         MenuDevice.Do("tap GuiManager.ChangeGui UiMotoSelection", "wait 1");
 
-        Assert.True(MenuDevice.OnShow("UiDailyGift"));
+        Assert.True(World.OnShow("UiDailyGift"));
         Assert.Contains(1500.ToString("n0"), MenuDevice.Screen("UiDailyGift"));
         Assert.Equal(1500, MenuDevice.Coins);
         Assert.Equal((int)eDailyGift.day2, PlayerPrefs.GetInt("DailyGiftIndex", -1));
@@ -43,13 +43,13 @@ public class DailyGiftTests
         Assert.InRange(next, NextDue(before).AddMinutes(-1), NextDue(DateTime.Now));
 
         MenuDevice.Do("tap UiDailyGift.goBack", "wait 0.2");
-        Assert.False(MenuDevice.OnShow("UiDailyGift"));
+        Assert.False(World.OnShow("UiDailyGift"));
         Assert.Empty(Host.Exceptions);
 
         // Not again until it is due; the next start keeps the coins and the day.
         MenuDevice.Boot();
         MenuDevice.Do("tap GuiManager.ChangeGui UiMotoSelection", "wait 1");
-        Assert.False(MenuDevice.OnShow("UiDailyGift"));
+        Assert.False(World.OnShow("UiDailyGift"));
         Assert.Equal(1500, MenuDevice.Coins);
         Assert.Equal((int)eDailyGift.day2, PlayerPrefs.GetInt("DailyGiftIndex", -1));
         Assert.Equal(next, StoredNextTime());
@@ -62,11 +62,11 @@ public class DailyGiftTests
         MenuDevice.Boot();
         MenuDevice.ReturningPlayer(0);
         MenuDevice.Do("tap GuiManager.ChangeGui UiMotoSelection", "wait 1");
-        Assert.False(MenuDevice.OnShow("UiDailyGift"));
+        Assert.False(World.OnShow("UiDailyGift"));
 
         Configuration.Instance.GamesPlayedSession++;
         MenuDevice.Do("tap GuiManager.ChangeGui UiMotoSelection", "wait 1");
-        Assert.True(MenuDevice.OnShow("UiDailyGift"));
+        Assert.True(World.OnShow("UiDailyGift"));
         Assert.Equal(1500, MenuDevice.Coins);
         Assert.Empty(Host.Exceptions);
     }
@@ -123,7 +123,7 @@ public class DailyGiftTests
 
         MenuDevice.Do("tap GuiManager.ChangeGui UiMotoSelection", "wait 1");
 
-        Assert.True(MenuDevice.OnShow("UiDailyGift"));
+        Assert.True(World.OnShow("UiDailyGift"));
         Assert.Equal(1, MyStore.Instance.FindCar(expected).stock);
         Assert.Equal(0, MenuDevice.Coins);
         Assert.Equal((int)eDailyGift.day1, PlayerPrefs.GetInt("DailyGiftIndex", -1));

@@ -34,7 +34,7 @@ static class MenuDevice
         World.Boot();
         s_out = new StringWriter();
         s_console = new GameConsole(new StringReader(string.Empty), s_out);
-        Assert.True(Host.RunUntil(() => OnShow("UiPlay"), 30f), "the boot reaches the main menu: " + string.Join("\n", Host.Exceptions));
+        Assert.True(Host.RunUntil(() => World.OnShow("UiPlay"), 30f), "the boot reaches the main menu: " + string.Join("\n", Host.Exceptions));
     }
 
     /// <summary>
@@ -52,11 +52,6 @@ static class MenuDevice
         }
     }
 
-    public static bool OnShow(string gui)
-    {
-        foreach (GameObject g in GameObject.FindGameObjectsWithTag("Gui")) if (g.name == gui) return true;
-        return false;
-    }
 
     /// <summary>The texts of the screen of that name, as `screen` prints them.</summary>
     public static string Screen(string gui)
@@ -153,7 +148,7 @@ public class GarageTests
 
         // The popup's accept leads to the store.
         MenuDevice.Do("tap UIGenericPopUp.Accept", "wait 1");
-        Assert.True(MenuDevice.OnShow("UiStore"));
+        Assert.True(World.OnShow("UiStore"));
         Assert.Empty(Host.Exceptions);
     }
 
@@ -184,7 +179,7 @@ public class GarageTests
         MenuDevice.Boot();
         MenuDevice.ReturningPlayer(20000);
         MenuDevice.Do("tap GuiManager.ChangeGui UiMotoSelection", "wait 1", "tap UiMotoSelection.goCharacter", "wait 1");
-        Assert.True(MenuDevice.OnShow("UiCharacterSelection"));
+        Assert.True(World.OnShow("UiCharacterSelection"));
 
         MenuDevice.Do("tap HorizontalScrollSnap.NextScreen", "wait 0.5");
         eDriver rider = Configuration.Instance.LastDriverViewed;
@@ -197,7 +192,7 @@ public class GarageTests
         Assert.Equal(rider, Configuration.Instance.getDriverType());
 
         MenuDevice.Do("tap UiCharacterSelection.goNext", "wait 1");
-        Assert.True(MenuDevice.OnShow("UiModeSelection") || MenuDevice.OnShow("UiModeSelectionV2"));
+        Assert.True(World.OnShow("UiModeSelection") || World.OnShow("UiModeSelectionV2"));
         Assert.Equal(1, PlayerPrefs.GetInt("CharacterSelected", 0));
         Assert.Empty(Host.Exceptions);
 

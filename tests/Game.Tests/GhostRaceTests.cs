@@ -27,7 +27,7 @@ public class GhostRaceTests
         PlayerPrefs.Save();
         UnityEngine.Random.InitState(2024);
         World.Boot();
-        Assert.True(Host.RunUntil(() => OnShow("UiPlay"), 25f), "main menu");
+        Assert.True(Host.RunUntil(() => World.OnShow("UiPlay"), 25f), "main menu");
         Configuration.Instance.Bike.SetCar(bike);
     }
 
@@ -39,11 +39,6 @@ public class GhostRaceTests
         return UnityEngine.Object.FindObjectOfType<UiModeSelection>();
     }
 
-    static bool OnShow(string gui)
-    {
-        foreach (GameObject g in GameObject.FindGameObjectsWithTag("Gui")) if (g.name == gui) return true;
-        return false;
-    }
 
     static string Screen(string gui)
     {
@@ -73,32 +68,11 @@ public class GhostRaceTests
         int frames = Mathf.RoundToInt(seconds / Host.FrameLength);
         for (int i = 0; i < frames && Game.Instance.getGameState() == eGameState.play && (until == null || !until()); i++)
         {
-            Steer();
+            World.Steer();
             Host.Frame();
         }
         Input.SetAxis("Vertical", 0f);
         Input.SetAxis("Horizontal", 0f);
-    }
-
-    /// <summary>The horizontal axis toward the nearest line the traffic ahead leaves free.</summary>
-    static void Steer()
-    {
-        Vector3 bike = Player.transform.position;
-        List<Bounds> ahead = new List<Bounds>();
-        foreach (IACarCollider car in UnityEngine.Object.FindObjectsOfType<IACarCollider>())
-        {
-            Bounds b = car.GetComponent<Collider>().bounds;
-            if (b.size != Vector3.zero && b.max.z > bike.z - 1f && b.min.z < bike.z + 70f) ahead.Add(b);
-        }
-        float target = bike.x, best = float.MaxValue;
-        for (float x = -4.5f; x <= 4.51f; x += 0.25f)
-        {
-            bool free = true;
-            foreach (Bounds b in ahead)
-                if (x + 0.7f > b.min.x && x - 0.7f < b.max.x) free = false;
-            if (free && Mathf.Abs(x - bike.x) < best) { best = Mathf.Abs(x - bike.x); target = x; }
-        }
-        Input.SetAxis("Horizontal", target > bike.x + 0.15f ? 1f : target < bike.x - 0.15f ? -1f : 0f);
     }
 
     /// <summary>The shipped runs of a category, as the game reads them.</summary>
@@ -124,7 +98,7 @@ public class GhostRaceTests
         UiModeSelection modes = ModeSelection();
         modes.goOneOnOne();
         modes.goPlay();
-        Assert.True(Host.RunUntil(() => OnShow("UiDifficultySelection"), 5f), "difficulty screen");
+        Assert.True(Host.RunUntil(() => World.OnShow("UiDifficultySelection"), 5f), "difficulty screen");
         Host.Run(0.3f);
         UiDifficultySelection difficulty = UnityEngine.Object.FindObjectOfType<UiDifficultySelection>();
         float reward = baseScore(ScoresManager.Instance) * ScoresManager.Instance.CoeficienteScoreCoins;
@@ -144,7 +118,7 @@ public class GhostRaceTests
 
         Ride(200f);
         Assert.True(Game.Instance.getFinishRace(), "finished: " + string.Join("\n", Host.Exceptions));
-        Assert.True(Host.RunUntil(() => OnShow("UiGameOver"), 5f), "game over");
+        Assert.True(Host.RunUntil(() => World.OnShow("UiGameOver"), 5f), "game over");
         Host.Run(0.1f);
     }
 
@@ -180,7 +154,7 @@ public class GhostRaceTests
         UiModeSelection modes = ModeSelection();
         modes.goRaceVsGhost();
         modes.goPlay();
-        Assert.True(Host.RunUntil(() => OnShow("UiSearchingPlayers"), 5f), "searching players");
+        Assert.True(Host.RunUntil(() => World.OnShow("UiSearchingPlayers"), 5f), "searching players");
         Host.Frame();
         Assert.Contains(Language.LanguageSettings.GetString("txtSearching"), Screen("UiSearchingPlayers"));
         Assert.True(Host.RunUntil(() => Screen("UiSearchingPlayers").Contains(Language.LanguageSettings.GetString("txtOpponentFound").ToUpper()), 10f), "opponent found");
@@ -224,7 +198,7 @@ public class GhostRaceTests
         Assert.InRange(RivalTime, shipped.Time - 0.5f, shipped.Time + 0.5f);
         Assert.True(time > RivalTime);
         Assert.False(Game.Instance.getWinRace());
-        Assert.True(Host.RunUntil(() => OnShow("UiGameOverMultiplayer"), 5f), "game over");
+        Assert.True(Host.RunUntil(() => World.OnShow("UiGameOverMultiplayer"), 5f), "game over");
         Host.Run(0.1f);
         Assert.StartsWith("[UiGameOverMultiplayer] " + Language.LanguageSettings.GetString("txtYouLose") + " |", Screen("UiGameOverMultiplayer"));
         // The time heads the history; the best stays.

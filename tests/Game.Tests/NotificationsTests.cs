@@ -43,7 +43,7 @@ public class NotificationsTests
         Assert.False(AndroidDevice.Notifications.ContainsKey("NotificationDailyGift"));
 
         ServicesDevice.Do("tap GuiManager.ChangeGui UiMotoSelection", "wait 1");
-        Assert.True(ServicesDevice.OnShow("UiDailyGift"));
+        Assert.True(World.OnShow("UiDailyGift"));
 
         object[] gift = AndroidDevice.Notifications["NotificationDailyGift"];
         Assert.Equal(Language.LanguageSettings.GetString("notificationTitleDailyGift"), gift[1]);
@@ -71,7 +71,7 @@ public class NotificationsTests
         Assert.Equal("NotificationDailyGift", NotificationsAdapter.GetInstance().GameOpenedFromNotification());
 
         ServicesDevice.Do("tap GuiManager.ChangeGui UiMotoSelection", "wait 1");
-        Assert.True(ServicesDevice.OnShow("UiDailyGift"));
+        Assert.True(World.OnShow("UiDailyGift"));
         Assert.Empty(Host.Exceptions);
     }
 

@@ -21,11 +21,6 @@ public class OptionsTests
         Assert.True(said.ToString().Length == 0, target + ": " + said);
     }
 
-    static bool OnShow(string gui)
-    {
-        foreach (GameObject g in GameObject.FindGameObjectsWithTag("Gui")) if (g.name == gui) return true;
-        return false;
-    }
 
     /// <summary>The texts of the screen of that name, as `screen` prints them.</summary>
     static string Screen(string gui)
@@ -45,7 +40,7 @@ public class OptionsTests
     static void Boot()
     {
         World.Boot();
-        Assert.True(Host.RunUntil(() => OnShow("UiPlay"), 30f), "the boot reaches the main menu: " + string.Join("\n", Host.Exceptions));
+        Assert.True(Host.RunUntil(() => World.OnShow("UiPlay"), 30f), "the boot reaches the main menu: " + string.Join("\n", Host.Exceptions));
     }
 
     /// <summary>A Play Games account on this device whose cloud lives in that folder.</summary>
@@ -175,7 +170,7 @@ public class OptionsTests
         Tap("UIGenericPopUp.Accept");
         Host.Run(0.5f);
         Assert.StartsWith("[UiGenericPopUp] " + LanguageSettings.GetString("txtLoadedSucces"), Screen("UiGenericPopUp"));
-        Assert.False(OnShow("UiWaiting"));
+        Assert.False(World.OnShow("UiWaiting"));
 
         Assert.Equal(4321, MyStore.Instance.FindCurrency(eCurrency.coin1).stock);
         Assert.Equal(1, MyStore.Instance.FindCar(eBike.HusqvarnaNuda).stock);
@@ -209,7 +204,7 @@ public class OptionsTests
         Assert.True(Shown(options, "_btnInput2On") && !Shown(options, "_btnInput1On"));
         Tap("UiGameOptions.goBack");
         Host.Run(0.5f);
-        Assert.True(OnShow("UiPlay"));
+        Assert.True(World.OnShow("UiPlay"));
         Assert.Equal(eControls.Buttons, Configuration.Instance.getControls());
 
         Boot();

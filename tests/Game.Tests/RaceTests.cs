@@ -34,7 +34,7 @@ public class RaceTests
     static void StartGame(bool twoWay)
     {
         World.Boot();
-        Assert.True(Host.RunUntil(() => OnShow("UiPlay"), 25f), "main menu");
+        Assert.True(Host.RunUntil(() => World.OnShow("UiPlay"), 25f), "main menu");
         GuiManager.Instance.ChangeGui("UiModeSelection");
         Host.Run(0.5f);
         UiModeSelection modes = UnityEngine.Object.FindObjectOfType<UiModeSelection>();
@@ -44,11 +44,6 @@ public class RaceTests
         Assert.Equal(twoWay ? eGameMode.TwoWay : eGameMode.OneWay, Game.Instance.getGameMode());
     }
 
-    static bool OnShow(string gui)
-    {
-        foreach (GameObject g in GameObject.FindGameObjectsWithTag("Gui")) if (g.name == gui) return true;
-        return false;
-    }
 
     static CarController Bike { get { return Game.Instance.getPlayerBikeController(); } }
 
@@ -70,44 +65,12 @@ public class RaceTests
         for (int i = 0; i < frames; i++)
         {
             if (until()) break;
-            if (State == eGameState.play) Steer(crash);
+            if (State == eGameState.play) World.Steer(crash);
             Host.Frame();
         }
         Input.SetAxis("Horizontal", 0f);
         return until();
     }
-
-    /// <summary>The horizontal axis toward a free line (or a car's line): the x the traffic leaves.</summary>
-    static void Steer(bool crash)
-    {
-        Vector3 bike = Bike.transform.position;
-        List<Bounds> ahead = new List<Bounds>();
-        foreach (IACarCollider car in UnityEngine.Object.FindObjectsOfType<IACarCollider>())
-        {
-            Bounds b = car.GetComponent<Collider>().bounds;
-            if (b.size != Vector3.zero && b.max.z > bike.z - 1f && b.min.z < bike.z + 70f) ahead.Add(b);
-        }
-        float target = bike.x;
-        if (crash)
-        {
-            float nearest = float.MaxValue;
-            foreach (Bounds b in ahead)
-                if (b.min.z > bike.z + 5f && b.min.z < nearest) { nearest = b.min.z; target = b.center.x; }
-        }
-        else
-        {
-            float best = float.MaxValue;
-            for (float x = -4.5f; x <= 4.51f; x += 0.25f)
-            {
-                bool free = true;
-                foreach (Bounds b in ahead)
-                    if (x + 0.7f > b.min.x && x - 0.7f < b.max.x) free = false;
-                if (free && Mathf.Abs(x - bike.x) < best) { best = Mathf.Abs(x - bike.x); target = x; }
-            }
-        }
-        Input.SetAxis("Horizontal", target > bike.x + 0.15f ? 1f : target < bike.x - 0.15f ? -1f : 0f);
-    }
-
     // ---- jobs ---------------------------------------------------------------------------------
 
     [Fact]
@@ -122,12 +85,12 @@ public class RaceTests
         Assert.True(Game.Instance.Timer > 30f);
         Assert.True(Ride(() => Bike.Collided, 60f, crash: true), "crash into traffic");
         Assert.Equal(eGameState.showrevive, State);
-        Assert.True(Host.RunUntil(() => OnShow("UiRevive"), 3f), "revive offer");
+        Assert.True(Host.RunUntil(() => World.OnShow("UiRevive"), 3f), "revive offer");
         Assert.Contains(Language.LanguageSettings.GetString("lbl_wrecked"), GameConsole.Screens());
 
         UnityEngine.Object.FindObjectOfType<UiRevive>().Close();
         Assert.Equal(eGameState.end, State);
-        Assert.True(Host.RunUntil(() => OnShow("UiGameOver"), 5f), "game over");
+        Assert.True(Host.RunUntil(() => World.OnShow("UiGameOver"), 5f), "game over");
         Host.Run(0.1f);
 
         int earned = ScoresManager.Instance.Coins.Total;
@@ -152,8 +115,8 @@ public class RaceTests
         Host.Frame();
         Host.Frame();
         Assert.Equal(eGameState.pause, State);
-        Assert.True(OnShow("UiGameOptions"));
-        Assert.False(OnShow("UiHudQuest"));
+        Assert.True(World.OnShow("UiGameOptions"));
+        Assert.False(World.OnShow("UiHudQuest"));
         float z = Bike.transform.position.z;
         float timer = Game.Instance.Timer;
         Host.Run(2f);
@@ -162,7 +125,7 @@ public class RaceTests
 
         UnityEngine.Object.FindObjectOfType<UiGameOptions>().goBack();
         Assert.Equal(eGameState.countdown, State);
-        Assert.True(OnShow("UiHudQuest") && OnShow("UiJoystick") && OnShow("UiCountDown"));
+        Assert.True(World.OnShow("UiHudQuest") && World.OnShow("UiJoystick") && World.OnShow("UiCountDown"));
         Assert.True(Host.RunUntil(() => State == eGameState.play, 3f), "countdown after the pause");
         Assert.True(Ride(() => Bike.transform.position.z > z + 20f, 3f), "rides on");
 
@@ -171,10 +134,10 @@ public class RaceTests
         UnityEngine.Object.FindObjectOfType<UiGameOptions>().goSurrender();
         Assert.True(Bike.Finish);
         // A surrendered bike brakes to a stop: the clock (or a car) ends the game, then the revive offer is declined.
-        Assert.True(Host.RunUntil(() => OnShow("UiRevive"), 60f), "end of the clock");
+        Assert.True(Host.RunUntil(() => World.OnShow("UiRevive"), 60f), "end of the clock");
         Assert.Equal(0f, Bike.Speedometer.KPH, 0);
         UnityEngine.Object.FindObjectOfType<UiRevive>().Close();
-        Assert.True(Host.RunUntil(() => OnShow("UiGameOver"), 5f), "game over");
+        Assert.True(Host.RunUntil(() => World.OnShow("UiGameOver"), 5f), "game over");
         Assert.Empty(Host.Exceptions);
     }
 
@@ -185,7 +148,7 @@ public class RaceTests
         StartGame(false);
         Assert.True(Ride(() => Bike.Collided, 60f, crash: true), "crash into traffic");
         float crashZ = Bike.transform.position.z;
-        Assert.True(Host.RunUntil(() => OnShow("UiRevive"), 3f), "revive offer");
+        Assert.True(Host.RunUntil(() => World.OnShow("UiRevive"), 3f), "revive offer");
         Assert.True(GameObject.Find("ReviveLives").activeSelf);
 
         UnityEngine.Object.FindObjectOfType<UiRevive>().GoReviveLives();
@@ -196,7 +159,7 @@ public class RaceTests
         Assert.Equal(30f, Game.Instance.Timer, 1);
         Assert.True(Host.RunUntil(() => State == eGameState.play, 3f), "countdown after the revive");
         Assert.True(Ride(() => Bike.transform.position.z > crashZ + 20f, 5f), "rides on");
-        Assert.False(OnShow("UiRevive"));
+        Assert.False(World.OnShow("UiRevive"));
         Assert.Empty(Host.Exceptions);
     }
 
@@ -233,9 +196,9 @@ public class RaceTests
         NewPlayer(coins: 50);
         StartGame(false);
         Assert.True(Ride(() => Bike.Collided, 60f, crash: true), "crash into traffic");
-        Assert.True(Host.RunUntil(() => OnShow("UiRevive"), 3f));
+        Assert.True(Host.RunUntil(() => World.OnShow("UiRevive"), 3f));
         UnityEngine.Object.FindObjectOfType<UiRevive>().Close();
-        Assert.True(Host.RunUntil(() => OnShow("UiGameOver"), 5f));
+        Assert.True(Host.RunUntil(() => World.OnShow("UiGameOver"), 5f));
         int paid = Coins();
         Assert.Equal(50 + ScoresManager.Instance.Coins.Total, paid);
         Host.Run(3f);

@@ -7,11 +7,6 @@ using Xunit;
 
 public class StoreScreenTests
 {
-    static bool OnShow(string gui)
-    {
-        foreach (GameObject g in GameObject.FindGameObjectsWithTag("Gui")) if (g.name == gui) return true;
-        return false;
-    }
 
     static void Tap(string target, string arg = null)
     {
@@ -38,7 +33,7 @@ public class StoreScreenTests
         World.Restart();
         World.NewDevice();
         World.Boot();
-        Assert.True(Host.RunUntil(() => OnShow("UiPlay"), 25f));
+        Assert.True(Host.RunUntil(() => World.OnShow("UiPlay"), 25f));
     }
 
     /// <summary>A fresh device booted to the menu, then the garage, then its store button.</summary>
@@ -46,9 +41,9 @@ public class StoreScreenTests
     {
         BootToMenu();
         Tap("GuiManager.ChangeGui", "UiMotoSelection");
-        Assert.True(Host.RunUntil(() => OnShow("UiMotoSelection"), 5f));
+        Assert.True(Host.RunUntil(() => World.OnShow("UiMotoSelection"), 5f));
         Tap("UiMotoSelection.goStore");
-        Assert.True(Host.RunUntil(() => OnShow("UiStore") && Packs().Count > 0, 5f));
+        Assert.True(Host.RunUntil(() => World.OnShow("UiStore") && Packs().Count > 0, 5f));
     }
 
     [Fact]
@@ -74,7 +69,7 @@ public class StoreScreenTests
         Host.Run(0.1f);
         Assert.Equal(before, Coins());
         Assert.False(MyStore.Instance.FindProduct(eStoreId.PackCoins1).IsBought());
-        Assert.True(OnShow("UiGenericPopUp"));
+        Assert.True(World.OnShow("UiGenericPopUp"));
         Assert.Contains(Language.LanguageSettings.GetString("txtError"), GameConsole.Screens());
         Assert.Empty(Host.Exceptions);
     }
@@ -96,7 +91,7 @@ public class StoreScreenTests
     {
         OpenStore();
         Tap("UiStore.goBack");
-        Assert.True(Host.RunUntil(() => OnShow("UiMotoSelection") && !OnShow("UiStore"), 5f));
+        Assert.True(Host.RunUntil(() => World.OnShow("UiMotoSelection") && !World.OnShow("UiStore"), 5f));
         Assert.Empty(Object.FindObjectsOfType<ButtonStoreObj>());
         Assert.Empty(Host.Exceptions);
     }

@@ -23,7 +23,7 @@ public class TutorialTests
         MenuDevice.Do("tap UIGenericPopUp.Accept", "wait 0.2");
         // No way back and no Play while the tutorial runs.
         MenuDevice.Do("key Escape", "wait 1");
-        Assert.True(MenuDevice.OnShow("UiMotoSelection"));
+        Assert.True(World.OnShow("UiMotoSelection"));
         Assert.DoesNotContain(Play, MenuDevice.Screen("UiMotoSelection"));
 
         eBike bike = MenuDevice.GarageBike;
@@ -35,7 +35,7 @@ public class TutorialTests
 
         // Next leads to the rider, while the tutorial runs.
         MenuDevice.Do("tap UiMotoSelection.goNext", "wait 1");
-        Assert.True(MenuDevice.OnShow("UiCharacterSelection"));
+        Assert.True(World.OnShow("UiCharacterSelection"));
         Assert.Equal(bike, Configuration.Instance.Bike.GetBike());
         Assert.Equal(MenuTutorial.eTutorialState.characterSelection, Configuration.Instance.GetTutorialState());
         eDriver rider = Configuration.Instance.LastDriverViewed;
@@ -46,14 +46,14 @@ public class TutorialTests
 
         // Then the mode, where the tutorial ends.
         MenuDevice.Do("tap UiCharacterSelection.goNext", "wait 1");
-        Assert.True(MenuDevice.OnShow("UiModeSelection") || MenuDevice.OnShow("UiModeSelectionV2"));
+        Assert.True(World.OnShow("UiModeSelection") || World.OnShow("UiModeSelectionV2"));
         Assert.Equal(MenuTutorial.eTutorialState.finished, Configuration.Instance.GetTutorialState());
         Assert.Equal(rider, Configuration.Instance.getDriverType());
         Assert.Equal(0, MenuDevice.Coins);
 
         // Back in the garage, Play and Back are there.
         MenuDevice.Do("tap UiModeSelection.goBack", "wait 1");
-        Assert.True(MenuDevice.OnShow("UiMotoSelection"));
+        Assert.True(World.OnShow("UiMotoSelection"));
         Assert.Contains(Play, MenuDevice.Screen("UiMotoSelection"));
         Assert.Empty(Host.Exceptions);
 
@@ -61,7 +61,7 @@ public class TutorialTests
         MenuDevice.Boot();
         Assert.Equal(MenuTutorial.eTutorialState.finished, Configuration.Instance.GetTutorialState());
         MenuDevice.Do("tap GuiManager.ChangeGui UiMotoSelection", "wait 1");
-        Assert.False(MenuDevice.OnShow("UiGenericPopUp"));
+        Assert.False(World.OnShow("UiGenericPopUp"));
         Assert.Contains(Play, MenuDevice.Screen("UiMotoSelection"));
     }
 

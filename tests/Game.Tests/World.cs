@@ -27,6 +27,47 @@ public static class World
         ResetStatics();
     }
 
+    /// <summary>Whether that screen is on show.</summary>
+    public static bool OnShow(string gui)
+    {
+        foreach (GameObject g in GameObject.FindGameObjectsWithTag("Gui")) if (g.name == gui) return true;
+        return false;
+    }
+
+    /// <summary>
+    /// The player's thumb in a race: the horizontal axis toward the nearest line the traffic ahead
+    /// leaves free, or with crash, toward the nearest car ahead.
+    /// </summary>
+    public static void Steer(bool crash = false)
+    {
+        Vector3 bike = Game.Instance.getPlayerBikeController().transform.position;
+        System.Collections.Generic.List<Bounds> ahead = new System.Collections.Generic.List<Bounds>();
+        foreach (IACarCollider car in UnityEngine.Object.FindObjectsOfType<IACarCollider>())
+        {
+            Bounds b = car.GetComponent<Collider>().bounds;
+            if (b.size != Vector3.zero && b.max.z > bike.z - 1f && b.min.z < bike.z + 70f) ahead.Add(b);
+        }
+        float target = bike.x;
+        if (crash)
+        {
+            float nearest = float.MaxValue;
+            foreach (Bounds b in ahead)
+                if (b.min.z > bike.z + 5f && b.min.z < nearest) { nearest = b.min.z; target = b.center.x; }
+        }
+        else
+        {
+            float best = float.MaxValue;
+            for (float x = -4.5f; x <= 4.51f; x += 0.25f)
+            {
+                bool free = true;
+                foreach (Bounds b in ahead)
+                    if (x + 0.7f > b.min.x && x - 0.7f < b.max.x) free = false;
+                if (free && Mathf.Abs(x - bike.x) < best) { best = Mathf.Abs(x - bike.x); target = x; }
+            }
+        }
+        Input.SetAxis("Horizontal", target > bike.x + 0.15f ? 1f : target < bike.x - 0.15f ? -1f : 0f);
+    }
+
     /// <summary>Boots the game on the current device, as opening the app does.</summary>
     public static void Boot()
     {
