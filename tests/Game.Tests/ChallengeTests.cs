@@ -159,6 +159,18 @@ public class ChallengeTests
 {
     const string Ann = "1001:Ann", Bob = "1002:Bob";
 
+    /// <summary>Ann and Bob, Facebook friends on one server, who have each opened the lobby once; Ann's app is open.</summary>
+    static void AnnAndBobMet(out string a, out string b)
+    {
+        ChallengePlayers.NewServer();
+        a = ChallengePlayers.NewPlayer("1001", "Ann", Bob);
+        b = ChallengePlayers.NewPlayer("1002", "Bob", Ann);
+        ChallengePlayers.Boot(b);
+        ChallengePlayers.OpenLobby();
+        ChallengePlayers.Boot(a);
+        ChallengePlayers.OpenLobby();
+    }
+
     // ---- jobs -------------------------------------------------------------------------------
 
     [Fact]
@@ -196,13 +208,8 @@ public class ChallengeTests
     [Fact]
     public void Send_AnnWinsARaceAgainstBob_HisLobbyHasItToPlay()
     {
-        ChallengePlayers.NewServer();
-        string a = ChallengePlayers.NewPlayer("1001", "Ann", Bob);
-        string b = ChallengePlayers.NewPlayer("1002", "Bob", Ann);
-        ChallengePlayers.Boot(b);
-        ChallengePlayers.OpenLobby();
-        ChallengePlayers.Boot(a);
-        ChallengePlayers.OpenLobby();
+        string a, b;
+        AnnAndBobMet(out a, out b);
         List<string> logged = new List<string>();
         Action<LogType, string> log = (type, text) => logged.Add(text);
         Host.LogReceived += log;
@@ -234,13 +241,8 @@ public class ChallengeTests
     [Fact]
     public void Play_BobRacesAnnsGhost_TheResultGoesBackToAnnsHistory()
     {
-        ChallengePlayers.NewServer();
-        string a = ChallengePlayers.NewPlayer("1001", "Ann", Bob);
-        string b = ChallengePlayers.NewPlayer("1002", "Bob", Ann);
-        ChallengePlayers.Boot(b);
-        ChallengePlayers.OpenLobby();
-        ChallengePlayers.Boot(a);
-        ChallengePlayers.OpenLobby();
+        string a, b;
+        AnnAndBobMet(out a, out b);
         ChallengePlayers.StartRace("Bob", "ChallengeOnClick");
         ChallengePlayers.RideToTheEnd(120f);
         float annTime = Game.Instance.getFinishRaceTime();
@@ -285,13 +287,8 @@ public class ChallengeTests
     [Fact]
     public void History_ClaimsTheRewardOfAWonChallenge_Once()
     {
-        ChallengePlayers.NewServer();
-        string a = ChallengePlayers.NewPlayer("1001", "Ann", Bob);
-        string b = ChallengePlayers.NewPlayer("1002", "Bob", Ann);
-        ChallengePlayers.Boot(b);
-        ChallengePlayers.OpenLobby();
-        ChallengePlayers.Boot(a);
-        ChallengePlayers.OpenLobby();
+        string a, b;
+        AnnAndBobMet(out a, out b);
 
         // Ann's run of 60 s, which Bob raced in 70 s.
         Challenge sent = ChallengePlayers.ServerAs("1001").StartChallenge("1002", ChallengePlayers.CustomData(eBike.Vespa, 60f), "run");
