@@ -49,7 +49,10 @@ public class GameConsole
                 break;
             case "tap":
                 if (words.Length < 2) { _out.WriteLine("usage: tap Type.Method [arg]"); break; }
-                Tap(words[1], words.Length > 2 ? words[2] : null);
+                // A name in brackets may hold spaces: the target ends at the first space after it.
+                string rest = line.Trim().Substring(3).Trim();
+                int space = rest.IndexOf(' ', Math.Max(rest.IndexOf(']'), 0));
+                Tap(space < 0 ? rest : rest.Substring(0, space), space < 0 ? null : rest.Substring(space + 1).Trim());
                 break;
             case "key":
                 if (words.Length < 2) { _out.WriteLine("usage: key NAME"); break; }
@@ -88,19 +91,21 @@ public class GameConsole
         }
         Component front = Front(typeName, named);
         if (front == null) { _out.WriteLine("tap: no active " + typeName); return; }
+        string refused = null;
         foreach (MethodInfo m in front.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public))
         {
             ParameterInfo[] p = m.GetParameters();
             if (m.Name != methodName || p.Length != (arg == null ? 0 : 1)) continue;
             object[] values;
+            // An argument that is no value of this overload's type may be one of another's.
             try { values = arg == null ? null : new[] { Convert(arg, p[0].ParameterType, front) }; }
-            catch (Exception e) { _out.WriteLine("tap: " + arg + " is no " + p[0].ParameterType.Name + " (" + e.Message + ")"); return; }
+            catch (Exception e) { refused = refused ?? "tap: " + arg + " is no " + p[0].ParameterType.Name + " (" + e.Message + ")"; continue; }
             try { m.Invoke(front, values); }
             catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
             Host.Frame();
             return;
         }
-        _out.WriteLine("tap: " + typeName + " has no public " + methodName + (arg == null ? "()" : "(arg)"));
+        _out.WriteLine(refused ?? "tap: " + typeName + " has no public " + methodName + (arg == null ? "()" : "(arg)"));
     }
 
     /// <summary>The argument a button passes: a value, or an object of the screen named by arg.</summary>
@@ -122,14 +127,14 @@ public class GameConsole
     }
 
     /// <summary>The active component of that type name on the front screen (lowest z), else the first found;
-    /// with a name, only one on an object of that name or under it.</summary>
+    /// with a name, only one on an object of that name or under it, or one whose object shows that text.</summary>
     public static Component Front(string typeName, string named = null)
     {
         Component best = null;
         float bestZ = float.MaxValue;
         foreach (Component c in UnityEngine.Object.FindObjectsOfType<Component>())
         {
-            if (c.GetType().Name != typeName || named != null && !Named(c.transform, named)) continue;
+            if (c.GetType().Name != typeName || named != null && !Named(c, named)) continue;
             Transform gui = GuiOf(c.transform);
             float z = gui != null ? gui.position.z : float.MaxValue - 1f;
             if (best == null || z < bestZ) { best = c; bestZ = z; }
@@ -137,9 +142,10 @@ public class GameConsole
         return best;
     }
 
-    static bool Named(Transform t, string name)
+    static bool Named(Component c, string name)
     {
-        for (; t != null; t = t.parent) if (t.name == name) return true;
+        for (Transform t = c.transform; t != null; t = t.parent) if (t.name == name) return true;
+        foreach (UnityEngine.UI.Text text in c.GetComponentsInChildren<UnityEngine.UI.Text>()) if (text.text == name) return true;
         return false;
     }
 

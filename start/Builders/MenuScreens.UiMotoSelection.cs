@@ -80,8 +80,9 @@ public static partial class MenuScreens
         List<ButtonColor> swatches = new List<ButtonColor>();
         for (int i = 0; i < PaintSwatches; i++)
         {
-            // ButtonColor tints the Image beside it.
+            // ButtonColor tints the Image beside it; the swatches sit in one row, told apart by x.
             GameObject swatch = Inspector.Child<Image>(picker, "Color" + i).gameObject;
+            swatch.transform.localPosition = new Vector3(i * 60f, 0f, 0f);
             swatches.Add(swatch.AddComponent<ButtonColor>());
         }
         Inspector.Set(colors, "_buttons", swatches);

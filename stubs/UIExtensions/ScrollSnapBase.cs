@@ -51,14 +51,10 @@ namespace UnityEngine.UI.Extensions
 			}
 		}
 
-		/// <summary>Makes the object the last page; the first page added becomes the current one.</summary>
+		/// <summary>Makes the object the last page; it moves to no page and raises no event, only paging does.</summary>
 		public void AddChild(GameObject child)
 		{
 			child.transform.SetParent(Content, false);
-			if (_currentPage < 0)
-			{
-				SetPage(0);
-			}
 		}
 
 		/// <summary>Detaches every page and hands them back; there is no current page after.</summary>

@@ -104,11 +104,12 @@ public class GarageTests
         Assert.Equal(coins, MenuDevice.Coins);
         Assert.Equal(1, Configuration.Instance.Bike.GetAccesory(bike, eAccesory.Speed));
 
-        // A swatch other than the bike's colour, then its paint bought.
+        // A swatch other than the bike's colour, picked on the screen: its paint's Buy shows, then it is bought.
         UiMotoColors picker = (UiMotoColors)GameConsole.Front("UiMotoColors");
         ButtonColor swatch = picker.transform.Find("Color3").GetComponent<ButtonColor>();
         Assert.NotEqual(Configuration.Instance.Bike.GetCarColorRGB(bike), swatch.PaintColor);
-        picker.selectButton(swatch);
+        MenuDevice.Do("tap UiMotoColors.selectButton Color3");
+        Assert.True(picker.transform.Find("BuyPaint").gameObject.activeSelf);
         ProductAccesory paint = MyStore.Instance.FindAccesory(bike, eAccesory.Paint, 0);
         MenuDevice.Do("tap UiMotoColors.buyPaint", "wait 0.5");
         coins -= paint.Price.Quantity;
@@ -127,6 +128,12 @@ public class GarageTests
         Assert.Equal(1, Configuration.Instance.Bike.GetAccesory(bike, eAccesory.Speed));
         Assert.True(MyStore.Instance.FindAccesory(bike, eAccesory.Paint, 0).IsBought());
         Assert.Equal(painted, Configuration.Instance.Bike.GetCarColorRGB(bike));
+
+        // The garage opens on the chosen bike, and Play keeps it.
+        MenuDevice.Do("tap GuiManager.ChangeGui UiMotoSelection", "wait 1");
+        Assert.Equal(bike, MenuDevice.GarageBike);
+        MenuDevice.Do("tap UiMotoSelection.goNext", "wait 1");
+        Assert.Equal(bike, Configuration.Instance.Bike.GetBike());
     }
 
     [Fact]
@@ -199,6 +206,12 @@ public class GarageTests
         MenuDevice.Boot();
         Assert.Equal(rider, Configuration.Instance.getDriverType());
         Assert.Equal(1, MyStore.Instance.FindDriver(rider).stock);
+
+        // The rider screen opens on the chosen rider, and Next keeps it.
+        MenuDevice.Do("tap GuiManager.ChangeGui UiMotoSelection", "wait 1", "tap UiMotoSelection.goCharacter", "wait 1");
+        Assert.Equal(rider, Configuration.Instance.LastDriverViewed);
+        MenuDevice.Do("tap UiCharacterSelection.goNext", "wait 1");
+        Assert.Equal(rider, Configuration.Instance.getDriverType());
     }
 
     [Fact]

@@ -65,10 +65,11 @@ public class StoreScreenTests
     {
         OpenStore();
         float before = Coins();
-        Packs()[eStoreId.PackCoins1].Buy();
+        // A pack that is not the first of the rows, tapped by the name it shows.
+        Tap("ButtonStoreObj[" + Language.LanguageSettings.GetString("txtPackCoins2") + "].Buy");
         Host.Run(0.1f);
         Assert.Equal(before, Coins());
-        Assert.False(MyStore.Instance.FindProduct(eStoreId.PackCoins1).IsBought());
+        Assert.False(MyStore.Instance.FindProduct(eStoreId.PackCoins2).IsBought());
         Assert.True(World.OnShow("UiGenericPopUp"));
         Assert.Contains(Language.LanguageSettings.GetString("txtError"), GameConsole.Screens());
         Assert.Empty(Host.Exceptions);
