@@ -46,12 +46,12 @@ public class ChallengesWebService : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The device is online here; a server that refuses requests is told by GetServiceInfo, so the
-	/// challenge screens show their own server popup.
+	/// The game's own connectivity check; a server that refuses requests is told by GetServiceInfo, so
+	/// the challenge screens show their own server popup.
 	/// </summary>
 	public void GetInternetConnectionAvailable(Action<bool> callback)
 	{
-		callback(true);
+		callback(Configuration.Instance.GetInternetConnectionAvailable());
 	}
 	#endregion
 

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using Language;
 using UnityEngine;
+using UnityEngine.UI.Extensions;
 using VELMENIX.ChallangeMatchmaking.Model;
 using VELMENIX.Communication;
 using Xunit;
@@ -112,6 +113,13 @@ static class ChallengePlayers
         return Rows().Find(r => r.name == name);
     }
 
+    /// <summary>The race's game over, once it shows its texts.</summary>
+    public static string GameOver()
+    {
+        Assert.True(Host.RunUntil(() => (Screen("UiGameOverMultiplayer") ?? "").Contains("|"), 10f), GameConsole.Screens());
+        return Screen("UiGameOverMultiplayer");
+    }
+
     public static float Coins { get { return MyStore.Instance.FindCurrency(eCurrency.coin1).stock; } }
 
     /// <summary>From the lobby's row: the race, through the countdown.</summary>
@@ -155,9 +163,17 @@ static class ChallengePlayers
     }
 }
 
-public class ChallengeTests
+public class ChallengeTests : IDisposable
 {
     const string Ann = "1001:Ann", Bob = "1002:Bob";
+
+    // The game's connectivity check answers, from this machine.
+    readonly LocalWebServer _web = new LocalWebServer();
+
+    public void Dispose()
+    {
+        _web.Dispose();
+    }
 
     /// <summary>Ann and Bob, Facebook friends on one server, who have each opened the lobby once; Ann's app is open.</summary>
     static void AnnAndBobMet(out string a, out string b)
@@ -222,6 +238,9 @@ public class ChallengeTests
         Host.Run(2f);
         Host.LogReceived -= log;
         Assert.Contains(logged, l => l.StartsWith("FirebaseMessaging: sent to token-") && l.Contains("NotificationType=NotificationChallenged"));
+        // The sender's game over says the challenge is sent, with no win or loss.
+        Assert.StartsWith("[UiGameOverMultiplayer] " + LanguageSettings.GetString("txtChallengeSended"), ChallengePlayers.GameOver());
+        Assert.DoesNotContain(LanguageSettings.GetString("txtYouWon"), ChallengePlayers.GameOver());
 
         ChallengePlayers.Boot(b);
         // The badge in mode selection counts it.
@@ -266,6 +285,7 @@ public class ChallengeTests
         bool bobWon = Game.Instance.getWinRace();
         Assert.Equal(bobTime < annTime, bobWon);
         Host.Run(2f);
+        Assert.StartsWith("[UiGameOverMultiplayer] " + LanguageSettings.GetString(bobWon ? "txtYouWon" : "txtYouLose"), ChallengePlayers.GameOver());
         Host.LogReceived -= log;
         Assert.Contains(logged, l => l.StartsWith("FirebaseMessaging: sent to token-") && l.Contains("NotificationType=NotificationChallengeFinished"));
 
@@ -324,6 +344,19 @@ public class ChallengeTests
         Assert.True(((GameObject)Inspector.Get(item, "_buttonShare")).activeSelf);
     }
 
+    /// <summary>The link Ann's tap shares.</summary>
+    static string SharedLink(string tap)
+    {
+        List<string> logged = new List<string>();
+        Action<LogType, string> log = (type, text) => logged.Add(text);
+        Host.LogReceived += log;
+        ChallengePlayers.Do(tap);
+        Host.LogReceived -= log;
+        string shared = logged.Find(l => l.StartsWith("Facebook: Ann (1001) would share link "));
+        Assert.NotNull(shared);
+        return shared.Substring("Facebook: Ann (1001) would share link ".Length).Split(' ')[0];
+    }
+
     [Fact]
     public void Invite_TheLinkAnnSharesMakesHerAFriendInTheLobbyOfWhoOpensIt()
     {
@@ -332,16 +365,28 @@ public class ChallengeTests
         string c = ChallengePlayers.NewPlayer("1003", "Cid");
         ChallengePlayers.Boot(a);
         ChallengePlayers.OpenLobby();
-        List<string> logged = new List<string>();
-        Action<LogType, string> log = (type, text) => logged.Add(text);
-        Host.LogReceived += log;
-        ChallengePlayers.Do("tap UIChallenge.GoInvite");
-        Host.LogReceived -= log;
-        string shared = logged.Find(l => l.StartsWith("Facebook: Ann (1001) would share link "));
-        Assert.NotNull(shared);
-        string link = shared.Substring("Facebook: Ann (1001) would share link ".Length).Split(' ')[0];
+        CidOpensTheLink(a, c, SharedLink("tap UIChallenge.GoInvite"));
+    }
 
-        // Cid opens the app by the link, before he has signed in to Facebook.
+    [Fact]
+    public void Invite_FromTheModeScreensPopup_MakesAFriendToo()
+    {
+        ChallengePlayers.NewServer();
+        string a = ChallengePlayers.NewPlayer("1001", "Ann");
+        string c = ChallengePlayers.NewPlayer("1003", "Cid");
+        ChallengePlayers.Boot(a);
+        ChallengePlayers.OpenLobby();
+        // After three quick matches, the mode screen asks a player signed in to invite friends.
+        ChallengePlayers.Boot(a);
+        for (int i = 0; i < 3; i++) Configuration.Instance.AddQuickMatchPlayed();
+        ChallengePlayers.Do("tap GuiManager.ChangeGui UiMotoSelection", "wait 1", "tap UiMotoSelection.goNext", "wait 1");
+        Assert.Contains(LanguageSettings.GetString("txtInviteToChallengeTitle"), ChallengePlayers.Screen("UiGenericPopUp"));
+        CidOpensTheLink(a, c, SharedLink("tap UIGenericPopUp.Accept"));
+    }
+
+    /// <summary>Cid opens the app by Ann's link, before he has signed in to Facebook: she is his friend, and he hers.</summary>
+    static void CidOpensTheLink(string a, string c, string link)
+    {
         ChallengePlayers.Use(c);
         File.WriteAllText(Path.Combine(c, "firebase.json"), "{\"link\": \"" + link + "\"}");
         ChallengePlayers.Boot(c);
@@ -360,6 +405,33 @@ public class ChallengeTests
         ChallengePlayers.OpenLobby();
         Assert.Equal(eChallegeState.send, ChallengePlayers.Row("Cid").state);
         Assert.False(ChallengePlayers.Row("Cid").isRandomPlayer);
+    }
+
+    [Fact]
+    public void LoginTile_LogsIn_PaysItsRewardOnce_AndOpensTheLobby()
+    {
+        ChallengePlayers.NewServer();
+        string a = ChallengePlayers.NewPlayer("1001", "Ann", Bob);
+        ChallengePlayers.Boot(a);
+        float coins = ChallengePlayers.Coins;
+        ChallengePlayers.Do("tap GuiManager.ChangeGui UiMotoSelection", "wait 1", "tap UiMotoSelection.goNext", "wait 1");
+        UiModeSelection modes = UnityEngine.Object.FindObjectOfType<UiModeSelection>();
+        GameObject loginTile = ((Component)Inspector.Get(modes, "_buttonLoginReward")).gameObject;
+        Assert.True(loginTile.activeSelf);
+
+        ChallengePlayers.Do("tap UiModeSelection.goLoginReward", "wait 1");
+        Assert.True(FacebookManagerRTTM.Instance.isPlayerLogged);
+        Assert.Equal(coins + ScoresManager.Instance.GetLoginReward(), ChallengePlayers.Coins);
+        Assert.False(loginTile.activeSelf);
+        Assert.True(((Component)Inspector.Get(modes, "_buttonChallenge")).gameObject.activeSelf);
+        ChallengePlayers.Do("tap UiModeSelection.goPlay");
+        Assert.NotNull(ChallengePlayers.WaitLobby());
+
+        // The next start shows the challenge tile: the reward is paid once.
+        ChallengePlayers.Boot(a);
+        ChallengePlayers.Do("tap GuiManager.ChangeGui UiMotoSelection", "wait 1", "tap UiMotoSelection.goNext", "wait 1");
+        Assert.False(((Component)Inspector.Get(UnityEngine.Object.FindObjectOfType<UiModeSelection>(), "_buttonLoginReward")).gameObject.activeSelf);
+        Assert.Equal(coins + ScoresManager.Instance.GetLoginReward(), ChallengePlayers.Coins);
     }
 
     [Fact]

@@ -153,6 +153,15 @@ public class GhostRaceTests
         for (int n = 0; n < 4; n++) Main.Instance.GhostBikeManager.TestUpdateTimes(83f - n, eBikeCategory.initial);
         UiModeSelection modes = ModeSelection();
         modes.goRaceVsGhost();
+        // With the connectivity check unanswered, the game says there is no connection.
+        modes.goPlay();
+        Host.Run(0.5f);
+        Assert.Contains(Language.LanguageSettings.GetString("txtNoInternetTitle"), Screen("UiGenericPopUp"));
+        Assert.False(World.OnShow("UiSearchingPlayers"));
+        UnityEngine.Object.FindObjectOfType<UIGenericPopUp>().Accept();
+        Host.Run(0.5f);
+
+        using LocalWebServer web = new LocalWebServer();
         modes.goPlay();
         Assert.True(Host.RunUntil(() => World.OnShow("UiSearchingPlayers"), 5f), "searching players");
         Host.Frame();

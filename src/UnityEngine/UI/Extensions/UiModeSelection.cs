@@ -136,11 +136,12 @@ namespace UnityEngine.UI.Extensions
         void InviteToChallengeResult(bool pResult)
         {
             // Runs only when the player accepts the invite popup. It creates a dynamic link for
-            // the player's local Facebook id with both other arguments empty.
+            // the player's server id (the one a receiver befriends) with both other arguments empty.
             if (pResult)
             {
                 DynamicLinksManager _dynamicLinkManager = FindObjectOfType<DynamicLinksManager>();
-                _dynamicLinkManager.createLongDynamicLink(FacebookManagerRTTM.Instance.userLocalId, "", "");
+                Main.Instance.ChallengesWebService.GetPlayerByFacebookId(FacebookManagerRTTM.Instance.userLocalId, (player) =>
+                    _dynamicLinkManager.createLongDynamicLink(player.PlayerId, "", ""));
             }
         }
 
@@ -306,6 +307,7 @@ namespace UnityEngine.UI.Extensions
         public void goLoginReward()
         {
             Adunion4Unity.Instance.logInformation("### button-uimode-login");
+            Main.Instance.ChallengesWebService.GetInternetConnectionAvailable(loginAndReward);
         }
 
         public void goDay()
