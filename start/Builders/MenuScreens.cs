@@ -92,16 +92,16 @@ public static partial class MenuScreens
 
     // ---- UiWeatherSelection -------------------------------------------------------------------
 
-    /// <summary>
-    /// No class in the game: the weather names it shows; back is `tap GuiManager.ChangeGui UiModeSelection`.
-    /// </summary>
+    /// <summary>The weather buttons (goCleared, goFog, goStorm, goSnow, goRandom and goBack are taps).</summary>
     static GameObject BuildWeatherSelection()
     {
         GameObject root = Inspector.Gui("UiWeatherSelection");
+        root.AddComponent<UiWeatherSelection>();
         Button(root, "Cleared", "txtCleared");
         Button(root, "Cloudy", "txtCloudy");
         Button(root, "Stormy", "txtStormy");
         Button(root, "Snowy", "txtSnowy");
+        Button(root, "Random", "txtRandom");
         return root;
     }
 

@@ -30,8 +30,11 @@ public class RaceTests
         UnityEngine.Random.InitState(2024);
     }
 
-    /// <summary>Boots to the main menu, picks the mode on the mode screen and plays: through the countdown.</summary>
-    static void StartGame(bool twoWay)
+    /// <summary>
+    /// Boots to the main menu, picks the mode on the mode screen (and a weather on its weather screen,
+    /// a tap such as "goStorm") and plays: through the countdown.
+    /// </summary>
+    static void StartGame(bool twoWay, string weather = null)
     {
         World.Boot();
         Assert.True(Host.RunUntil(() => World.OnShow("UiPlay"), 25f), "main menu");
@@ -39,6 +42,14 @@ public class RaceTests
         Host.Run(0.5f);
         UiModeSelection modes = UnityEngine.Object.FindObjectOfType<UiModeSelection>();
         if (twoWay) modes.goTwoWay(); else modes.goOneWay();
+        if (weather != null)
+        {
+            modes.goWeatherSelection();
+            Assert.True(Host.RunUntil(() => World.OnShow("UiWeatherSelection"), 5f), "weather screen: " + GameConsole.Screens());
+            new GameConsole(System.IO.TextReader.Null, System.IO.TextWriter.Null).Tap("UiWeatherSelection." + weather, null);
+            Assert.True(Host.RunUntil(() => (World.OnShow("UiModeSelection") || World.OnShow("UiModeSelectionV2")) && !World.OnShow("UiWeatherSelection"), 2f), "back on the mode screen");
+            modes = UnityEngine.Object.FindObjectOfType<UiModeSelection>();
+        }
         modes.goPlay();
         Assert.True(Host.RunUntil(() => Game.Instance != null && Game.Instance.getGameState() == eGameState.play, 20f), "countdown");
         Assert.Equal(twoWay ? eGameMode.TwoWay : eGameMode.OneWay, Game.Instance.getGameMode());
@@ -163,7 +174,39 @@ public class RaceTests
         Assert.Empty(Host.Exceptions);
     }
 
+    [Fact]
+    public void Weather_ChosenOnItsScreen_IsTheGamesWeather_WithItsBonusOnTheGameOver()
+    {
+        NewPlayer();
+        StartGame(false, "goStorm");
+        Assert.Equal(eWeather.storm, WeatherController.Instance.GetWeather());
+        Assert.True(Ride(() => Bike.Collided, 60f, crash: true), "crash into traffic");
+        Assert.True(Host.RunUntil(() => World.OnShow("UiRevive"), 3f), "revive offer");
+        UnityEngine.Object.FindObjectOfType<UiRevive>().Close();
+        Assert.True(Host.RunUntil(() => World.OnShow("UiGameOver"), 5f), "game over");
+        Host.Run(0.1f);
+        Assert.True(ScoresManager.Instance.Score.Weather > 0);
+        Assert.Contains(Language.LanguageSettings.GetString("txtStormy") + " " + Language.LanguageSettings.GetString("txtDay"), GameConsole.Screens());
+
+        // Random weather, chosen there, is drawn for each game.
+        StartGame(false, "goRandom");
+        Assert.True(Configuration.Instance.GetWeatherRandomMode());
+        Assert.Empty(Host.Exceptions);
+    }
+
     // ---- rules --------------------------------------------------------------------------------
+
+    [Fact]
+    public void RandomWeather_DrawsEveryPresetOutsideTheClearShare()
+    {
+        World.NewDevice();
+        HashSet<eWeather> drawn = new HashSet<eWeather>();
+        for (int i = 0; i < 200; i++) drawn.Add(Configuration.Instance.setRandomWeather(0));
+        Assert.Contains(eWeather.storm, drawn);
+        Assert.Contains(eWeather.fog, drawn);
+        Assert.Contains(eWeather.snow, drawn);
+        Assert.Equal(eWeather.cleared, Configuration.Instance.setRandomWeather(100));
+    }
 
     [Fact]
     public void Checkpoint_AddsTheStartTime_AndEachGapIsHalfAgainTheLast()
