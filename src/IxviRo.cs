@@ -315,7 +315,7 @@ public class IxviRo : MonoBehaviour
 
 	public void Rate(string url)
 	{
-
+		Application.OpenURL(url);
 	}
 
 	public int IsRateAvailable()

@@ -199,6 +199,9 @@ public class UiTest : MonoBehaviour
 
 	public void PlayGhostBike()
 	{
+		Configuration.Instance.setGameMode(eGameMode.Race);
+		Configuration.Instance.setRaceMode(eRaceMode.RaceSingleRace);
+		GuiManager.Instance.LoadScene(eScenes.SceneInGame, null);
 	}
 
 	private void SaveFile(string name, string data)

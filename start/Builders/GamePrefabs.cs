@@ -25,9 +25,11 @@ public static class GamePrefabs
     // The Play Games achievements AchievementsManager reports (the ids the achievements list shows).
     static readonly string[] AchievementIds =
     {
-        "CgkI6vKz9IkFEAIQAA", "CgkI6vKz9IkFEAIQAQ", "CgkI6vKz9IkFEAIQAg", "CgkI6vKz9IkFEAIQAw", "CgkI6vKz9IkFEAIQBA",
-        "CgkI6vKz9IkFEAIQCg", "CgkI6vKz9IkFEAIQCw", "CgkI6vKz9IkFEAIQDA", "CgkI6vKz9IkFEAIQDQ", "CgkI6vKz9IkFEAIQDg",
-        "CgkI6vKz9IkFEAIQDw", "CgkI6vKz9IkFEAIQEA", "CgkI6vKz9IkFEAIQEQ", "CgkI6vKz9IkFEAIQEg"
+        Common.IDAchievement_Checkpoint1, Common.IDAchievement_Checkpoint2, Common.IDAchievement_Checkpoint3,
+        Common.IDAchievement_Checkpoint4, Common.IDAchievement_Checkpoint5, Common.IDAchievement_Distance10Kms,
+        Common.IDAchievement_Distance25Kms, Common.IDAchievement_Distance50Kms, Common.IDAchievement_Distance100Kms,
+        Common.IDAchievement_Distance500Kms, Common.IDAchievement_FirstOvertake, Common.IDAchievement_ExtremeDie,
+        Common.IDAchievement_BuyBike, Common.IDAchievement_ChangePaint
     };
 
     const float WheelRadius = 0.35f;

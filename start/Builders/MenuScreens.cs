@@ -71,13 +71,12 @@ public static partial class MenuScreens
 
     /// <summary>
     /// The main menu has no class: its texts, and buttons that are console taps:
-    /// `tap GuiManager.ChangeGui UiMotoSelection` (Play), UiStore, UiGameOptions, UiAchievements, UiLeaderboard; with the debug tools on, `tap GuiManager.AddGui UiTest`.
+    /// `tap GuiManager.ChangeGui UiMotoSelection` (Play), UiGameOptions, UiAchievements, UiLeaderboard; with the debug tools on, `tap GuiManager.AddGui UiTest`.
     /// </summary>
     static GameObject BuildPlay()
     {
         GameObject root = Inspector.Gui("UiPlay");
         Button(root, "Play", "txtPlay");
-        Button(root, "Store", "txtStore");
         Button(root, "Options", "txtOptions");
         Button(root, "Achievements", "txtAchievements");
         Button(root, "Leaderboard", "txtLeaderboard");

@@ -10,7 +10,7 @@ public static class MenuScreens2
     {
         Host.RegisterPrefab("Ui/UiStore", BuildStore);
         Host.RegisterPrefab("Ui/UiPushIap", BuildPushIap);
-        Host.RegisterPrefab("Ui/UiRate", () => Inspector.Gui("UiRate"));
+        Host.RegisterPrefab("Ui/UiRate", BuildRate);
         Host.RegisterPrefab("Ui/UiGameOptions", BuildGameOptions);
         Host.RegisterPrefab("Ui/UiWaiting", BuildWaiting);
         Host.RegisterPrefab("Ui/UiSearchingPlayers", BuildSearchingPlayers);
@@ -21,6 +21,7 @@ public static class MenuScreens2
         Host.RegisterPrefab("Ui/UiLeaderboard", BuildLeaderboard);
         Host.RegisterPrefab("Ui/UiTest", BuildTest);
         Host.RegisterPrefab("Ui/UiTestBanner", BuildTestBanner);
+        Host.RegisterPrefab("Ui/TestChangeLanguage", BuildTestChangeLanguage);
     }
 
     /// <summary>A horizontal page scroll, with the ScrollRect the store turns on and off.</summary>
@@ -103,11 +104,26 @@ public static class MenuScreens2
         return root;
     }
 
+    // ---- rate -------------------------------------------------------------------------------
+
+    /// <summary>The rate prompt: its text, and the Rate and Later buttons (goRate and goLater are taps).</summary>
+    static GameObject BuildRate()
+    {
+        GameObject root = Inspector.Gui("UiRate");
+        root.AddComponent<UiRate>();
+        Inspector.Label(root, "Text", "txtRateText");
+        Inspector.Label(Inspector.Child(root, "Rate"), "Label", "txtRate");
+        Inspector.Label(Inspector.Child(root, "Later"), "Label", "txtLater");
+        return root;
+    }
+
     // ---- options ----------------------------------------------------------------------------
 
     /// <summary>
     /// The options screen of the menu and the pause screen of a race in one: the code shows the
-    /// title, the race buttons and the cloud options that fit.
+    /// title, the race buttons and the cloud options that fit. It holds the cross-promotion bubbles,
+    /// which run on unscaled time, so they work in a paused race, and which ask the one-request ad
+    /// manager where the main menu's banner is not on show.
     /// </summary>
     static GameObject BuildGameOptions()
     {
@@ -124,6 +140,10 @@ public static class MenuScreens2
         Inspector.Label(Inspector.Child(cloud, "ButtonSave"), "Label", "txtSaveGame");
         Inspector.Label(Inspector.Child(cloud, "ButtonLoad"), "Label", "txtLoadGame");
         Inspector.Set(options, "_txtSave", Inspector.Label(cloud, "_txtSave"));
+        // The bubble overlay and its touch reader on one object (AdBubbleEventHandler's taps).
+        GameObject bubbles = Inspector.Child(root, "CrossPromotion");
+        bubbles.AddComponent<AlbeTix.IxviRo.CrossPromotion.CrossPromotionController>();
+        bubbles.AddComponent<AdBubbleUIController>();
         return root;
     }
 
@@ -246,6 +266,19 @@ public static class MenuScreens2
         root.AddComponent<UiTest>();
         // Found by name for the ghost file id.
         Inspector.Label(root, "TextIDGhostFile");
+        return root;
+    }
+
+    /// <summary>
+    /// The language package's demo: a label on an id with a parameter, and one the demo gives its own
+    /// text and parameter (ChangeLanguageSpanish and ChangeLanguageEnglish are taps).
+    /// </summary>
+    static GameObject BuildTestChangeLanguage()
+    {
+        GameObject root = Inspector.Gui("TestChangeLanguage");
+        TestChangeLanguage demo = root.AddComponent<TestChangeLanguage>();
+        Inspector.Set(demo, "m_setParameterLanguageSettings", Inspector.Label(root, "SetParameter", "txtLevel").GetComponent<StringLanguageSettings>());
+        Inspector.Set(demo, "m_setParameterAndTextLanguageSettings", CodeLabel(root, "SetParameterAndText"));
         return root;
     }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -254,6 +255,10 @@ public class AchievementsTests
         string screen = ServicesDevice.Screen("UiAchievements");
         Assert.Contains(string.Format(Language.LanguageSettings.GetString("txtAchievements1"), 2), screen);
         Assert.Equal(2, screen.Split(Language.LanguageSettings.GetString("txtCompleted")).Length - 1);
+        // Each row shows its achievement's image.
+        AchievementContainer[] rows = UnityEngine.Object.FindObjectsOfType<AchievementContainer>();
+        Assert.NotEmpty(rows);
+        foreach (AchievementContainer row in rows) Assert.NotNull(((Image)Inspector.Get(row, "_sprite")).sprite);
 
         using (LocalWebServer server = new LocalWebServer())
         {
@@ -283,6 +288,20 @@ public class AchievementsTests
             }
         }
         Assert.False(Configuration.Instance.PushRate.getCanShowRate());
+
+        // The back key only closes it; Rate marks it pushed, so it does not come back, and opens the store page.
+        ServicesDevice.Do("key Escape");
+        Assert.False(World.OnShow("UiRate"));
+        Assert.False(Configuration.Instance.PushRate.getIsRatePushed());
+        GuiManager.Instance.AddGui("UiRate");
+        List<string> logged = new List<string>();
+        Action<LogType, string> log = (type, text) => logged.Add(text);
+        Host.LogReceived += log;
+        ServicesDevice.Do("tap UiRate.goRate");
+        Host.LogReceived -= log;
+        Assert.Contains("Application.OpenURL: " + Common.urlRate, logged);
+        Assert.False(World.OnShow("UiRate"));
+        Assert.True(Configuration.Instance.PushRate.getIsRatePushed());
         Assert.Empty(Host.Exceptions);
     }
 
@@ -352,8 +371,9 @@ public class AchievementsTests
     }
 
     [Fact]
-    public void CrossPromotionBanner_ShowsAnAdOfTheConfiguredList_ServedFromThisMachine()
+    public void CrossPromotion_TheBannerAndTheBubblesShowAdsOfTheConfiguredList_ServedFromThisMachine()
     {
+        string[] list = Common.CrossPromotionString.Split('#');
         using (LocalWebServer server = new LocalWebServer())
         {
             ServicesDevice.NewDevice(signedIn: false);
@@ -363,13 +383,23 @@ public class AchievementsTests
             Image image = (Image)typeof(UI_Image_Crosspromotion).GetField("_image", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(banner);
             Assert.True(ServicesDevice.RunUntilRealtime(() => image.enabled && image.sprite != null, 20f), "the banner gets its ad");
             Assert.True(server.Requests > 0);
-        }
+            CrossPromotionAd ad = (CrossPromotionAd)typeof(UI_Image_Crosspromotion).GetField("_actualAd", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(banner);
+            Assert.Equal(list[1], ad.url);
+            ServicesDevice.Do("tap UI_Image_Crosspromotion.GoStore");
 
-        string[] list = Common.CrossPromotionString.Split('#');
-        CrossPromotionAd ad = (CrossPromotionAd)typeof(UI_Image_Crosspromotion).GetField("_actualAd", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-            .GetValue(UnityEngine.Object.FindObjectOfType<UI_Image_Crosspromotion>());
-        Assert.Equal(list[1], ad.url);
-        ServicesDevice.Do("tap UI_Image_Crosspromotion.GoStore");
+            // The options screen holds the bubbles: one docks with the next ad's image; a tap opens it, a second pops it and opens its target.
+            ServicesDevice.Do("tap GuiManager.ChangeGui UiGameOptions");
+            Assert.True(ServicesDevice.RunUntilRealtime(() => UnityEngine.Object.FindObjectOfType<BubbleController>() != null, 20f), "a bubble docks");
+            BubbleController bubble = UnityEngine.Object.FindObjectOfType<BubbleController>();
+            Assert.Equal(list[3], bubble.url);
+            Assert.NotNull(bubble.GetComponentInChildren<SpriteRenderer>().sprite);
+            List<string> logged = new List<string>();
+            Action<LogType, string> log = (type, text) => logged.Add(text);
+            Host.LogReceived += log;
+            ServicesDevice.Do("tap AdBubbleEventHandler.OnPointerDown", "wait 0.5", "tap AdBubbleEventHandler.OnClick", "wait 1.5");
+            Host.LogReceived -= log;
+            Assert.Contains("Application.OpenURL: " + list[3], logged);
+        }
         Assert.Empty(Host.Exceptions);
     }
 

@@ -223,16 +223,16 @@ public class GhostRaceTests
     public void RecordedRun_SavedByTheGame_ReadsBackEqualInAllThreeFormats()
     {
         NewPlayer(eBike.YamahaR1);
-        // The debug screen's record switch, in a single race.
-        Configuration.Instance.setGameMode(eGameMode.Race);
-        Configuration.Instance.setRaceMode(eRaceMode.RaceSingleRace);
+        // The debug screen's record switch, then its single race.
         Configuration.Instance.setNightMode(true);
         GuiManager.Instance.AddGui("UiTest");
         Host.Frame();
-        UnityEngine.Object.FindObjectOfType<UiTest>().RecordGhostBike();
+        UiTest debug = UnityEngine.Object.FindObjectOfType<UiTest>();
+        debug.RecordGhostBike();
         Assert.True(Main.Instance.GhostBikeManager.RecordGhostBike);
-        GuiManager.Instance.LoadScene(eScenes.SceneInGame);
+        debug.PlayGhostBike();
         WaitForPlay();
+        Assert.Equal(eRaceMode.RaceSingleRace, Game.Instance.getRaceMode());
         GhostBikeRecorder recorder = Player.GetComponent<GhostBikeRecorder>();
         Assert.NotNull(recorder);
         // The rival is there, hidden: it never finishes, so the finish is a win.

@@ -1,29 +1,26 @@
 using Language;
-using Language.Components;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 public class LanguageTests
 {
     [Fact]
-    public void LanguageChange_RerendersAShownLabel_WithItsArguments()
+    public void LanguageDemo_SwitchesTheShownLabels_WithTheirArguments()
     {
-        World.NewDevice();
+        MenuDevice.NewDevice();
+        MenuDevice.Boot();
         LanguageSettings.SetLanguage(SystemLanguage.English);
-        GameObject go = new GameObject("label");
-        Text text = go.AddComponent<Text>();
-        StringLanguageSettings label = go.AddComponent<StringLanguageSettings>();
-        label.SetIdString("txtUseRevives", 3);
-        string english = text.text;
+        MenuDevice.Do("tap GuiManager.AddGui TestChangeLanguage", "wait 0.1");
+        string english = MenuDevice.Screen("TestChangeLanguage");
+        Assert.Equal("[TestChangeLanguage] " + string.Format(LanguageSettings.GetString("txtLevel"), " MultiLanguageTools") + " | Hola soy  MultiLanguageTools", english);
         try
         {
-            LanguageSettings.SetLanguage(SystemLanguage.Spanish);
-            Assert.Equal(string.Format(LanguageSettings.GetString("txtUseRevives"), 3), text.text);
-            Assert.NotEqual(english, text.text);
-            Assert.Contains("3", text.text);
+            MenuDevice.Do("tap TestChangeLanguage.ChangeLanguageSpanish");
+            Assert.Equal("[TestChangeLanguage] " + string.Format(LanguageSettings.GetString("txtLevel"), " MultiLanguageTools") + " | Hola soy  MultiLanguageTools", MenuDevice.Screen("TestChangeLanguage"));
+            Assert.NotEqual(english, MenuDevice.Screen("TestChangeLanguage"));
         }
         finally { LanguageSettings.SetLanguage(SystemLanguage.English); }
-        Assert.Equal(english, text.text);
+        MenuDevice.Do("tap TestChangeLanguage.ChangeLanguageEnglish");
+        Assert.Equal(english, MenuDevice.Screen("TestChangeLanguage"));
     }
 }

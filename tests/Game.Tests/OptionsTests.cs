@@ -113,7 +113,7 @@ public class OptionsTests
             SystemLanguage expected = cycle[(at + i) % 7];
             Assert.Equal(expected, LanguageSettings.currenLanguage);
             string menu = Screen("UiPlay");
-            Assert.Equal("[UiPlay] " + string.Join(" | ", LanguageSettings.GetString("txtPlay"), LanguageSettings.GetString("txtStore"),
+            Assert.Equal("[UiPlay] " + string.Join(" | ", LanguageSettings.GetString("txtPlay"),
                 LanguageSettings.GetString("txtOptions"), LanguageSettings.GetString("txtAchievements"), LanguageSettings.GetString("txtLeaderboard")), menu);
             Assert.StartsWith("[UiGameOptions] " + LanguageSettings.GetString("txtOptions"), Screen("UiGameOptions"));
             seen.Add(menu);

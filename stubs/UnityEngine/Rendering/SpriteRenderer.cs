@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.SpriteRenderer: holds its tint colour; draws nothing.
+// Stand-in for UnityEngine.SpriteRenderer: holds its tint colour and sprite; draws nothing.
 namespace UnityEngine
 {
     public class SpriteRenderer : Renderer
@@ -10,5 +10,7 @@ namespace UnityEngine
             get { return m_Color; }
             set { m_Color = value; }
         }
+
+        public Sprite sprite { get; set; }
     }
 }

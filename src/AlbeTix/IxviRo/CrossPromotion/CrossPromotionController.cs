@@ -88,7 +88,7 @@ namespace AlbeTix.IxviRo.CrossPromotion
 			if (!this)
 				return;
 
-			CreateBubble(ad.url);
+			CreateBubble(ad.url, ad.sprite);
 		}
 
 		/// <summary>
@@ -143,9 +143,9 @@ namespace AlbeTix.IxviRo.CrossPromotion
 
 		/// <summary>
 		/// A plain bubble: collider, animator, unscaled physics, the touch handler and one child
-		/// that turns with it. It waits docked at the dock spot.
+		/// that turns with it, showing the ad's image. It waits docked at the dock spot.
 		/// </summary>
-		BubbleController CreateBubble(string url)
+		BubbleController CreateBubble(string url, Sprite sprite)
 		{
 			GameObject bubbleObject = new GameObject("Bubble");
 			bubbleObject.layer = gameObject.layer;
@@ -177,7 +177,7 @@ namespace AlbeTix.IxviRo.CrossPromotion
 			GameObject image = new GameObject("BubbleImage");
 			image.layer = gameObject.layer;
 			image.transform.SetParent(bubbleObject.transform, false);
-			image.AddComponent<SpriteRenderer>();
+			image.AddComponent<SpriteRenderer>().sprite = sprite;
 			image.AddComponent<BubbleChildController>();
 
 			return bubble;
