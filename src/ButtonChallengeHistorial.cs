@@ -57,8 +57,8 @@ public class ButtonChallengeHistorial : MonoBehaviour {
 	public void ClaimOnClick(){
 
 		Vector3 tempPos = _buttonClaim.gameObject.transform.position;
-		// The claim button is hidden before the server check so it can't be pressed twice. It only
-		// comes back if the check fails.
+		// The claim button is hidden before the server check so it can't be pressed twice. It comes
+		// back if the check fails or the server refuses the claim.
 		_buttonClaim.SetActive (false);
         FindObjectOfType<UIServerChallengeCheck>().CheckServer(
             delegate(bool a)

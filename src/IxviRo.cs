@@ -5,8 +5,8 @@ using AlbeTix.IxviRo.CrossPromotion;
 using System.Xml;
 
 /// <summary>
-/// Singleton facade: most members return fixed defaults or do nothing, so callers get the same
-/// answers every time.
+/// Singleton facade over the device plugin (events, ads, rate, cross-promotion); some members
+/// return fixed defaults.
 /// </summary>
 public class IxviRo : MonoBehaviour
 {

@@ -78,11 +78,6 @@ public class MessagingManager : MonoBehaviour
     /// </summary>
     public void SendNotification(IDictionary<string, string> MessageData, string recieverToken, string title, string description, string tag = "", bool highPriority = true)
     {
-        if (string.IsNullOrEmpty(recieverToken))
-        {
-            Debug.Log("SendNotification: the receiver has no messaging token");
-            return;
-        }
         FirebaseMessaging.Send(new FirebaseMessage
         {
             To = recieverToken,

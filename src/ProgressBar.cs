@@ -30,8 +30,8 @@ Init();
      void Init()
     {
         _bike = Game.Instance.getPlayerBike().transform;
-        // The opponent arrow always shows in quickmatch; in other race modes it shows only if the
-        // opponent bike object is active.
+        // The opponent arrow always shows in a local ghost race; in other race modes it shows only
+        // if the opponent bike object is active.
         if (Configuration.Instance.getGameMode() == eGameMode.Race)
         {
             if (Configuration.Instance.getRaceMode() == eRaceMode.RaceGhostLocal)

@@ -87,9 +87,7 @@ public class UIChallenge : MonoBehaviour, IUiListener
 
     void OnDestroy()
     {
-        // On closing the app the GuiManager may be gone first.
-        if (GuiManager.Instance)
-            GuiManager.Instance.RemoveListener(this);
+        GuiManager.Instance.RemoveListener(this);
     }
     #endregion
     /// <summary>

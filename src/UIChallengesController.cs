@@ -515,7 +515,7 @@ public class UIChallengesController : MonoBehaviour
 
         _facebookManager.GetUserPicture(_localFBUserId, delegate (Texture2D picture)
         {
-            _localFBUserAvatar = picture == null ? null : Sprite.Create(picture, new Rect(0, 0, picture.width, picture.height), Vector2.zero);
+            _localFBUserAvatar = Sprite.Create(picture, new Rect(0, 0, picture.width, picture.height), Vector2.zero);
         });
     }
 

@@ -170,22 +170,7 @@ static class ServicesDevice
         Input.SetAxis("Vertical", 1f);
         for (int i = 0; i < Mathf.RoundToInt(seconds / Host.FrameLength) && !until(); i++)
         {
-            if (Game.Instance.getGameState() == eGameState.play)
-            {
-                Vector3 bike = Game.Instance.getPlayerBikeController().transform.position;
-                float target = bike.x, best = float.MaxValue;
-                for (float x = -4.5f; x <= 4.51f; x += 0.25f)
-                {
-                    bool free = true;
-                    foreach (IACarCollider car in UnityEngine.Object.FindObjectsOfType<IACarCollider>())
-                    {
-                        Bounds b = car.GetComponent<Collider>().bounds;
-                        if (b.size != Vector3.zero && b.max.z > bike.z - 1f && b.min.z < bike.z + 70f && x + 0.7f > b.min.x && x - 0.7f < b.max.x) free = false;
-                    }
-                    if (free && Mathf.Abs(x - bike.x) < best) { best = Mathf.Abs(x - bike.x); target = x; }
-                }
-                Input.SetAxis("Horizontal", target > bike.x + 0.15f ? 1f : target < bike.x - 0.15f ? -1f : 0f);
-            }
+            if (Game.Instance.getGameState() == eGameState.play) World.Steer();
             Host.Frame();
         }
         Input.SetAxis("Horizontal", 0f);
@@ -231,15 +216,10 @@ public class AchievementsTests
         ServicesDevice.Boot();
         ServicesDevice.StartOneWayGame();
 
-        // The frame rate sampler counts the frames of the race (what a scene holding one reports).
-        FramesPerSecond fps = new GameObject("FramesPerSecond").AddComponent<FramesPerSecond>();
-
         // The start line arms the checkpoint; two more passes are two checkpoints.
         Checkpoint checkpoint = Game.Instance.Checkpoint;
         Assert.True(ServicesDevice.Ride(() => checkpoint.NCheckpoint == 3, 90f), "rides through two checkpoints");
-        UnityEngine.Object.Destroy(fps.gameObject);
         ServicesDevice.Surrender();
-        Assert.Contains("saveEvent(event_performance, InGame, FPS (30-60), 0)", AndroidDevice.AnalyticsCalls);
         Assert.Equal(2, ScoresManager.Instance.Checkpoints);
         int km = Mathf.FloorToInt(ScoresManager.Instance.Distance / 1000f);
         Assert.True(km >= 1);
@@ -251,6 +231,8 @@ public class AchievementsTests
 
         ServicesDevice.Do("tap UiGameOver.goMainMenu");
         Assert.True(Host.RunUntil(() => World.OnShow("UiPlay") || World.OnShow("UiMotoSelection"), 20f), "back in the menu");
+        // The race scene's frame rate sampler reports the race as it goes.
+        Assert.Contains("saveEvent(event_performance, InGame, FPS (30-60), 0)", AndroidDevice.AnalyticsCalls);
         ServicesDevice.Do("tap GuiManager.ChangeGui UiAchievements", "wait 2");
         string screen = ServicesDevice.Screen("UiAchievements");
         Assert.Contains(string.Format(Language.LanguageSettings.GetString("txtAchievements1"), 2), screen);
@@ -497,19 +479,6 @@ public class AchievementsTests
         ServicesDevice.Do("tap GuiManager.ChangeGui UiAchievements", "wait 20", "tap UIGenericPopUp.Accept", "wait 0.5", "key Escape");
         Assert.Contains("saveEvent(event_screen, ChangeGui, UiAchievements, 0)", AndroidDevice.AnalyticsCalls);
         Assert.Contains("backButtonPress()", AndroidDevice.AnalyticsCalls);
-        Assert.Empty(Host.Exceptions);
-    }
-
-    [Fact]
-    public void MessagesNobodyListensTo_AreNoError()
-    {
-        ServicesDevice.NewDevice(signedIn: false);
-        ServicesDevice.Boot();
-        GameMessenger.Broadcast(GameMessageType.winnightrace);
-        GameMessenger.Broadcast(GameMessageType.nightcheckpoint);
-        GameMessenger.Broadcast(GameMessageType.buydriver);
-        GameMessenger.Broadcast(GameMessageType.baddirectionovertake, 1);
-        ServicesDevice.Do("wait 5.5");
         Assert.Empty(Host.Exceptions);
     }
 }

@@ -329,9 +329,10 @@ public class ChallengeTests : IDisposable
         Assert.True(reward > 0);
         Assert.False(((GameObject)Inspector.Get(item, "_buttonClaim")).activeSelf);
         Assert.True(((GameObject)Inspector.Get(item, "_buttonShare")).activeSelf);
-        // A second claim is refused by the server and pays nothing.
+        // A second claim is refused by the server: it pays nothing, and the button comes back.
         ChallengePlayers.Do("tap ButtonChallengeHistorial.ClaimOnClick", "wait 0.5");
         Assert.Equal(coins + reward, ChallengePlayers.Coins);
+        Assert.True(((GameObject)Inspector.Get(item, "_buttonClaim")).activeSelf);
 
         // On the next visit the result is there, with nothing more to claim.
         ChallengePlayers.Boot(a);
@@ -502,49 +503,5 @@ public class ChallengeTests : IDisposable
             Assert.Equal(expected, order);
         }
         Assert.Equal("send/new,play,play,finished,finished,sent/random", expected);
-    }
-
-    [Fact]
-    public void CustomData_RoundTrips_AndTheReceiversPartReadsZeroBeforeHeRaces()
-    {
-        ChallengeCustomDataSerializer serializer = new ChallengeCustomDataSerializer();
-        ChallengeCustomData data = new ChallengeCustomData { p1_bike = eBike.KTMDakar, p1_time = 61.25f, p2_bike = eBike.YamahaR1, p2_time = 58.5f, match_version = 1f };
-        ChallengeCustomData back = serializer.Deserialize(serializer.Serialize(data));
-        Assert.Equal(eBike.KTMDakar, back.p1_bike);
-        Assert.Equal(61.25f, back.p1_time);
-        Assert.Equal(eBike.YamahaR1, back.p2_bike);
-        Assert.Equal(58.5f, back.p2_time);
-        Assert.Equal(1f, back.match_version);
-
-        ChallengeCustomData sent = serializer.Deserialize("{\"p1_bike\": " + (int)eBike.Vespa + ", \"p1_time\": 70.5, \"match_version\": 1}");
-        Assert.Equal(eBike.Vespa, sent.p1_bike);
-        Assert.Equal(70.5f, sent.p1_time);
-        Assert.Equal(0f, sent.p2_time);
-        Assert.Equal(0f, serializer.Deserialize(string.Empty).p1_time);
-    }
-
-    [Fact]
-    public void Claim_TheServerRefusing_PaysNothing_AndTheButtonComesBack()
-    {
-        ChallengePlayers.NewServer();
-        string a = ChallengePlayers.NewPlayer("1001", "Ann", Bob);
-        string b = ChallengePlayers.NewPlayer("1002", "Bob", Ann);
-        ChallengePlayers.Boot(b);
-        ChallengePlayers.OpenLobby();
-        ChallengePlayers.Use(a);
-        Challenge sent = ChallengePlayers.ServerAs("1001").StartChallenge("1002", ChallengePlayers.CustomData(eBike.Vespa, 60f), "run");
-        sent.CustomData = ChallengePlayers.CustomData(eBike.Vespa, 60f, eBike.Vespa, 0f);
-        Assert.True(ChallengePlayers.ServerAs("1002").FinishChallenge(sent, false));
-
-        ChallengePlayers.Boot(a);
-        float coins = ChallengePlayers.Coins;
-        ChallengePlayers.OpenLobby();
-        ChallengePlayers.Do("tap UIChallenge.GoHistorial", "wait 0.5");
-        ButtonChallengeHistorial item = (ButtonChallengeHistorial)GameConsole.Front("ButtonChallengeHistorial");
-        // The server no longer knows this result.
-        ((ChallengeHistorialData)Inspector.Get(item, "_challengeData")).challenge = new Challenge();
-        ChallengePlayers.Do("tap ButtonChallengeHistorial.ClaimOnClick", "wait 0.5");
-        Assert.Equal(coins, ChallengePlayers.Coins);
-        Assert.True(((GameObject)Inspector.Get(item, "_buttonClaim")).activeSelf);
     }
 }

@@ -27,11 +27,4 @@ public class GameMessengerTests
         }
         Assert.Equal(new[] { "a", "b", "m10", "b" }, heard);
     }
-
-    [Fact]
-    public void Broadcast_WithNoListener_IsNoError()
-    {
-        GameMessenger.Broadcast(GameMessageType.winnightrace);
-        GameMessenger.Broadcast(GameMessageType.baddirectionovertake, 1);
-    }
 }

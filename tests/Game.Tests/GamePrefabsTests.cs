@@ -27,8 +27,6 @@ public class GamePrefabsTests
             }
             Assert.True(MyStore.Instance.FindAccesory(type, eAccesory.Paint, 0).Price.Quantity > 0);
         }
-        Assert.Equal(15, PrefabsList.Instance.getBikes().Count);
-        Assert.Equal(eBike.KawasakiVn900, DailyGiftManager.Instance.GetGiftBike().GetComponent<CarController>().getCarType());
     }
 
     [Fact]

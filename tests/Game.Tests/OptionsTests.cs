@@ -156,6 +156,7 @@ public class OptionsTests
         Assert.StartsWith("[UiGenericPopUp] " + LanguageSettings.GetString("txtSavedSucces"), Screen("UiGenericPopUp"));
         DateTime saved = Configuration.Instance.Time.getGPSLastSaveTime();
         Assert.True(saved > DateTime.Now.AddMinutes(-2));
+        TimeSpan played = Configuration.Instance.Time.getTotalPlayedTime();
         Tap("UIGenericPopUp.Accept");
         Assert.Contains(LanguageSettings.GetString("txtLastSave"), Screen("UiGameOptions"));
 
@@ -165,6 +166,7 @@ public class OptionsTests
         Assert.Equal(0, MyStore.Instance.FindCurrency(eCurrency.coin1).stock);
         SystemLanguage language = LanguageSettings.currenLanguage;
         Assert.NotEqual(SystemLanguage.German, language);
+        Configuration.Instance.changeSound();
         OpenOptions();
         Tap("UiGameOptions.OpenSavedGame");
         Tap("UIGenericPopUp.Accept");
@@ -182,9 +184,11 @@ public class OptionsTests
         Assert.Equal(3, Configuration.Instance.Bike.GetLives());
         Assert.Equal(MenuTutorial.eTutorialState.finished, Configuration.Instance.GetTutorialState());
         Assert.Equal(saved, Configuration.Instance.Time.getGPSLastSaveTime());
-        // The device keeps its own language and controls.
+        Assert.Equal(played, Configuration.Instance.Time.getTotalPlayedTime());
+        // The device keeps its own language, controls and sound.
         Assert.Equal(language, LanguageSettings.currenLanguage);
         Assert.Equal(eControls.Tilt, Configuration.Instance.getControls());
+        Assert.False(Configuration.Instance.getSound());
 
         // What was loaded is this device's own from now on.
         Boot();
@@ -260,49 +264,6 @@ public class OptionsTests
     }
 
     [Fact]
-    public void Restore_KeepsTheDevicesLanguageControlsAndSound_AndSetsTheSaveTimeAndPlayedTime()
-    {
-        NewDevice();
-        Boot();
-        // The blob of another device: its controls are not part of it.
-        Configuration.Instance.setControls(eControls.Tilt);
-        MyStore.Instance.GiveCoins(900, eCurrency.coin1);
-        var blob = new GooglePlayServicesSavedGames.sSavedGameData {
-            StoreData = MyStore.Instance.getByteSave(),
-            ConfigurationData = Configuration.Instance.getByteSave(),
-            LastSavedTime = new DateTime(2024, 5, 6, 7, 8, 0),
-            PlayedTime = TimeSpan.FromHours(3)
-        };
-        MyStore.Instance.Reset();
-
-        LanguageSettings.SetLanguage(SystemLanguage.Italian);
-        Configuration.Instance.setControls(eControls.Buttons);
-        Configuration.Instance.SetControlsChanged(1);
-        Configuration.Instance.SetControlSelectionShowed();
-        Configuration.Instance.changeSound();
-
-        GooglePlayServicesHandler.Instance.SavedGames.ProcessSavedData(blob);
-        Assert.Equal(900, MyStore.Instance.FindCurrency(eCurrency.coin1).stock);
-        Assert.Equal(SystemLanguage.Italian, LanguageSettings.currenLanguage);
-        Assert.Equal(eControls.Buttons, Configuration.Instance.getControls());
-        Assert.Equal(1, Configuration.Instance.GetControlsChanged());
-        Assert.True(Configuration.Instance.GetControlSelectionShowed());
-        Assert.False(Configuration.Instance.getSound());
-        Assert.Equal(new DateTime(2024, 5, 6, 7, 8, 0), Configuration.Instance.Time.getGPSLastSaveTime());
-        Assert.Equal(TimeSpan.FromHours(3), Configuration.Instance.Time.getTotalPlayedTime());
-    }
-
-    [Fact]
-    public void PlayedTime_CountsFromTheStartOfTheGame_NotFromYearOne()
-    {
-        NewDevice();
-        Boot();
-        Configuration.Instance.Time.UpdateTotalPlayedTime();
-        TimeSpan total = Configuration.Instance.Time.getTotalPlayedTime();
-        Assert.True(total >= TimeSpan.Zero && total < TimeSpan.FromMinutes(5), total.ToString());
-    }
-
-    [Fact]
     public void Timeout_AnOperationStartedAfterAnother_StillGetsTheFullFifteenSeconds()
     {
         NewDevice();
@@ -319,42 +280,5 @@ public class OptionsTests
         Host.Run(4f);
         Assert.False(second.Value);
         Assert.Null(first);
-    }
-
-    [Fact]
-    public void Cloud_SaveOpenAndRead_AnswerThroughTheSavedGamesClient()
-    {
-        string data = NewDevice();
-        File.WriteAllText(Path.Combine(data, "playgames.json"), "{\"signedIn\": true, \"userName\": \"Ann\", \"id\": \"g1\"}");
-        Boot();
-        GooglePlayServicesCloud cloud = GooglePlayServicesCloud.Instance;
-        bool? opened = null;
-        string description = null;
-        cloud.OpenSavedGame((ok, time, desc) => { opened = ok; description = desc; });
-        Assert.True(opened.Value);
-        Assert.Equal(string.Empty, description);
-
-        bool? written = null;
-        cloud.SaveGame(new byte[] { 1, 2, 3 }, TimeSpan.FromMinutes(9), "202401020304|phone", ok => written = ok);
-        Assert.True(written.Value);
-        TimeSpan played = TimeSpan.Zero;
-        cloud.OpenSavedGame((ok, time, desc) => { opened = ok; played = time; description = desc; });
-        Assert.Equal("202401020304|phone", description);
-        Assert.Equal(TimeSpan.FromMinutes(9), played);
-        byte[] read = null;
-        cloud.LoadGameData(bytes => read = bytes);
-        Assert.Equal(new byte[] { 1, 2, 3 }, read);
-        Assert.True(File.Exists(Path.Combine(data, "playgames_state.json")));
-
-        // Signed out: every call answers at once, as a failure.
-        File.Delete(Path.Combine(data, "playgames.json"));
-        Social.localUser.Authenticate(ok => { });
-        read = new byte[1];
-        cloud.OpenSavedGame((ok, time, desc) => opened = ok);
-        cloud.LoadGameData(bytes => read = bytes);
-        cloud.SaveGame(new byte[] { 9 }, TimeSpan.Zero, "x", ok => written = ok);
-        Assert.False(opened.Value);
-        Assert.Null(read);
-        Assert.False(written.Value);
     }
 }

@@ -111,6 +111,15 @@ public class RaceTests
         string screen = GameConsole.Screens();
         Assert.Contains(Mathf.FloorToInt(ScoresManager.Instance.Score.Total).ToString("n0"), screen);
         Assert.Contains(Language.LanguageSettings.GetString("txtGameOver"), screen);
+
+        // Restarting from the game over counts a game and pays nothing more.
+        int played = Configuration.Instance.GetGamesPlayed();
+        UnityEngine.Object.FindObjectOfType<UiGameOver>().goRestart();
+        Assert.Equal(played + 1, Configuration.Instance.GetGamesPlayed());
+        Assert.Equal(eGameState.countdown, State);
+        Assert.True(Host.RunUntil(() => State == eGameState.play, 3f));
+        Host.Run(1f);
+        Assert.Equal(100 + earned, Coins());
         Assert.Empty(Host.Exceptions);
     }
 
@@ -230,30 +239,6 @@ public class RaceTests
             Assert.Equal(gap, checkpoint.transform.position.z - checkpoint._lastPos, 1);
             Assert.Equal(n, ScoresManager.Instance.Checkpoints);
         }
-        Assert.Empty(Host.Exceptions);
-    }
-
-    [Fact]
-    public void Coins_ArePaidOncePerGame_RestartFromGameOverPaysNothingMore()
-    {
-        NewPlayer(coins: 50);
-        StartGame(false);
-        Assert.True(Ride(() => Bike.Collided, 60f, crash: true), "crash into traffic");
-        Assert.True(Host.RunUntil(() => World.OnShow("UiRevive"), 3f));
-        UnityEngine.Object.FindObjectOfType<UiRevive>().Close();
-        Assert.True(Host.RunUntil(() => World.OnShow("UiGameOver"), 5f));
-        int paid = Coins();
-        Assert.Equal(50 + ScoresManager.Instance.Coins.Total, paid);
-        Host.Run(3f);
-        Assert.Equal(paid, Coins());
-
-        int played = Configuration.Instance.GetGamesPlayed();
-        UnityEngine.Object.FindObjectOfType<UiGameOver>().goRestart();
-        Assert.Equal(played + 1, Configuration.Instance.GetGamesPlayed());
-        Assert.Equal(eGameState.countdown, State);
-        Assert.True(Host.RunUntil(() => State == eGameState.play, 3f));
-        Host.Run(1f);
-        Assert.Equal(paid, Coins());
         Assert.Empty(Host.Exceptions);
     }
 

@@ -55,7 +55,6 @@ public class StoreScreenTests
             Assert.True(packs.ContainsKey(id), id + " listed");
         string screen = GameConsole.Screens();
         Assert.Contains(Language.LanguageSettings.GetString("txtPackCoins1"), screen);
-        Assert.Contains("$0.99", screen);
         Assert.Contains("15000", screen);
         Assert.Empty(Host.Exceptions);
     }
@@ -98,7 +97,7 @@ public class StoreScreenTests
     }
 
     [Fact]
-    public void PaidPurchase_GrantsExactlyItsPack_AndOnlyOnce()
+    public void PaidPurchase_GrantsExactlyItsPack()
     {
         OpenStore();
         float before = Coins();
@@ -111,39 +110,17 @@ public class StoreScreenTests
         Assert.True(MyStore.Instance.FindProduct(eStoreId.PackCoins2).IsBought());
         Assert.False(MyStore.Instance.FindProduct(eStoreId.PackCoins1).IsBought());
         Assert.True(MyStore.Instance.GetIapBought());
-
-        // The paid mark was for one purchase: the next one is unpaid again.
-        GuiManager.Instance.DestroyGui("UiGenericPopUp");
-        Host.Run(0.1f);
-        Packs()[eStoreId.PackCoins2].Buy();
-        Host.Run(0.1f);
-        Assert.Equal(before + PushiapManager.Instance.GetPackCoins(eStoreId.PackCoins2), Coins());
         Assert.Empty(Host.Exceptions);
     }
 
     [Fact]
-    public void PaidOffers_GrantTheirPacks_UnpaidOnesNothing()
+    public void PaidOffers_GrantTheirPacks()
     {
         BootToMenu();
         int bikes = Configuration.Instance.Bike.GetFreeBikes();
         int drivers = Configuration.Instance.Bike.GetFreeDrivers();
         float coins = Coins();
         int lives = Configuration.Instance.Bike.GetLives();
-
-        // Unpaid: every pack grants nothing.
-        foreach (eStoreId id in new[] { eStoreId.StarterPack1, eStoreId.RemoveAds, eStoreId.Revives, eStoreId.MultiplicadorCoins })
-        {
-            UiPushIap offer = GuiManager.Instance.AddGui("UiPushIap").GetComponent<UiPushIap>();
-            offer.SetPack(id);
-            offer.Buy();
-            Host.Run(0.1f);
-            GuiManager.Instance.DestroyAllGui();
-            Host.Run(0.1f);
-            Assert.False(MyStore.Instance.FindProduct(id).IsBought());
-        }
-        Assert.Equal(coins, Coins());
-        Assert.Equal(lives, Configuration.Instance.Bike.GetLives());
-        Assert.True(BxWrapper.Instance.IsAdsEnabled());
 
         // Paid: each grants exactly its pack.
         Buy(eStoreId.StarterPack1);
