@@ -52,7 +52,10 @@ namespace UnityEngine
         {
             get
             {
-                return error == null ? new Texture2D(2, 2) : null;
+                if (error != null) return null;
+                Texture2D texture = new Texture2D();
+                texture.LoadImage(bytes);
+                return texture;
             }
         }
         public void Dispose() { }
