@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's bridge to the Android device (AndroidJavaObject/Class).
-// A call it does not know answers null or default; the notification plugin's calls are kept and logged, and so are the analytics plugins' calls.
+// A call or field it does not know answers null or default, or a new AndroidJavaObject where one is asked for (Call, CallStatic, GetStatic); the notification plugin's calls are kept and logged, and so are the analytics plugins' calls.
 using System;
 using System.Collections.Generic;
 using System.IO;
