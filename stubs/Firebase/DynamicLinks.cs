@@ -1,4 +1,4 @@
-// Stand-in for Firebase Dynamic Links: links are built locally from their parts; a received link is handed in by firebase.json in the data folder or by FirebaseDynamicLinks.Receive.
+// Stand-in for Firebase Dynamic Links: links are built locally from their parts; a received link is handed in by firebase.json in the data folder.
 using System;
 using System.IO;
 using System.Security.Cryptography;
@@ -126,12 +126,10 @@ namespace Firebase.DynamicLinks
 		private const int ShortPathLength = 4;
 
 		private static EventHandler<ReceivedDynamicLinkEventArgs> _dynamicLinkReceived;
-		private static Uri _pending;
 
 		/// <summary>
 		/// On each subscription a link waiting in firebase.json ({"link": "..."}) in the data folder
-		/// is read, the file deleted, and the link delivered to the handlers at once. A link handed
-		/// to Receive before anyone listened is delivered the same way.
+		/// is read, the file deleted, and the link delivered to the handlers at once.
 		/// </summary>
 		public static event EventHandler<ReceivedDynamicLinkEventArgs> DynamicLinkReceived
 		{
@@ -141,33 +139,13 @@ namespace Firebase.DynamicLinks
 				Uri fromFile = ReadSettingsLink();
 				if (fromFile != null)
 				{
-					_pending = fromFile;
-				}
-				if (_pending != null)
-				{
-					Uri link = _pending;
-					_pending = null;
-					Deliver(link);
+					Deliver(fromFile);
 				}
 			}
 			remove
 			{
 				_dynamicLinkReceived -= value;
 			}
-		}
-
-		/// <summary>
-		/// Hands in a link as if the app were opened by it. A long dynamic link is resolved to its
-		/// deep link (its "link" parameter), as Firebase does; any other uri is the deep link.
-		/// </summary>
-		public static void Receive(Uri link)
-		{
-			if (_dynamicLinkReceived == null)
-			{
-				_pending = link;
-				return;
-			}
-			Deliver(link);
 		}
 
 		public static Task<ShortDynamicLink> CreateDynamicLinkAsync(DynamicLinkComponents components, DynamicLinkOptions options)

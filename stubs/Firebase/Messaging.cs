@@ -25,7 +25,6 @@ namespace Firebase.Messaging
 
 	public class MessageReceivedEventArgs : EventArgs
 	{
-		public FirebaseMessage Message { get; internal set; }
 	}
 
 	public class TokenReceivedEventArgs : EventArgs
@@ -56,9 +55,6 @@ namespace Firebase.Messaging
 				_tokenReceived -= value;
 			}
 		}
-
-		/// <summary>No message ever reaches this device: nothing raises this event.</summary>
-		public static event EventHandler<MessageReceivedEventArgs> MessageReceived;
 
 		/// <summary>Logs the message that would be sent; nothing leaves the machine.</summary>
 		public static void Send(FirebaseMessage message)
