@@ -47,33 +47,6 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Adds a key; returns its index, or -1 if a key is already at that time.</summary>
-        public int AddKey(Keyframe key)
-        {
-            int index = 0;
-            while (index < m_Keys.Count && m_Keys[index].time < key.time)
-                index++;
-            if (index < m_Keys.Count && m_Keys[index].time == key.time)
-                return -1;
-            m_Keys.Insert(index, key);
-            return index;
-        }
-
-        /// <summary>Adds a key with smooth tangents (the slope between its neighbours).</summary>
-        public int AddKey(float time, float value)
-        {
-            int index = AddKey(new Keyframe(time, value));
-            if (index < 0)
-                return index;
-            Keyframe prev = index > 0 ? m_Keys[index - 1] : m_Keys[index];
-            Keyframe next = index < m_Keys.Count - 1 ? m_Keys[index + 1] : m_Keys[index];
-            float tangent = 0f;
-            if (next.time != prev.time)
-                tangent = (next.value - prev.value) / (next.time - prev.time);
-            m_Keys[index] = new Keyframe(time, value, tangent, tangent);
-            return index;
-        }
-
         /// <summary>The curve's value at time: the first/last key's value outside them, Hermite between keys.</summary>
         public float Evaluate(float time)
         {
@@ -108,27 +81,6 @@ namespace UnityEngine
             float h01 = -2f * t3 + 3f * t2;
             float h11 = t3 - t2;
             return h00 * k0.value + h10 * m0 + h01 * k1.value + h11 * m1;
-        }
-
-        /// <summary>A straight line from (timeStart, valueStart) to (timeEnd, valueEnd).</summary>
-        public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            if (timeStart == timeEnd)
-                return new AnimationCurve(new Keyframe(timeStart, valueStart));
-            float tangent = (valueEnd - valueStart) / (timeEnd - timeStart);
-            return new AnimationCurve(
-                new Keyframe(timeStart, valueStart, 0f, tangent),
-                new Keyframe(timeEnd, valueEnd, tangent, 0f));
-        }
-
-        /// <summary>An S-shaped ease from (timeStart, valueStart) to (timeEnd, valueEnd), flat at both ends.</summary>
-        public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            if (timeStart == timeEnd)
-                return new AnimationCurve(new Keyframe(timeStart, valueStart));
-            return new AnimationCurve(
-                new Keyframe(timeStart, valueStart, 0f, 0f),
-                new Keyframe(timeEnd, valueEnd, 0f, 0f));
         }
     }
 }

@@ -7,8 +7,6 @@ namespace UnityEngine
     [Serializable]
     public struct Quaternion : IEquatable<Quaternion>
     {
-        public const float kEpsilon = 1E-06f;
-
         public float x;
         public float y;
         public float z;
@@ -22,41 +20,7 @@ namespace UnityEngine
             this.w = w;
         }
 
-        public float this[int index]
-        {
-            get
-            {
-                switch (index)
-                {
-                    case 0: return x;
-                    case 1: return y;
-                    case 2: return z;
-                    case 3: return w;
-                    default: throw new IndexOutOfRangeException("Invalid Quaternion index!");
-                }
-            }
-            set
-            {
-                switch (index)
-                {
-                    case 0: x = value; break;
-                    case 1: y = value; break;
-                    case 2: z = value; break;
-                    case 3: w = value; break;
-                    default: throw new IndexOutOfRangeException("Invalid Quaternion index!");
-                }
-            }
-        }
-
         public static Quaternion identity { get { return new Quaternion(0f, 0f, 0f, 1f); } }
-
-        public void Set(float newX, float newY, float newZ, float newW)
-        {
-            x = newX;
-            y = newY;
-            z = newZ;
-            w = newW;
-        }
 
         public static Quaternion operator *(Quaternion lhs, Quaternion rhs)
         {
@@ -90,22 +54,6 @@ namespace UnityEngine
             return res;
         }
 
-        private static bool IsEqualUsingDot(float dot)
-        {
-            return dot > 1f - kEpsilon;
-        }
-
-        /// <summary>Unity's equality: the rotations are (almost) the same quaternion.</summary>
-        public static bool operator ==(Quaternion lhs, Quaternion rhs)
-        {
-            return IsEqualUsingDot(Dot(lhs, rhs));
-        }
-
-        public static bool operator !=(Quaternion lhs, Quaternion rhs)
-        {
-            return !(lhs == rhs);
-        }
-
         public static float Dot(Quaternion a, Quaternion b)
         {
             return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
@@ -118,13 +66,6 @@ namespace UnityEngine
                 return identity;
             return new Quaternion(q.x / mag, q.y / mag, q.z / mag, q.w / mag);
         }
-
-        public void Normalize()
-        {
-            this = Normalize(this);
-        }
-
-        public Quaternion normalized { get { return Normalize(this); } }
 
         public static Quaternion Inverse(Quaternion rotation)
         {
@@ -260,23 +201,6 @@ namespace UnityEngine
             return Normalize(r);
         }
 
-        /// <summary>Linear interpolation along the shorter arc, normalized afterwards; t clamped to 0..1.</summary>
-        public static Quaternion Lerp(Quaternion a, Quaternion b, float t)
-        {
-            return LerpUnclamped(a, b, Mathf.Clamp01(t));
-        }
-
-        public static Quaternion LerpUnclamped(Quaternion a, Quaternion b, float t)
-        {
-            float sign = Dot(a, b) < 0f ? -1f : 1f;
-            Quaternion r = new Quaternion(
-                a.x + (sign * b.x - a.x) * t,
-                a.y + (sign * b.y - a.y) * t,
-                a.z + (sign * b.z - a.z) * t,
-                a.w + (sign * b.w - a.w) * t);
-            return Normalize(r);
-        }
-
         /// <summary>The rotation whose forward is along forward and whose up is as close to upwards as it can be.</summary>
         public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
         {
@@ -344,67 +268,9 @@ namespace UnityEngine
             return Normalize(new Quaternion((float)qx, (float)qy, (float)qz, (float)qw));
         }
 
-        /// <summary>The rotation that turns fromDirection onto toDirection.</summary>
-        public static Quaternion FromToRotation(Vector3 fromDirection, Vector3 toDirection)
-        {
-            Vector3 f = fromDirection.normalized;
-            Vector3 t = toDirection.normalized;
-            if (f.sqrMagnitude < 0.5f || t.sqrMagnitude < 0.5f)
-                return identity;
-            float dot = Vector3.Dot(f, t);
-            if (dot < -0.999999f)
-            {
-                Vector3 axis = Vector3.Cross(Vector3.right, f);
-                if (axis.sqrMagnitude < 1E-6f)
-                    axis = Vector3.Cross(Vector3.up, f);
-                return AngleAxis(180f, axis);
-            }
-            Vector3 c = Vector3.Cross(f, t);
-            return Normalize(new Quaternion(c.x, c.y, c.z, 1f + dot));
-        }
-
-        /// <summary>The angle in degrees between two rotations.</summary>
-        public static float Angle(Quaternion a, Quaternion b)
-        {
-            float dot = Math.Min(Math.Abs(Dot(a, b)), 1f);
-            return IsEqualUsingDot(dot) ? 0f : (float)Math.Acos(dot) * 2f * Mathf.Rad2Deg;
-        }
-
-        public static Quaternion RotateTowards(Quaternion from, Quaternion to, float maxDegreesDelta)
-        {
-            float angle = Angle(from, to);
-            if (angle == 0f)
-                return to;
-            return SlerpUnclamped(from, to, Math.Min(1f, maxDegreesDelta / angle));
-        }
-
-        public override bool Equals(object other)
-        {
-            return other is Quaternion && Equals((Quaternion)other);
-        }
-
         public bool Equals(Quaternion other)
         {
             return x == other.x && y == other.y && z == other.z && w == other.w;
-        }
-
-        public override int GetHashCode()
-        {
-            return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2) ^ (w.GetHashCode() >> 1);
-        }
-
-        public override string ToString()
-        {
-            return ToString("F1");
-        }
-
-        public string ToString(string format)
-        {
-            return string.Format(CultureInfo.InvariantCulture, "({0}, {1}, {2}, {3})",
-                x.ToString(format, CultureInfo.InvariantCulture),
-                y.ToString(format, CultureInfo.InvariantCulture),
-                z.ToString(format, CultureInfo.InvariantCulture),
-                w.ToString(format, CultureInfo.InvariantCulture));
         }
     }
 }
