@@ -71,7 +71,6 @@ namespace UnityEngine
             if (typeof(T) == typeof(AndroidJavaObject)) return (T)(object)new AndroidJavaObject(fieldName);
             return default(T);
         }
-        public T Get<T>(string fieldName) { return GetStatic<T>(fieldName); }
         public void Dispose() { }
 
         object CallFor(string method, object[] args)

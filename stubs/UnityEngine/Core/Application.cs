@@ -5,8 +5,6 @@ using System.IO;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform { WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
-
     public enum SystemLanguage
     {
         Afrikaans = 0, Arabic = 1, Basque = 2, Belarusian = 3, Bulgarian = 4, Catalan = 5, Chinese = 6, Czech = 7,
@@ -33,14 +31,6 @@ namespace UnityEngine
         }
 
         public static string dataPath { get { return AppContext.BaseDirectory.TrimEnd('/', '\\'); } }
-        public static string temporaryCachePath { get { return Path.GetTempPath(); } }
-        public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-        public static bool isEditor { get { return false; } }
-        public static bool isPlaying { get { return true; } }
-        public static bool isMobilePlatform { get { return true; } }
-        public static string version { get { return "1.0"; } }
-        public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; }
 
         /// <summary>The device language: the process's UI culture (GAME_LANGUAGE, a SystemLanguage name, overrides it).</summary>
         public static SystemLanguage systemLanguage
@@ -68,27 +58,22 @@ namespace UnityEngine
 
         public static void OpenURL(string url) { Debug.Log("Application.OpenURL: " + url); }
         public static void CaptureScreenshot(string filename) { Debug.Log("Application.CaptureScreenshot: " + filename); }
-        public static void Quit() { Host.QuitRequested = true; }
     }
 
     public static class SleepTimeout
     {
         public const int NeverSleep = -1;
-        public const int SystemSetting = -2;
     }
 
     public static class Screen
     {
         public static int width { get; set; } = 1280;
         public static int height { get; set; } = 720;
-        public static float dpi { get { return 320f; } }
         public static int sleepTimeout { get; set; }
     }
 
     public static class SystemInfo
     {
         public static string deviceModel { get { return "Stand-in device"; } }
-        public static string deviceUniqueIdentifier { get { return "stand-in-device"; } }
-        public static string operatingSystem { get { return "Android OS (stand-in)"; } }
     }
 }

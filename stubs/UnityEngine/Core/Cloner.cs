@@ -59,7 +59,7 @@ namespace UnityEngine
             gt._localScale = st._localScale;
             if (st is RectTransform sr && gt is RectTransform gr)
             {
-                gr._sizeDelta = sr._sizeDelta; gr._anchorMin = sr._anchorMin; gr._anchorMax = sr._anchorMax; gr._pivot = sr._pivot;
+                gr._sizeDelta = sr._sizeDelta;
             }
             if (parent != null)
             {

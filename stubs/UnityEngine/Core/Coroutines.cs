@@ -49,7 +49,6 @@ namespace UnityEngine
     {
         float _until = -1f;
         public float waitTime { get; set; }
-        public WaitForSecondsRealtime(float time) { waitTime = time; }
         public override bool keepWaiting
         {
             get
@@ -60,27 +59,12 @@ namespace UnityEngine
         }
     }
 
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly System.Func<bool> _predicate;
-        public WaitUntil(System.Func<bool> predicate) { _predicate = predicate; }
-        public override bool keepWaiting { get { return !_predicate(); } }
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly System.Func<bool> _predicate;
-        public WaitWhile(System.Func<bool> predicate) { _predicate = predicate; }
-        public override bool keepWaiting { get { return _predicate(); } }
-    }
-
     public class AsyncOperation : YieldInstruction
     {
         bool _isDone;
         public bool isDone { get { return _isDone; } }
         public float progress { get; internal set; }
         public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
         public event System.Action<AsyncOperation> completed;
 
         internal void Finish()

@@ -34,7 +34,6 @@ namespace UnityEngine
         public int layer { get; set; }
         public string tag { get { return _tag; } set { _tag = value ?? "Untagged"; } }
         public bool activeSelf { get { return _activeSelf; } }
-        public bool isStatic { get; set; }
         public bool activeInHierarchy
         {
             get
@@ -90,21 +89,13 @@ namespace UnityEngine
                 if (!c._destroyed && type.IsInstanceOfType(c)) return c;
             return null;
         }
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in _components)
-                if (!c._destroyed && c.GetType().Name == type) return c;
-            return null;
-        }
         public T[] GetComponents<T>() { return Collect<T>(false, true, false); }
-        public Component[] GetComponents(Type type) { return Array.ConvertAll(Collect<Component>(false, true, false, type), c => c); }
         public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
         public T GetComponentInChildren<T>(bool includeInactive)
         {
             T[] all = Collect<T>(true, includeInactive, true);
             return all.Length > 0 ? all[0] : default(T);
         }
-        public Component GetComponentInChildren(Type type) { Component[] all = Collect<Component>(true, false, true, type); return all.Length > 0 ? all[0] : null; }
         public T[] GetComponentsInChildren<T>() { return Collect<T>(true, false, false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return Collect<T>(true, includeInactive, false); }
         public T GetComponentInParent<T>()
@@ -116,12 +107,6 @@ namespace UnityEngine
                 if (c != null) return (T)c;
             }
             return default(T);
-        }
-        public T[] GetComponentsInParent<T>()
-        {
-            List<T> list = new List<T>();
-            for (Transform t = _transform; t != null; t = t._parent) list.AddRange(t._gameObject.GetComponents<T>());
-            return list.ToArray();
         }
 
         T[] Collect<T>(bool children, bool includeInactive, bool first, Type type = null)
@@ -152,9 +137,6 @@ namespace UnityEngine
             }
         }
 
-        public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             bool received = false;
@@ -166,11 +148,6 @@ namespace UnityEngine
             }
             if (!received && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
-        }
-        public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            SendMessage(methodName, parameter, SendMessageOptions.DontRequireReceiver);
-            foreach (Transform t in _transform._children.ToArray()) t._gameObject.BroadcastMessage(methodName, parameter, options);
         }
 
         public static GameObject Find(string name)
@@ -189,12 +166,6 @@ namespace UnityEngine
                 }
                 if (ok && (!name.StartsWith("/") || t._parent == null)) return go;
             }
-            return null;
-        }
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            foreach (GameObject go in Host.LiveObjects()) if (go.activeInHierarchy && go._tag == tag) return go;
             return null;
         }
         public static GameObject[] FindGameObjectsWithTag(string tag)

@@ -546,12 +546,6 @@ namespace UnityEngine
             foreach (InvokeEntry e in s_invokes) if (ReferenceEquals(e.Owner, owner) && (method == null || e.Method == method)) e.Done = true;
         }
 
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            foreach (InvokeEntry e in s_invokes) if (!e.Done && ReferenceEquals(e.Owner, owner) && (method == null || e.Method == method)) return true;
-            return false;
-        }
-
         static void RunInvokes()
         {
             foreach (InvokeEntry e in s_invokes.ToArray())

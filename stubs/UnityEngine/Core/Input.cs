@@ -18,11 +18,8 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
         public Vector2 deltaPosition { get; set; }
-        public float deltaTime { get; set; }
-        public int tapCount { get; set; }
         public TouchPhase phase { get; set; }
     }
 
@@ -36,35 +33,21 @@ namespace UnityEngine
         static Touch[] s_touches = new Touch[0];
 
         public static Vector3 acceleration { get; set; }
-        public static Vector3 mousePosition { get; set; }
-        public static bool multiTouchEnabled { get; set; } = true;
         public static Touch[] touches { get { return (Touch[])s_touches.Clone(); } }
         public static int touchCount { get { return s_touches.Length; } }
-        public static bool anyKey { get { return s_held.Count > 0; } }
-        public static bool anyKeyDown { get { return s_down.Count > 0; } }
 
         public static Touch GetTouch(int index) { return s_touches[index]; }
         public static bool GetKey(KeyCode key) { return s_held.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return s_down.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return s_up.Contains(key); }
         public static bool GetKey(string name) { return GetKey(KeyFromName(name)); }
-        public static bool GetKeyDown(string name) { return GetKeyDown(KeyFromName(name)); }
-        public static bool GetKeyUp(string name) { return GetKeyUp(KeyFromName(name)); }
         public static float GetAxis(string axisName) { float v; return s_axes.TryGetValue(axisName, out v) ? v : 0f; }
-        public static float GetAxisRaw(string axisName) { return GetAxis(axisName); }
         public static bool GetButton(string buttonName) { return GetAxis(buttonName) != 0f; }
-        public static bool GetButtonDown(string buttonName) { return GetButton(buttonName); }
-        public static bool GetButtonUp(string buttonName) { return false; }
-        public static bool GetMouseButton(int button) { return false; }
-        public static bool GetMouseButtonDown(int button) { return false; }
-        public static bool GetMouseButtonUp(int button) { return false; }
 
         /// <summary>Console: the key goes down in the next frame and up in the one after.</summary>
         public static void PressKey(KeyCode key) { s_pressQueue.Add(key); }
         /// <summary>Console: holds an axis or button at a value (0 lets it go).</summary>
         public static void SetAxis(string name, float value) { if (value == 0f) s_axes.Remove(name); else s_axes[name] = value; }
-        /// <summary>Console or test: the touches on the screen from now on.</summary>
-        public static void SetTouches(params Touch[] touches) { s_touches = touches ?? new Touch[0]; }
 
         public static KeyCode KeyFromName(string name)
         {

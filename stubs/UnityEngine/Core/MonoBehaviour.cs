@@ -9,8 +9,6 @@ namespace UnityEngine
         internal bool _awoken;
         internal bool _started;
 
-        public bool useGUILayout { get; set; }
-
         public Coroutine StartCoroutine(IEnumerator routine) { return Host.StartCoroutine(this, routine, null); }
         public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
         public Coroutine StartCoroutine(string methodName, object value)
@@ -18,18 +16,9 @@ namespace UnityEngine
             IEnumerator routine = Host.CallForResult(this, methodName, value) as IEnumerator;
             return routine == null ? null : Host.StartCoroutine(this, routine, methodName);
         }
-        public void StopCoroutine(IEnumerator routine) { Host.StopCoroutines(this, c => ReferenceEquals(c.Root, routine)); }
         public void StopCoroutine(Coroutine routine) { Host.StopCoroutines(this, c => ReferenceEquals(c, routine)); }
-        public void StopCoroutine(string methodName) { Host.StopCoroutines(this, c => c.MethodName == methodName); }
         public void StopAllCoroutines() { Host.StopCoroutines(this, c => true); }
 
         public void Invoke(string methodName, float time) { Host.AddInvoke(this, methodName, time, -1f); }
-        public void InvokeRepeating(string methodName, float time, float repeatRate) { Host.AddInvoke(this, methodName, time, repeatRate); }
-        public void CancelInvoke() { Host.CancelInvoke(this, null); }
-        public void CancelInvoke(string methodName) { Host.CancelInvoke(this, methodName); }
-        public bool IsInvoking() { return Host.IsInvoking(this, null); }
-        public bool IsInvoking(string methodName) { return Host.IsInvoking(this, methodName); }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 }

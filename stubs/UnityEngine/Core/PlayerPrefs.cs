@@ -43,7 +43,6 @@ namespace UnityEngine
         public static void SetString(string key, string value) { Remove(key); Data.Strings[key] = value ?? string.Empty; s_dirty = true; }
 
         public static bool HasKey(string key) { return Data.Ints.ContainsKey(key) || Data.Floats.ContainsKey(key) || Data.Strings.ContainsKey(key); }
-        public static void DeleteKey(string key) { Remove(key); s_dirty = true; }
         public static void DeleteAll() { s_store = new Store(); s_dirty = true; }
         public static void Save() { s_dirty = true; Flush(); }
 

@@ -13,7 +13,6 @@ namespace UnityEngine
         public TextAsset(string text) { _bytes = System.Text.Encoding.UTF8.GetBytes(text ?? string.Empty); }
         internal TextAsset(byte[] bytes) { _bytes = bytes; }
         public string text { get { return System.Text.Encoding.UTF8.GetString(_bytes).TrimStart('\uFEFF'); } }
-        public byte[] bytes { get { return (byte[])_bytes.Clone(); } }
         public override string ToString() { return text; }
     }
 

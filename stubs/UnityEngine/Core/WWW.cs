@@ -12,8 +12,6 @@ namespace UnityEngine
         string _error;
 
         public WWW(string url) : this(url, null, null) { }
-        public WWW(string url, byte[] postData) : this(url, postData, null) { }
-        public WWW(string url, WWWForm form) : this(url, form.data, form.headers) { }
         public WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {
             this.url = url;
@@ -47,7 +45,6 @@ namespace UnityEngine
         public override bool keepWaiting { get { return !isDone; } }
         public string error { get { _request.Wait(); return _error; } }
         public byte[] bytes { get { return _request.Result; } }
-        public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
         public Texture2D texture
         {
             get
@@ -63,25 +60,5 @@ namespace UnityEngine
 
     public class WWWForm
     {
-        readonly List<KeyValuePair<string, string>> _fields = new List<KeyValuePair<string, string>>();
-        byte[] _binary;
-
-        public void AddField(string fieldName, string value) { _fields.Add(new KeyValuePair<string, string>(fieldName, value)); }
-        public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
-        public void AddBinaryData(string fieldName, byte[] contents) { _binary = contents; }
-        public void AddBinaryData(string fieldName, byte[] contents, string fileName) { _binary = contents; }
-        public void AddBinaryData(string fieldName, byte[] contents, string fileName, string mimeType) { _binary = contents; }
-
-        public Dictionary<string, string> headers { get { return new Dictionary<string, string>(); } }
-        public byte[] data
-        {
-            get
-            {
-                if (_binary != null) return _binary;
-                List<string> parts = new List<string>();
-                foreach (KeyValuePair<string, string> f in _fields) parts.Add(System.Uri.EscapeDataString(f.Key) + "=" + System.Uri.EscapeDataString(f.Value ?? ""));
-                return System.Text.Encoding.UTF8.GetBytes(string.Join("&", parts));
-            }
-        }
     }
 }

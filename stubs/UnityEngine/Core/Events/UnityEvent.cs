@@ -3,24 +3,10 @@ using System.Collections.Generic;
 
 namespace UnityEngine.Events
 {
-    public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
-    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
     public abstract class UnityEventBase
     {
-    }
-
-    [System.Serializable]
-    public class UnityEvent : UnityEventBase
-    {
-        List<UnityAction> _calls = new List<UnityAction>();
-
-        public void AddListener(UnityAction call) { _calls.Add(call); }
-        public void RemoveListener(UnityAction call) { _calls.Remove(call); }
-        public void RemoveAllListeners() { _calls.Clear(); }
-        public int GetPersistentEventCount() { return _calls.Count; }
-        public void Invoke() { foreach (UnityAction a in _calls.ToArray()) a(); }
     }
 
     [System.Serializable]
@@ -29,9 +15,6 @@ namespace UnityEngine.Events
         List<UnityAction<T0>> _calls = new List<UnityAction<T0>>();
 
         public void AddListener(UnityAction<T0> call) { _calls.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { _calls.Remove(call); }
-        public void RemoveAllListeners() { _calls.Clear(); }
-        public int GetPersistentEventCount() { return _calls.Count; }
         public void Invoke(T0 arg0) { foreach (UnityAction<T0> a in _calls.ToArray()) a(arg0); }
     }
 }

@@ -8,17 +8,11 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public string name { get; internal set; }
-        public bool isLoaded { get { return true; } }
     }
 
     public static class SceneManager
     {
         public static event Action<Scene, LoadSceneMode> sceneLoaded;
-
-        public static Scene GetActiveScene() { return new Scene { name = Host.ActiveScene }; }
-
-        public static void LoadScene(string sceneName) { Host.RequestLoad(sceneName, new AsyncOperation()); }
-        public static void LoadScene(string sceneName, LoadSceneMode mode) { LoadScene(sceneName); }
 
         public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
