@@ -26,14 +26,12 @@ namespace UnityEngine
         }
 
         public void SetFloat(string name, float value) { m_Floats = CopyOnWrite.Set(m_Floats, name, value); }
-        public float GetFloat(string name) { return CopyOnWrite.Get(m_Floats, name, 0f); }
 
         public void SetInteger(string name, int value) { m_Integers = CopyOnWrite.Set(m_Integers, name, value); }
         public int GetInteger(string name) { return CopyOnWrite.Get(m_Integers, name, 0); }
 
-        /// <summary>Sets the trigger; with no state machine to consume it, it stays set (GetBool reads it).</summary>
+        /// <summary>Sets the trigger; with no state machine to consume it, it stays set.</summary>
         public void SetTrigger(string name) { m_Bools = CopyOnWrite.Set(m_Bools, name, true); }
-        public bool GetBool(string name) { return CopyOnWrite.Get(m_Bools, name, false); }
 
         /// <summary>Starts the named state (at normalizedTime when one is given).</summary>
         public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)

@@ -3,17 +3,9 @@ namespace UnityEngine
 {
     public class AudioClip : Object
     {
-        private float m_Length;
-
         /// <summary>A blank clip: what Resources and the filling of serialized fields hand out.</summary>
         public AudioClip()
         {
-        }
-
-        /// <summary>The length in seconds: 0 for a blank clip.</summary>
-        public float length
-        {
-            get { return m_Length; }
         }
     }
 }

@@ -44,12 +44,6 @@ namespace UnityEngine
             get { return Shader.PropertyToID("_Color"); }
         }
 
-        public Shader shader
-        {
-            get { return m_Shader; }
-            set { m_Shader = value; }
-        }
-
         /// <summary>The "_Color" property; white until set, like the standard shaders' default.</summary>
         public Color color
         {
@@ -80,28 +74,19 @@ namespace UnityEngine
 
         public void SetFloat(string name, float value) { SetFloat(Shader.PropertyToID(name), value); }
         public void SetFloat(int nameID, float value) { m_Floats = CopyOnWrite.Set(m_Floats, nameID, value); }
-        public float GetFloat(string name) { return GetFloat(Shader.PropertyToID(name)); }
-        public float GetFloat(int nameID) { return CopyOnWrite.Get(m_Floats, nameID, 0f); }
 
         public void SetVector(string name, Vector4 value) { SetVector(Shader.PropertyToID(name), value); }
         public void SetVector(int nameID, Vector4 value) { m_Vectors = CopyOnWrite.Set(m_Vectors, nameID, value); }
-        public Vector4 GetVector(string name) { return GetVector(Shader.PropertyToID(name)); }
-        public Vector4 GetVector(int nameID) { return CopyOnWrite.Get(m_Vectors, nameID, Vector4.zero); }
 
         // Colours and vectors share one store, as in Unity.
-        public void SetColor(string name, Color value) { SetColor(Shader.PropertyToID(name), value); }
         public void SetColor(int nameID, Color value) { m_Vectors = CopyOnWrite.Set(m_Vectors, nameID, (Vector4)value); }
-        public Color GetColor(string name) { return GetColor(Shader.PropertyToID(name)); }
         public Color GetColor(int nameID) { return CopyOnWrite.Get(m_Vectors, nameID, (Vector4)Color.white); }
 
-        public void SetTexture(string name, Texture value) { SetTexture(Shader.PropertyToID(name), value); }
         public void SetTexture(int nameID, Texture value) { m_Textures = CopyOnWrite.Set(m_Textures, nameID, value); }
-        public Texture GetTexture(string name) { return GetTexture(Shader.PropertyToID(name)); }
         public Texture GetTexture(int nameID) { return CopyOnWrite.Get<int, Texture>(m_Textures, nameID, null); }
 
         public void SetTextureOffset(string name, Vector2 value) { SetTextureOffset(Shader.PropertyToID(name), value); }
         public void SetTextureOffset(int nameID, Vector2 value) { m_TextureOffsets = CopyOnWrite.Set(m_TextureOffsets, nameID, value); }
-        public Vector2 GetTextureOffset(string name) { return GetTextureOffset(Shader.PropertyToID(name)); }
         public Vector2 GetTextureOffset(int nameID) { return CopyOnWrite.Get(m_TextureOffsets, nameID, Vector2.zero); }
     }
 }

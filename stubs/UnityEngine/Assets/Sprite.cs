@@ -16,27 +16,6 @@ namespace UnityEngine
         {
         }
 
-        public Texture2D texture
-        {
-            get { return m_Texture; }
-        }
-
-        public Rect rect
-        {
-            get { return m_Rect; }
-        }
-
-        /// <summary>The pivot in pixels from the rect's bottom-left corner, as in Unity.</summary>
-        public Vector2 pivot
-        {
-            get { return m_Pivot; }
-        }
-
-        public float pixelsPerUnit
-        {
-            get { return m_PixelsPerUnit; }
-        }
-
         /// <summary>
         /// A sprite over rect of texture; pivot is normalized (0..1) over the rect. As in Unity, a
         /// null texture gives null, and a rect reaching past the texture throws ArgumentException.

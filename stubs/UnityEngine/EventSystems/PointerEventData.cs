@@ -3,10 +3,6 @@ namespace UnityEngine.EventSystems
 {
     public class PointerEventData : BaseEventData
     {
-        public PointerEventData(EventSystem eventSystem) : base(eventSystem)
-        {
-        }
-
         /// <summary>The pointer's current position.</summary>
         public Vector2 position { get; set; }
 

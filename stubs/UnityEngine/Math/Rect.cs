@@ -25,19 +25,6 @@ namespace UnityEngine
         public float width { get { return m_Width; } set { m_Width = value; } }
         public float height { get { return m_Height; } set { m_Height = value; } }
 
-        /// <summary>Moving xMin keeps xMax where it is.</summary>
-        public float xMin
-        {
-            get { return m_XMin; }
-            set { float oldXMax = xMax; m_XMin = value; m_Width = oldXMax - m_XMin; }
-        }
-
-        public float yMin
-        {
-            get { return m_YMin; }
-            set { float oldYMax = yMax; m_YMin = value; m_Height = oldYMax - m_YMin; }
-        }
-
         public float xMax
         {
             get { return m_Width + m_XMin; }

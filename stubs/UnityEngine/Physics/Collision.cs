@@ -14,22 +14,10 @@ namespace UnityEngine
             m_Contacts = contacts ?? new ContactPoint[0];
         }
 
-        /// <summary>The collider hit.</summary>
-        public Collider collider { get { return m_Collider; } }
-
-        /// <summary>The Rigidbody hit, or null if the other collider has none.</summary>
-        public Rigidbody rigidbody { get { return m_Rigidbody; } }
-
         /// <summary>As in Unity: the other Rigidbody's object if it has one, else the other collider's.</summary>
         public GameObject gameObject
         {
             get { return m_Rigidbody != null ? m_Rigidbody.gameObject : (m_Collider != null ? m_Collider.gameObject : null); }
-        }
-
-        /// <summary>As in Unity: the other Rigidbody's transform if it has one, else the other collider's.</summary>
-        public Transform transform
-        {
-            get { return m_Rigidbody != null ? m_Rigidbody.transform : (m_Collider != null ? m_Collider.transform : null); }
         }
 
         public ContactPoint[] contacts { get { return m_Contacts; } }

@@ -12,7 +12,6 @@ namespace UnityEngine
             m_Normal = normal;
         }
 
-        public Vector3 point { get { return m_Point; } }
         public Vector3 normal { get { return m_Normal; } }
     }
 }

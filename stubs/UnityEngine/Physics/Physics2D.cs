@@ -7,7 +7,6 @@ namespace UnityEngine
     {
         public const int IgnoreRaycastLayer = 1 << 2;
         public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-        public const int AllLayers = ~0;
 
         /// <summary>
         /// Every hit along the ray, nearest first. As in Unity 2D, a collider holding the origin is hit

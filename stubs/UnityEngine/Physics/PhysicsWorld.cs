@@ -40,11 +40,6 @@ namespace UnityEngine
                     || (ReferenceEquals(a, other.b) && ReferenceEquals(b, other.a));
             }
 
-            public override bool Equals(object obj)
-            {
-                return obj is PairKey && Equals((PairKey)obj);
-            }
-
             public override int GetHashCode()
             {
                 return RuntimeHelpers.GetHashCode(a) ^ RuntimeHelpers.GetHashCode(b);

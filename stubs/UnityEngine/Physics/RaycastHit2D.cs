@@ -20,11 +20,5 @@ namespace UnityEngine
         public Vector2 normal { get { return m_Normal; } set { m_Normal = value; } }
         public float distance { get { return m_Distance; } set { m_Distance = value; } }
         public Collider2D collider { get { return m_Collider; } }
-        public Transform transform { get { return m_Collider != null ? m_Collider.transform : null; } }
-
-        public static implicit operator bool(RaycastHit2D hit)
-        {
-            return hit.m_Collider != null;
-        }
     }
 }

@@ -8,19 +8,6 @@ namespace UnityEngine
         private float m_FarClipPlane = 1000f;
         private float m_Aspect = -1f;
 
-        /// <summary>The vertical field of view in degrees.</summary>
-        public float fieldOfView
-        {
-            get { return m_FieldOfView; }
-            set { m_FieldOfView = value; }
-        }
-
-        public float nearClipPlane
-        {
-            get { return m_NearClipPlane; }
-            set { m_NearClipPlane = value; }
-        }
-
         public float farClipPlane
         {
             get { return m_FarClipPlane; }

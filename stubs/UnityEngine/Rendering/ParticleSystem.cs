@@ -12,13 +12,6 @@ namespace UnityEngine
             get { return new EmissionModule(this); }
         }
 
-        /// <summary>Seconds of simulation so far.</summary>
-        public float time
-        {
-            get { return m_Time; }
-            set { m_Time = value; }
-        }
-
         /// <summary>Advances (or with restart, restarts) the simulation by t seconds, with the child systems if withChildren.</summary>
         public void Simulate(float t, bool withChildren = true, bool restart = true, bool fixedTimeStep = true)
         {

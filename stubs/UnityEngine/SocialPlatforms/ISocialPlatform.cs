@@ -8,7 +8,6 @@ namespace UnityEngine.SocialPlatforms
 		ILocalUser localUser { get; }
 		void LoadUsers(string[] userIDs, Action<IUserProfile[]> callback);
 		void ReportProgress(string achievementID, double progress, Action<bool> callback);
-		void LoadAchievementDescriptions(Action<IAchievementDescription[]> callback);
 		void ReportScore(long score, string board, Action<bool> callback);
 		void ShowAchievementsUI();
 		void ShowLeaderboardUI();

@@ -6,8 +6,6 @@ namespace UnityEngine.UI
     [RequireComponent(typeof(RectTransform))]
     public abstract class Graphic : UIBehaviour
     {
-        private static Material s_DefaultGraphicMaterial;
-
         private Color m_Color = Color.white;
 
         public virtual Color color
@@ -20,20 +18,6 @@ namespace UnityEngine.UI
         public RectTransform rectTransform
         {
             get { return GetComponent<RectTransform>(); }
-        }
-
-        /// <summary>The one material every UI element uses when none is set.</summary>
-        public virtual Material defaultMaterial
-        {
-            get
-            {
-                if (s_DefaultGraphicMaterial == null)
-                {
-                    s_DefaultGraphicMaterial = new Material();
-                    s_DefaultGraphicMaterial.name = "Default UI Material";
-                }
-                return s_DefaultGraphicMaterial;
-            }
         }
     }
 }
