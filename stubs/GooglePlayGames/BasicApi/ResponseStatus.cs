@@ -3,9 +3,5 @@ namespace GooglePlayGames.BasicApi
 {
 	public enum ResponseStatus
 	{
-		Success = 1,
-		SuccessWithStale = 2,
-		InternalError = -2,
-		NotAuthorized = -3
 	}
 }

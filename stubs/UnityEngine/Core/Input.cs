@@ -14,7 +14,7 @@ namespace UnityEngine
         Menu = 319, Mouse0 = 323, Mouse1 = 324, Mouse2 = 325
     }
 
-    public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
+    public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3 }
 
     public struct Touch
     {

@@ -11,10 +11,8 @@ namespace UnityEngine
         FreezePositionY = 4,
         FreezePositionZ = 8,
         FreezePosition = 14,
-        FreezeRotationX = 16,
         FreezeRotationY = 32,
         FreezeRotationZ = 64,
-        FreezeRotation = 112,
-        FreezeAll = 126
+        FreezeRotation = 112
     }
 }

@@ -4,36 +4,24 @@ namespace GooglePlayGames.BasicApi.SavedGame
 	public enum SavedGameRequestStatus
 	{
 		Success = 1,
-		TimeoutError = -1,
-		InternalError = -2,
 		AuthenticationError = -3,
 		BadInputError = -4
 	}
 
 	public enum SelectUIStatus
 	{
-		SavedGameSelected = 1,
 		UserClosedUI = 2,
-		InternalError = -1,
-		TimeoutError = -2,
-		AuthenticationError = -3,
-		BadInputError = -4
+		AuthenticationError = -3
 	}
 
 	public enum DataSource
 	{
-		ReadCacheOrNetwork,
-		ReadNetworkOnly
+		ReadCacheOrNetwork
 	}
 
 	/// <summary>One device and one copy per save here, so no conflict arises and the strategy is never applied.</summary>
 	public enum ConflictResolutionStrategy
 	{
-		UseLongestPlaytime,
-		UseOriginal,
-		UseUnmerged,
-		UseManual,
-		UseLastKnownGood,
-		UseMostRecentlySaved
+		UseLongestPlaytime
 	}
 }
