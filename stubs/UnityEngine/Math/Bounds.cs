@@ -1,6 +1,5 @@
 // Stand-in for UnityEngine.Bounds: an axis-aligned box (center and extents) with Unity's tests.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {

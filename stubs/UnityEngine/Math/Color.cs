@@ -1,6 +1,5 @@
 // Stand-in for UnityEngine.Color: an RGBA colour of floats in 0..1 with Unity's named colours and operators.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {

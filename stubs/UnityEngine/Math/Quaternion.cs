@@ -1,6 +1,5 @@
 // Stand-in for UnityEngine.Quaternion: rotations with Unity's Euler order (Z, then X, then Y; degrees) and helpers.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {

@@ -1,6 +1,5 @@
 // Stand-in for UnityEngine.Ray: an origin and a direction that is always kept normalized.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {

@@ -1,6 +1,5 @@
 // Stand-in for UnityEngine.Rect: a 2D rectangle (x, y, width, height) with its derived edges and tests.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {

@@ -1,6 +1,5 @@
 // Stand-in for UnityEngine.Vector2: a 2D vector with Unity's operators, approximate equality and conversions.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {

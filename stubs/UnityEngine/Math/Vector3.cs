@@ -1,6 +1,5 @@
 // Stand-in for UnityEngine.Vector3: a 3D vector with Unity's operators, approximate equality and static helpers.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {

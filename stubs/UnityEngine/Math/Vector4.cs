@@ -1,6 +1,5 @@
 // Stand-in for UnityEngine.Vector4: a 4D vector (shader parameters) with Unity's operators and conversions.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
