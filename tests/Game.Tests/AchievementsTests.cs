@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -276,12 +275,7 @@ public class AchievementsTests
         Assert.False(World.OnShow("UiRate"));
         Assert.False(Configuration.Instance.PushRate.getIsRatePushed());
         GuiManager.Instance.AddGui("UiRate");
-        List<string> logged = new List<string>();
-        Action<LogType, string> log = (type, text) => logged.Add(text);
-        Host.LogReceived += log;
-        ServicesDevice.Do("tap UiRate.goRate");
-        Host.LogReceived -= log;
-        Assert.Contains("Application.OpenURL: " + Common.urlRate, logged);
+        Assert.Contains("Application.OpenURL: " + Common.urlRate, World.Logged(() => ServicesDevice.Do("tap UiRate.goRate")));
         Assert.False(World.OnShow("UiRate"));
         Assert.True(Configuration.Instance.PushRate.getIsRatePushed());
         Assert.Empty(Host.Exceptions);
@@ -375,12 +369,8 @@ public class AchievementsTests
             BubbleController bubble = UnityEngine.Object.FindObjectOfType<BubbleController>();
             Assert.Equal(list[3], bubble.url);
             Assert.NotNull(bubble.GetComponentInChildren<SpriteRenderer>().sprite);
-            List<string> logged = new List<string>();
-            Action<LogType, string> log = (type, text) => logged.Add(text);
-            Host.LogReceived += log;
-            ServicesDevice.Do("tap AdBubbleEventHandler.OnPointerDown", "wait 0.5", "tap AdBubbleEventHandler.OnClick", "wait 1.5");
-            Host.LogReceived -= log;
-            Assert.Contains("Application.OpenURL: " + list[3], logged);
+            Assert.Contains("Application.OpenURL: " + list[3],
+                World.Logged(() => ServicesDevice.Do("tap AdBubbleEventHandler.OnPointerDown", "wait 0.5", "tap AdBubbleEventHandler.OnClick", "wait 1.5")));
         }
         Assert.Empty(Host.Exceptions);
     }

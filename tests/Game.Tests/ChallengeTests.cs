@@ -348,12 +348,7 @@ public class ChallengeTests : IDisposable
     /// <summary>The link Ann's tap shares.</summary>
     static string SharedLink(string tap)
     {
-        List<string> logged = new List<string>();
-        Action<LogType, string> log = (type, text) => logged.Add(text);
-        Host.LogReceived += log;
-        ChallengePlayers.Do(tap);
-        Host.LogReceived -= log;
-        string shared = logged.Find(l => l.StartsWith("Facebook: Ann (1001) would share link "));
+        string shared = World.Logged(() => ChallengePlayers.Do(tap)).Find(l => l.StartsWith("Facebook: Ann (1001) would share link "));
         Assert.NotNull(shared);
         return shared.Substring("Facebook: Ann (1001) would share link ".Length).Split(' ')[0];
     }

@@ -27,6 +27,17 @@ public static class World
         ResetStatics();
     }
 
+    /// <summary>The lines the game logs while run runs.</summary>
+    public static System.Collections.Generic.List<string> Logged(Action run)
+    {
+        System.Collections.Generic.List<string> logged = new System.Collections.Generic.List<string>();
+        Action<LogType, string> log = (type, text) => logged.Add(text);
+        Host.LogReceived += log;
+        try { run(); }
+        finally { Host.LogReceived -= log; }
+        return logged;
+    }
+
     /// <summary>Whether that screen is on show.</summary>
     public static bool OnShow(string gui)
     {
