@@ -204,12 +204,12 @@ public class GooglePlayServicesSavedGames : MonoBehaviour {
 		Configuration.Instance.Time.setGPSLastSaveTime(pSavedGameData.LastSavedTime);
 		Configuration.Instance.Time.setTotalPlayedTime(pSavedGameData.PlayedTime);
 
+		Configuration.Instance.setByteSave(pSavedGameData.ConfigurationData);
+
 		Language.LanguageSettings.SetLanguage(language);
 		Configuration.Instance.setControls(controls);
 		Configuration.Instance.SetControlsChanged(controlchanged);
 		if(controlshowed) Configuration.Instance.SetControlSelectionShowed();
-
-		Configuration.Instance.setByteSave(pSavedGameData.ConfigurationData);
 
 		// Store is reset before applying the bytes so stale entries do not survive, then
 		// persisted.

@@ -23,7 +23,7 @@ public static class MilestoneSerializer
   public static byte[] SerializeToByteArray(string s)
   {
     // Converts a string to bytearray.
-    byte[] progression = new byte[1024];
+    byte[] progression = new byte[s.Length];
     for (int i = 0; i < s.Length; ++i)
     {
       progression[i] = (byte)s[i];

@@ -31,14 +31,15 @@ public void OpenGameData(openSavedGameDelegate pOpenSavedGameDelegate){
 IEnumerator WaitOpen(string b){
 		// Scaling by timeScale means a timeScale of 0 removes the delay; e.g. _time 2 at scale 0.5
 		// waits 1 second of scaled time.
+		openSavedGameDelegate callback = _openSavedGameDelegate;
 		yield return new WaitForSeconds(_time *Time.timeScale);
 		if(b != null){
 			// Expects playtime#description, as written by SaveGame; a file without '#' throws when
-			// reading split[1].
-			string[] split = b.Split('#');
-			_openSavedGameDelegate(true,System.TimeSpan.Parse(split[0]),split[1]);
+			// reading split[1]. The description keeps any '#' of its own.
+			string[] split = b.Split(new char[] {'#'}, 2);
+			callback(true,System.TimeSpan.Parse(split[0]),split[1]);
 		}else{
-			_openSavedGameDelegate(false,new TimeSpan(0),System.DateTime.Now.ToString());
+			callback(false,new TimeSpan(0),System.DateTime.Now.ToString());
 		}
 	}
 	public void LoadGameData( getArraySavedDelegate pGetArraySavedDelegate){
@@ -51,9 +52,11 @@ IEnumerator WaitOpen(string b){
 		StartCoroutine(WaitLoad(readfile));
 	}
 	IEnumerator WaitLoad(byte[] b){
+		// Each call answers its own caller, though a later call replaces _LoadCallback meanwhile.
+		getArraySavedDelegate callback = _LoadCallback;
 		yield return new WaitForSeconds(_time *Time.timeScale);
 
-		_LoadCallback(b);
+		callback(b);
 		_LoadCallback = null;
 	}
 	[SerializeField] int _time; //time to wait to simulate a network connection
@@ -73,8 +76,9 @@ IEnumerator WaitOpen(string b){
 		}
 	}
 	IEnumerator WaitSave(bool pValue){
+		getSaveGameDelegate callback = _SaveGameDelegate;
 		yield return new WaitForSeconds(_time *Time.timeScale);
-		_SaveGameDelegate(pValue);
+		callback(pValue);
 		_SaveGameDelegate = null;
 	}
 }

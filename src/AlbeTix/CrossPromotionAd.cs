@@ -75,6 +75,7 @@ namespace AlbeTix
 						if (_debug) 
 							Debug.Log("IxviRo image download error");
 					}
+					www.Dispose();
 
 					// The callback runs on success and on failure alike, so callers have to check
 					// IsAvailable.

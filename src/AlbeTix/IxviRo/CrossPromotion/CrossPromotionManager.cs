@@ -27,9 +27,8 @@ namespace AlbeTix.IxviRo.CrossPromotion
 
 		public int AdsDownloaded {
 			get {
-				// Counts one more than the ads kept so far, because _downloadIndex is zero-based.
-				// Removed ads lower the list size instead of advancing the index.
-				return _downloadIndex + 1;
+				// _downloadIndex advances once per ad kept; removed ads lower the list size instead.
+				return _downloadIndex;
 			}
 		}
 
