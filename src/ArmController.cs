@@ -56,17 +56,15 @@ public class ArmController : MonoBehaviour
 			}
 		}
 			
+		_leftArmAnimator = _leftArm.GetComponent<Animator>();
+		_rightArmAnimator = _rightArm.GetComponent<Animator>();
 		if (animatorOverrideController != null)
 		{
 			// setea la misma animacion para los dos brazos
-			_leftArmAnimator = _leftArm.GetComponent<Animator>();
 			_leftArmAnimator.runtimeAnimatorController = animatorOverrideController;
-			_rightArmAnimator = _rightArm.GetComponent<Animator>();
 			_rightArmAnimator.runtimeAnimatorController = animatorOverrideController;
 		}
 
-		// The animators are assigned only in the block above, so the first call needs a matching
-		// entry.
 		_leftArmAnimator.SetInteger("Frenar", 4);
 		_leftArmAnimator.SetInteger("Acelerar", 5);
 		_leftArmAnimator.SetInteger("Embrague", 0);

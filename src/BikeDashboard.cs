@@ -73,9 +73,9 @@ public class BikeDashboard : MonoBehaviour {
 
         if (_analogRPM == true)
         {
-            // RPM at or below 2500 leaves the needle at _rpmRotMin. With OriginalMaxRPM 10000,
-            // 7500 RPM gives t = 0.5.
-            _arrowRPM.transform.localEulerAngles = Vector3.Lerp(_rpmRotMin, _rpmRotMax, (_carcontroller.Engine.RPM - 2500f) / _carcontroller.Engine.OriginalMaxRPM);
+            // RPM at or below 2500 leaves the needle at _rpmRotMin, and OriginalMaxRPM takes it to
+            // _rpmRotMax. With OriginalMaxRPM 10000, 6250 RPM gives t = 0.5.
+            _arrowRPM.transform.localEulerAngles = Vector3.Lerp(_rpmRotMin, _rpmRotMax, (_carcontroller.Engine.RPM - 2500f) / (_carcontroller.Engine.OriginalMaxRPM - 2500f));
         }
 
         if (_digitalKPH == true)

@@ -245,7 +245,7 @@ public class CarAccesories : MonoBehaviour {
                 _skinnedMaterials[i].SetFloat("_Alpha", alpha);
             }
         }
-        else
+        else if (GetComponentInChildren<SkinnedMeshRenderer>() != null)
         {
             _skinnedMaterials = GetComponentInChildren<SkinnedMeshRenderer>().materials;
         }

@@ -88,12 +88,11 @@ public class CarDriver : MonoBehaviour {
                     Material tmp = new Material(materials[i] ) ;
                     materials[i] = tmp;
                 }
+                _meshRenderer.materials = materials;
                 CurveMaterial curvematerial = GetComponent<CurveMaterial>();
                 if (null != curvematerial)
                 {
-                    // The renderer's materials are read again here, after the copies were written
-                    // into the local array.
-                    curvematerial.SetMaterials ( _meshRenderer.materials);
+                    curvematerial.SetMaterials ( materials);
                 }
 
             }

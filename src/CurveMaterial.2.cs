@@ -25,8 +25,14 @@ public class CurveMaterial : MonoBehaviour {
 
     public void SetMaterials( Material[] list ) {
         Debug.Log("SetMaterials : terminar...");
+        // Once registered, the old list is released before the new one takes its place.
+        if (init && mController != null) {
+            for (int i = materialsToCurve.Length - 1; i >= 0; i--) {
+                mController.RemoveMaterial( materialsToCurve[i] );
+            }
+        }
         materialsToCurve = list;
-        // Init runs only once per component, so after Start the new list is not registered.
+        init = false;
         Init();
     }
 

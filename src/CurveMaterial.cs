@@ -19,10 +19,9 @@ public class CurveMaterialList : MonoBehaviour {
 	[SerializeField]
 	private System.Collections.Generic.List<MaterialElement> _materials;
 	/// <summary>
-	/// Start replaces any serialized list, so AddMaterial called before Start throws or loses
-	/// entries.
+	/// Awake replaces any serialized list, before any holder's Start can add to it.
 	/// </summary>
-	void Start () {
+	void Awake () {
 		_materials = new System.Collections.Generic.List<MaterialElement> ();
 	}
 	public void AddMaterial(Material material){

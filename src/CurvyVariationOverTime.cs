@@ -40,6 +40,8 @@ public class CurvyVariationOverTime : MonoBehaviour {
 	// Reading ShaderID ReWrite BackMaterial Data
 	void Awake(){
 		m_shaderCurvePropertyHash = Shader.PropertyToID("_curveAxis");
+		// Reset can come before Start.
+		_materialList = GetComponent<CurveMaterialList>();
 		
 	}
 	void Update () {
@@ -62,8 +64,8 @@ public class CurvyVariationOverTime : MonoBehaviour {
 		AnimationCurve ac = curve.interpolation;
 		if(ac.length > 0) {
 			// Wraps the phase into the span of the last key so the bend repeats. For example, with
-			// the last key at 1 a phase of 2.3 becomes 0.3.
-			while(curve.distance >= ac.keys[ac.length-1].time) {
+			// the last key at 1 a phase of 2.3 becomes 0.3. A last key at 0 has no span to wrap.
+			while(ac.keys[ac.length-1].time > 0 && curve.distance >= ac.keys[ac.length-1].time) {
 				curve.distance -= ac.keys[ac.length-1].time;
 			}
 			

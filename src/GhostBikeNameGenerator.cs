@@ -194,8 +194,8 @@ public class GhostBikeNameGenerator : MonoBehaviour {
 
 
         // The bands go in order us, es, pt, ru, it, fr, de; anything above their sum gives "in".
-        // Band edges use <=, so with us=40 the values 0..40 (41 of 100) fall in the us band.
-        var _Prob = Random.Range(0, 100);
+        // The draw is 1..100 and band edges use <=, so with us=40 the values 1..40 fall in the us band.
+        var _Prob = Random.Range(1, 101);
 
         if (_Prob <= _usPercentage)
         {

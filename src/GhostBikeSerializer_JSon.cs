@@ -1,5 +1,6 @@
 using VELMENIX.Util;
 using UnityEngine;
+using System.Globalization;
 
 /// <summary>
 /// Saves states as integers in hundredths and only keeps X/Z position and velocity and Z rotation;
@@ -32,12 +33,12 @@ public class GhostBikeSerializer_JSon : GhostBikeSerializerAbstract  {
 
         // The header values must all be present and parse as numbers; a missing or non-numeric key
         // throws.
-        ghost.Time = float.Parse(values["time"]);
+        ghost.Time = float.Parse(values["time"], CultureInfo.InvariantCulture);
         ghost.Bike = (eBike) int.Parse((string)values["bike"]);
         ghost.Category = (eBikeCategory)int.Parse((string)values["category"]);
 
         JSONNode paint = values["paint"];
-        ghost.Color = new Color(float.Parse(paint["r"]), float.Parse(paint["g"]), float.Parse(paint["b"]));
+        ghost.Color = new Color(float.Parse(paint["r"], CultureInfo.InvariantCulture), float.Parse(paint["g"], CultureInfo.InvariantCulture), float.Parse(paint["b"], CultureInfo.InvariantCulture));
         
         ghost.Driver = (eDriver)int.Parse((string)values["driver"]);
 

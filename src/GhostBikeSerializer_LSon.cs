@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using Facebook.Unity;
 
@@ -34,11 +35,11 @@ public class GhostBikeSerializer_LSon : GhostBikeSerializerAbstract
 		Dictionary<string,string> credentialsDataDict = QuasarixSON.Parse(filedata);
 
 		//fill fields
-		lvGhostBike.Time = float.Parse( credentialsDataDict["time"]);
+		lvGhostBike.Time = float.Parse( credentialsDataDict["time"], CultureInfo.InvariantCulture);
 		lvGhostBike.Bike = (eBike)int.Parse( credentialsDataDict["bike"]); // moto
 		lvGhostBike.Category = (eBikeCategory)int.Parse( credentialsDataDict["category"]); // category
 		Dictionary<string,string> dictColor = QuasarixSON.Parse(credentialsDataDict["paint"]);
-		lvGhostBike.Color = new Color(float.Parse(dictColor["r"]), float.Parse(dictColor["g"]), float.Parse(dictColor["b"]));
+		lvGhostBike.Color = new Color(float.Parse(dictColor["r"], CultureInfo.InvariantCulture), float.Parse(dictColor["g"], CultureInfo.InvariantCulture), float.Parse(dictColor["b"], CultureInfo.InvariantCulture));
 		lvGhostBike.Driver = (eDriver)int.Parse( credentialsDataDict["driver"]); // driver
 		lvGhostBike.Country = credentialsDataDict["country"];
 		lvGhostBike.PlayerName = credentialsDataDict["playername"];
@@ -58,10 +59,10 @@ public class GhostBikeSerializer_LSon : GhostBikeSerializerAbstract
 			sGhostState ghostState = new sGhostState();
 			// Only the X/Z plane is stored; Y of position and velocity is always reset to 0 and
 			// rotation keeps only Z.
-			ghostState.position = new Vector3( float.Parse(stateDict["px"]), 0f, float.Parse(stateDict["pz"]) );
-			ghostState.rotation = new Vector3( 0f, 0f, float.Parse(stateDict["rz"]));
-			ghostState.velocity = new Vector3( float.Parse(stateDict["vx"]), 0f, float.Parse(stateDict["vz"]));
-			ghostState.time = float.Parse(stateDict["t"]);
+			ghostState.position = new Vector3( float.Parse(stateDict["px"], CultureInfo.InvariantCulture), 0f, float.Parse(stateDict["pz"], CultureInfo.InvariantCulture) );
+			ghostState.rotation = new Vector3( 0f, 0f, float.Parse(stateDict["rz"], CultureInfo.InvariantCulture));
+			ghostState.velocity = new Vector3( float.Parse(stateDict["vx"], CultureInfo.InvariantCulture), 0f, float.Parse(stateDict["vz"], CultureInfo.InvariantCulture));
+			ghostState.time = float.Parse(stateDict["t"], CultureInfo.InvariantCulture);
 			lvGhostBike.States.Add(ghostState);
 		}
 
@@ -78,7 +79,7 @@ public class GhostBikeSerializer_LSon : GhostBikeSerializerAbstract
 		Dictionary<string,string> lvCredentialsDict = new Dictionary<string, string>();
 
 		//save time and bike (moto), etc.
-		lvCredentialsDict["time"] = ghost.Time.ToString("f2");
+		lvCredentialsDict["time"] = ghost.Time.ToString("f2", CultureInfo.InvariantCulture);
 		lvCredentialsDict["country"] = ghost.Country;
 		lvCredentialsDict["playername"] = ghost.PlayerName;
 		lvCredentialsDict["bike"] = ((int)ghost.Bike).ToString();
@@ -91,9 +92,9 @@ public class GhostBikeSerializer_LSon : GhostBikeSerializerAbstract
 		// color
 		Dictionary<string,string> lvColorDict = new Dictionary<string, string>();
 		Color lvTempColor = ghost.Color;
-		lvColorDict["r"] = lvTempColor.r.ToString("f2");
-		lvColorDict["g"] = lvTempColor.g.ToString("f2");
-		lvColorDict["b"] = lvTempColor.b.ToString("f2");
+		lvColorDict["r"] = lvTempColor.r.ToString("f2", CultureInfo.InvariantCulture);
+		lvColorDict["g"] = lvTempColor.g.ToString("f2", CultureInfo.InvariantCulture);
+		lvColorDict["b"] = lvTempColor.b.ToString("f2", CultureInfo.InvariantCulture);
 		// The colour map is encapsulated so it survives as a single value inside the outer map.
 		lvCredentialsDict["paint"] = QuasarixSON.Encapsulate(QuasarixSON.Serialize(lvColorDict));
 
@@ -103,14 +104,14 @@ public class GhostBikeSerializer_LSon : GhostBikeSerializerAbstract
 		// value leaks between states.
 		Dictionary<string,string> dicState = new Dictionary<string, string>();
 		for(int i=0; i<ghost.States.Count; i++){
-			// Two decimals cap precision, e.g. a time of 12.345 s is stored as 12.35 (rounding
-			// follows the current culture's formatting).
-			dicState["px"] = ghost.States[i].position.x.ToString("f2");
-			dicState["pz"] = ghost.States[i].position.z.ToString("f2");
-			dicState["rz"] = ghost.States[i].rotation.z.ToString("f2");
-			dicState["vx"] = ghost.States[i].velocity.x.ToString("f2");
-			dicState["vz"] = ghost.States[i].velocity.z.ToString("f2");
-			dicState["t"] = ghost.States[i].time.ToString("f2");
+			// Two decimals cap precision, e.g. a time of 12.345 s is stored as 12.35, with a point
+			// whatever the device's culture.
+			dicState["px"] = ghost.States[i].position.x.ToString("f2", CultureInfo.InvariantCulture);
+			dicState["pz"] = ghost.States[i].position.z.ToString("f2", CultureInfo.InvariantCulture);
+			dicState["rz"] = ghost.States[i].rotation.z.ToString("f2", CultureInfo.InvariantCulture);
+			dicState["vx"] = ghost.States[i].velocity.x.ToString("f2", CultureInfo.InvariantCulture);
+			dicState["vz"] = ghost.States[i].velocity.z.ToString("f2", CultureInfo.InvariantCulture);
+			dicState["t"] = ghost.States[i].time.ToString("f2", CultureInfo.InvariantCulture);
 			lvStateList.Add(QuasarixSON.Serialize(dicState));
 		}
 		lvCredentialsDict["state_list"] = QuasarixSON.SerializeArray(lvStateList);

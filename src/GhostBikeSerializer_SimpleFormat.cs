@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 
 /// <summary>
 /// Packs a ghost run as '#'-separated lines: the first line holds header fields split by '|', each
@@ -40,7 +41,7 @@ public class GhostBikeSerializer_SimpleFormat : GhostBikeSerializerAbstract
 		int index = 0;
 
 		//fill fields
-		lvGhostBike.Time = float.Parse( fields[index++]);
+		lvGhostBike.Time = float.Parse( fields[index++], CultureInfo.InvariantCulture);
 		lvGhostBike.Bike = (eBike)int.Parse( fields[index++]); // moto
 		lvGhostBike.Category = (eBikeCategory)int.Parse( fields[index++]); // category
 		lvGhostBike.Driver = (eDriver)int.Parse( fields[index++]); // driver
@@ -50,7 +51,7 @@ public class GhostBikeSerializer_SimpleFormat : GhostBikeSerializerAbstract
 		lvGhostBike.Weather = (eWeather)int.Parse( fields[index++]); // weather
 		lvGhostBike.Night = int.Parse(fields[index++]) == 1; // night
 		// Colour comes last in the header, after night, unlike the LSon key order.
-		lvGhostBike.Color = new Color(float.Parse(fields[index++]), float.Parse(fields[index++]), float.Parse(fields[index++]));
+		lvGhostBike.Color = new Color(float.Parse(fields[index++], CultureInfo.InvariantCulture), float.Parse(fields[index++], CultureInfo.InvariantCulture), float.Parse(fields[index++], CultureInfo.InvariantCulture));
 
 		if(_debug)Debug.Log("bike: "+ lvGhostBike.Bike +"  driver:" + lvGhostBike.Driver + " PlayerName " + lvGhostBike.PlayerName);
 
@@ -60,10 +61,10 @@ public class GhostBikeSerializer_SimpleFormat : GhostBikeSerializerAbstract
 			fields = lines[i].Split(_separador);
 			// add state
 			sGhostState ghostState = new sGhostState();
-			ghostState.position = new Vector3( float.Parse(fields[index++]), 0f, float.Parse(fields[index++]) );
-			ghostState.rotation = new Vector3( 0f, 0f, float.Parse(fields[index++]));
-			ghostState.velocity = new Vector3( float.Parse(fields[index++]), 0f, float.Parse(fields[index++]));
-			ghostState.time = float.Parse(fields[index++]);
+			ghostState.position = new Vector3( float.Parse(fields[index++], CultureInfo.InvariantCulture), 0f, float.Parse(fields[index++], CultureInfo.InvariantCulture) );
+			ghostState.rotation = new Vector3( 0f, 0f, float.Parse(fields[index++], CultureInfo.InvariantCulture));
+			ghostState.velocity = new Vector3( float.Parse(fields[index++], CultureInfo.InvariantCulture), 0f, float.Parse(fields[index++], CultureInfo.InvariantCulture));
+			ghostState.time = float.Parse(fields[index++], CultureInfo.InvariantCulture);
 			lvGhostBike.States.Add(ghostState);
 		}
 
@@ -79,7 +80,7 @@ public class GhostBikeSerializer_SimpleFormat : GhostBikeSerializerAbstract
 		string dataString = string.Empty;
 
 		//save time and bike (moto), etc.
-		dataString = dataString + ghost.Time.ToString("f2");
+		dataString = dataString + ghost.Time.ToString("f2", CultureInfo.InvariantCulture);
 		dataString = dataString + _separador + ((int)ghost.Bike).ToString();
 		dataString = dataString + _separador + ((int)ghost.Category).ToString();
 		dataString = dataString + _separador + ((int)ghost.Driver).ToString();
@@ -89,19 +90,19 @@ public class GhostBikeSerializer_SimpleFormat : GhostBikeSerializerAbstract
 		dataString = dataString + _separador + ((int)ghost.Weather).ToString();
 		dataString = dataString + _separador + (ghost.Night ? "1":"0");
 		Color lvTempColor = ghost.Color;
-		dataString = dataString + _separador + lvTempColor.r.ToString("f2");
-		dataString = dataString + _separador + lvTempColor.g.ToString("f2");
-		dataString = dataString + _separador + lvTempColor.b.ToString("f2");
+		dataString = dataString + _separador + lvTempColor.r.ToString("f2", CultureInfo.InvariantCulture);
+		dataString = dataString + _separador + lvTempColor.g.ToString("f2", CultureInfo.InvariantCulture);
+		dataString = dataString + _separador + lvTempColor.b.ToString("f2", CultureInfo.InvariantCulture);
 
 		for(int i=0; i<ghost.States.Count; i++){
 			// Each state begins with '#', so the string never ends with a trailing separator.
 			dataString = dataString + _separadorLinea;
-			dataString = dataString + ghost.States[i].position.x.ToString("f2");
-			dataString = dataString + _separador + ghost.States[i].position.z.ToString("f2");
-			dataString = dataString + _separador + ghost.States[i].rotation.z.ToString("f2");
-			dataString = dataString + _separador + ghost.States[i].velocity.x.ToString("f2");
-			dataString = dataString + _separador + ghost.States[i].velocity.z.ToString("f2");
-			dataString = dataString + _separador + ghost.States[i].time.ToString("f2");
+			dataString = dataString + ghost.States[i].position.x.ToString("f2", CultureInfo.InvariantCulture);
+			dataString = dataString + _separador + ghost.States[i].position.z.ToString("f2", CultureInfo.InvariantCulture);
+			dataString = dataString + _separador + ghost.States[i].rotation.z.ToString("f2", CultureInfo.InvariantCulture);
+			dataString = dataString + _separador + ghost.States[i].velocity.x.ToString("f2", CultureInfo.InvariantCulture);
+			dataString = dataString + _separador + ghost.States[i].velocity.z.ToString("f2", CultureInfo.InvariantCulture);
+			dataString = dataString + _separador + ghost.States[i].time.ToString("f2", CultureInfo.InvariantCulture);
 		}
 
 		return dataString;

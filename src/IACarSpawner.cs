@@ -263,7 +263,8 @@ public class IACarSpawner : MonoBehaviour
 					if (controller.IsDrunkDriver)
 					{
 						countToSpawnIACars = 4;
-						_lastDrunkDriverPosition = iacar.transform.position.z;
+						// Where it is placed below, not where the pool left it.
+						_lastDrunkDriverPosition = _lastPos + (200.0f/NumIACars)*i + 100;
 					}
 
 					laneNumber = Random.Range (0, 4);

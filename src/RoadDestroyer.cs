@@ -26,7 +26,7 @@ public class RoadDestroyer : MonoBehaviour
             _car = _game.getPlayerBike().GetComponent<CarController>();
 
         }
-        else if (_game.getGameMode() == eGameMode.Race)
+        else if (_game.getGameMode() == eGameMode.Race || _game.getPlayerBike() == null)
         {
             return;
         }

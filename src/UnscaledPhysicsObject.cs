@@ -269,6 +269,8 @@ public class UnscaledPhysicsObject : MonoBehaviour {
                                         else if(i == 2) {
                                             r.direction = Vector3.up;
                                         }
+                                        // Each probe starts on the circle's edge opposite its direction.
+                                        r.origin = sourceCenter - r.direction * sourceRadius;
                                     }
 
                                     // If no probe reaches the box, the overlap is still reported

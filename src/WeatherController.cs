@@ -177,7 +177,9 @@ public class WeatherController : MonoBehaviour
             case eWeather.snow:
                 setSnow();
                 break;
-            // Rain has no case here, so a rain setting sets no preset at start.
+            case eWeather.rain:
+                setRain();
+                break;
             default:
                 break;
         }
@@ -219,8 +221,7 @@ public class WeatherController : MonoBehaviour
         // Resets the reduction count so the new preset can be thinned again from its full rate.
         particlesReductions = 0;
         int next = (int)_weather + 1;
-        // Cycles through values 0..4. A value with no case below, and rain, which has no case at
-        // all, leaves the previous preset on screen.
+        // Cycles through values 0..4, each with its preset below.
         if (next > 4)
             next = 0;
         _weather = (eWeather)next;
@@ -237,6 +238,9 @@ public class WeatherController : MonoBehaviour
                     break;
                 case eWeather.snow:
                     setSnow();
+                    break;
+                case eWeather.rain:
+                    setRain();
                     break;
                 default:
                     break;
@@ -392,9 +396,7 @@ public class WeatherController : MonoBehaviour
             else {
                 RenderSettings.fogColor = _SunsetFogColor;
                 RenderSettings.fogDensity = _SunsetFogValue;
-                // The sunset branch keeps the clear day end distance; only density, colour and
-                // skybox come from the sunset settings.
-                RenderSettings.fogEndDistance = _ClearedFogValue;
+                RenderSettings.fogEndDistance = _SunsetFogValue;
                 RenderSettings.skybox = _SunsetSkybox;
             }
         }

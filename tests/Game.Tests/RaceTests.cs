@@ -206,6 +206,29 @@ public class RaceTests
     // ---- rules --------------------------------------------------------------------------------
 
     [Fact]
+    public void Weather_RainAsDrawn_AndEachPresetOfTheInGameCycle_ShowsItsOwnParticles()
+    {
+        NewPlayer();
+        // Rain, as a random draw leaves it stored.
+        PlayerPrefs.SetInt("weather_mode", (int)eWeather.rain);
+        StartGame(false);
+        WeatherController weather = WeatherController.Instance;
+        Assert.Equal(eWeather.rain, weather.GetWeather());
+        string[] effects = { "_Rain", "_Tstorm", "_Fog", "_Snow" };
+        Func<string> shown = () => string.Join(",", Array.FindAll(effects, e => ((GameObject)Inspector.Get(weather, e)).activeSelf));
+        Assert.Equal("_Rain", shown());
+
+        // The debug screen's weather button: storm, fog, snow, clear, and round to rain again.
+        string[] cycle = { "_Tstorm", "_Fog", "_Snow", "", "_Rain" };
+        foreach (string effect in cycle)
+        {
+            new GameConsole(System.IO.TextReader.Null, System.IO.TextWriter.Null).Tap("UiTestIngame.ChangeWeather", null);
+            Assert.Equal(effect, shown());
+        }
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
     public void RandomWeather_DrawsEveryPresetOutsideTheClearShare()
     {
         World.NewDevice();
