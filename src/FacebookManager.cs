@@ -266,6 +266,13 @@ public class FacebookManager<T> : MonoBehaviour where T : AUserData, new()
 				bool result = true;
 				string photoId = string.Empty;
 				Facebook.Unity.Utilities.TryGetValue(response.ResultDictionary, "id", out photoId);
+				// A failed upload, or one with no id, is not posted.
+				if(response.Error != null || string.IsNullOrEmpty(photoId)){
+					if(callback != null){
+						callback(false);
+					}
+					return;
+				}
 
 				// Post Feed
 				var data = new Dictionary<string, string>() {

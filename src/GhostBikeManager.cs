@@ -399,6 +399,7 @@ public class GhostBikeManager : MonoBehaviour
 
 						if (friendFirebaseId == null) {
 							Debug.Log ("Friend FirebaseId == Null ");
+							return;
 						}
 
 		                        PlayerCustomData _customData = new PlayerCustomDataSerializer().Deserialize(p.Data);

@@ -60,7 +60,11 @@ public class MessagingManager : MonoBehaviour
         AndroidJavaObject currentActivity = UnityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
         AndroidJavaObject intent = currentActivity.Call<AndroidJavaObject>("getIntent");
 
-       return intent.Call<string>("getStringExtra", key);
+       string extra = intent.Call<string>("getStringExtra", key);
+       intent.Dispose();
+       currentActivity.Dispose();
+       UnityPlayer.Dispose();
+       return extra;
     }
 
     public virtual void OnMessageReceived(object sender, MessageReceivedEventArgs e)
@@ -141,6 +145,7 @@ public class MessagingManager : MonoBehaviour
 
         // Yields until the request completes. The response is not read here.
         yield return request;
+        request.Dispose();
     }
 
     public string GetFirebaseMessagingToken()

@@ -45,8 +45,8 @@ public class UIChallengeResult : MonoBehaviour
         imgAvatar1.sprite = avatar1;
         imgAvatar2.sprite = avatar2;
 
-        imgAvatar1.gameObject.SetActive(false);
-        imgAvatar2.gameObject.SetActive(false);
+        imgAvatar1.gameObject.SetActive(true);
+        imgAvatar2.gameObject.SetActive(true);
 
     }
 

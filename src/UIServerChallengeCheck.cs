@@ -24,6 +24,11 @@ public class UIServerChallengeCheck : MonoBehaviour {
 		StartCoroutine(iCheckTimeout(Main.Instance.ChallengesWebService.Timeout));
 
 		Main.Instance.ChallengesWebService.GetServiceInfo(delegate(sServerState info) {
+			// A reply after the timeout is ignored: the timeout popup answers the callback.
+			if (_dataLoaded)
+				return;
+			// Set on the reply, so the timeout raises no second popup while an error popup is open.
+			_dataLoaded = true;
 			if (info.error)
 			{
 				GuiManager.Instance.AddGui("UiGenericPopUp")
@@ -32,8 +37,6 @@ public class UIServerChallengeCheck : MonoBehaviour {
 				               			Language.LanguageSettings.GetString("txtServerErrorTitle"),
 				               			Language.LanguageSettings.GetString("txtServerErrorDesc"),
 				               			delegate(bool a) {
-							// Setting the flag here stops the timeout coroutine from raising a
-							// second popup while this one is open.
 							_dataLoaded = true;
 							_callback(false);
 							_callback = null;
@@ -114,8 +117,7 @@ public class UIServerChallengeCheck : MonoBehaviour {
 				               			Language.LanguageSettings.GetString("txtTimeOutTitle"),
 				               			Language.LanguageSettings.GetString("txtTimeOutDesc"),
 				               			delegate(bool a) {
-							// If the service answered after the timeout popup was shown, the
-							// callback is already cleared when this runs.
+							// A reply after the timeout is ignored, so the callback is still set here.
 							if (_callback != null)
 								_callback(false);
 							_callback = null;

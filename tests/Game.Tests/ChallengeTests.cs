@@ -442,8 +442,11 @@ public class ChallengeTests : IDisposable
         Assert.True(World.OnShow("UiChallenge"));
         // The lobby's first-visit tutorial is in front.
         ChallengePlayers.Do("tap UIGenericPopUp.Accept", "wait 0.2");
-        Assert.Equal("[UiGenericPopUp] " + LanguageSettings.GetString("txtServerErrorTitle") + " | " + LanguageSettings.GetString("txtServerErrorDesc"),
-            ChallengePlayers.Screen("UiGenericPopUp"));
+        string serverPopup = "[UiGenericPopUp] " + LanguageSettings.GetString("txtServerErrorTitle") + " | " + LanguageSettings.GetString("txtServerErrorDesc");
+        Assert.Equal(serverPopup, ChallengePlayers.Screen("UiGenericPopUp"));
+        // Left open past the check's timeout, it is the only answer: no timeout popup comes over it.
+        ChallengePlayers.Do("wait " + (Main.Instance.ChallengesWebService.Timeout + 1f));
+        Assert.Equal(serverPopup, ChallengePlayers.Screen("UiGenericPopUp"));
         ChallengePlayers.Do("tap UIGenericPopUp.Accept", "wait 2");
         Assert.False(World.OnShow("UiChallenge"));
         Assert.True(World.OnShow("UiModeSelectionV2"));
