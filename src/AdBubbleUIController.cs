@@ -113,6 +113,9 @@ public class AdBubbleUIController : MonoBehaviour {
                 AdBubbleEventHandler eventHandler = hitCollider.GetComponent<AdBubbleEventHandler>();
                 
                 if (eventHandler) {
+                    // As in 3D: the blocking collider goes under the finger.
+                    _blockingCollider.transform.position = new Vector3(worldPosition.x, worldPosition.y, _blockingCollider.transform.position.z);
+                    _blockingCollider.SetActive(true);
                     eventHandler.OnPointerDown();
                     return;
                 }

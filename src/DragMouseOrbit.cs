@@ -63,11 +63,11 @@ public class DragMouseOrbit : MonoBehaviour
 				Vector3 vector2 = (Vector3)(Input.GetTouch(0).position - Input.GetTouch(0).deltaPosition - (Input.GetTouch(1).position - Input.GetTouch(1).deltaPosition));
 				if (vector.magnitude > vector2.magnitude)
 				{
-					distance = Mathf.Clamp(distance - Time.fixedDeltaTime * 5f, distanceMin, distanceMax);
+					distance = Mathf.Clamp(distance - Time.deltaTime * 5f, distanceMin, distanceMax);
 				}
 				else
 				{
-					distance = Mathf.Clamp(distance + Time.fixedDeltaTime * 5f, distanceMin, distanceMax);
+					distance = Mathf.Clamp(distance + Time.deltaTime * 5f, distanceMin, distanceMax);
 				}
 			}
 			Vector3 vector3 = new Vector3(0f, 0f, 0f - distance);

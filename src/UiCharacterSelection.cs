@@ -99,7 +99,7 @@ public class UiCharacterSelection : MonoBehaviour
 		Invoke("centerPage",0.01f);
 		_btnPrefab.SetActive(false);
 		RefreshTextCoins();
-        StartCoroutine(iMoveCharacter());
+        _moveCharacter = StartCoroutine(iMoveCharacter());
 
 		cam = FindObjectOfType<Camera>();
 		_aspect = cam.aspect;
@@ -120,6 +120,8 @@ public class UiCharacterSelection : MonoBehaviour
     /// </summary>
     IEnumerator iMoveCharacterBack()
     {
+		// Both write the same transforms, so the selected rider would be held on stage.
+		StopCoroutine(_moveCharacter);
 		while(true)
 		{
 			yield return null;
@@ -132,6 +134,7 @@ public class UiCharacterSelection : MonoBehaviour
 		}
     }
 
+	Coroutine _moveCharacter;
 	/// <summary>
 	/// Each frame eases the selected model toward the stage and the rest off screen; the factor 4
 	/// times deltaTime sets the speed.

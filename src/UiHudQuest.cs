@@ -160,6 +160,7 @@ public class UiHudQuest : MonoBehaviour
                 Debug.Log("IxviRo image download error: " + ex.ToString());
             }
         }
+        www.Dispose();
     }
 
     IEnumerator deactiveQuestContainers()

@@ -91,7 +91,7 @@ public class UiMotoSelection : MonoBehaviour
         // createScroll before it jumps to startIndex.
         Invoke("centerPage", .01f);
         _btnPrefab.SetActive(false);
-        StartCoroutine(iMoveBikes());
+        _moveBikes = StartCoroutine(iMoveBikes());
 
         cam = FindObjectOfType(typeof(Camera)) as Camera;
         _aspect = cam.aspect;
@@ -114,10 +114,10 @@ public class UiMotoSelection : MonoBehaviour
         }
     }
 
+    Coroutine _moveBikes;
     IEnumerator iMoveBikes() {
-        // This runs for the whole life of the screen. Each frame the selected bike eases toward
-        // the centre and the others ease off screen. Stop it before starting iMoveBikesBack,
-        // because both write the same transforms.
+        // This runs until iMoveBikesBack stops it. Each frame the selected bike eases toward
+        // the centre and the others ease off screen.
         while(true)
         {
             yield return null;
@@ -138,6 +138,8 @@ public class UiMotoSelection : MonoBehaviour
 
     IEnumerator iMoveBikesBack()
     {
+        // Both write the same transforms, so the selected bike would be held on screen.
+        StopCoroutine(_moveBikes);
         while (true)
         {
             yield return null;

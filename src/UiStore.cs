@@ -123,6 +123,8 @@ public class UiStore : MonoBehaviour
 	{
 		if (Active)
 		{
+			// Once: a second back during the exit animation would change the previous screen again.
+			Active = false;
 			Adunion4Unity.Instance.logInformation("### button-uistore-goback");
 			GarageBackground garageBackground = Object.FindObjectOfType<GarageBackground>();
 			if ((bool)garageBackground)

@@ -378,12 +378,18 @@ public class AchievementsTests
     [Fact]
     public void DebugScreens_OpenWithTheDebugToolsOn()
     {
-        ServicesDevice.NewDevice(signedIn: false);
+        string data = ServicesDevice.NewDevice(signedIn: false);
+        File.WriteAllText(Path.Combine(data, "facebook.json"), "{\"id\": \"1001\", \"name\": \"Ann\", \"friends\": [{\"id\": \"1002\", \"name\": \"Bob\"}]}");
         ServicesDevice.Boot(debugTools: true);
         Assert.True(Main.Instance.DebugTools);
 
         ServicesDevice.Do("tap GuiManager.AddGui UiTest", "wait 0.5");
         Assert.StartsWith("[UiTest] ID 0", ServicesDevice.Screen("UiTest"));
+        // A friend's picture, asked for on the debug screen, shows on its image.
+        ServicesDevice.Do("tap UiTest.FBLogin", "wait 0.5", "tap UiTest.setPlayerRequestId 1002", "tap UiTest.getUserPicture");
+        Image picture = (Image)Inspector.Get(GameConsole.Front("UiTest"), "_userPicture");
+        Assert.True(picture.gameObject.activeSelf);
+        Assert.NotNull(picture.sprite);
         ServicesDevice.Do("tap UiTest.testCheckpoint", "tap UiTest.test5km", "tap UiTest.Close", "wait 0.5");
         Assert.False(World.OnShow("UiTest"));
 
