@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using System.IO;
 using System.Net;
+using System.Globalization;
 
 using System.Collections.Generic;
 
@@ -401,9 +402,10 @@ public class Configuration
 		for (int i = 0; i < 15; i++)
 		{
 			Color color = Bike.GetCarColorRGB((eBike)i);
-			keyList.Add("COLR" + i + "_", "f" + color.r);
-			keyList.Add("COLG" + i + "_", "f" + color.g);
-			keyList.Add("COLB" + i + "_", "f"  +color.b);
+			// Written with a point whatever the phone's culture, as setByteSave reads them.
+			keyList.Add("COLR" + i + "_", "f" + color.r.ToString(CultureInfo.InvariantCulture));
+			keyList.Add("COLG" + i + "_", "f" + color.g.ToString(CultureInfo.InvariantCulture));
+			keyList.Add("COLB" + i + "_", "f"  +color.b.ToString(CultureInfo.InvariantCulture));
 
 			// The slot numbers, Speed 0, Handling 1, Brake 2, Nitro 4, must match the keys the
 			// bike configuration reads.
@@ -428,7 +430,7 @@ public class Configuration
 				PlayerPrefs.SetInt(a.Key, int.Parse(a.Value.Substring(1, a.Value.Length-1)));
 			}
 			else if (a.Value[0] == 'f')
-				PlayerPrefs.SetFloat(a.Key,float.Parse(a.Value.Substring(1, a.Value.Length-1)));
+				PlayerPrefs.SetFloat(a.Key,float.Parse(a.Value.Substring(1, a.Value.Length-1), CultureInfo.InvariantCulture));
 		}
 	}
 

@@ -151,7 +151,11 @@ public class OptionsTests
 
         OpenOptions();
         Tap("UiGameOptions.SaveGame");
-        Tap("UIGenericPopUp.Accept");
+        // Saved on a phone set to decimal commas, loaded below on one set to points.
+        System.Globalization.CultureInfo here = System.Globalization.CultureInfo.CurrentCulture;
+        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+        try { Tap("UIGenericPopUp.Accept"); }
+        finally { System.Globalization.CultureInfo.CurrentCulture = here; }
         Host.Run(0.5f);
         Assert.StartsWith("[UiGenericPopUp] " + LanguageSettings.GetString("txtSavedSucces"), Screen("UiGenericPopUp"));
         DateTime saved = Configuration.Instance.Time.getGPSLastSaveTime();
