@@ -245,9 +245,13 @@ public class CarAccesories : MonoBehaviour {
                 _skinnedMaterials[i].SetFloat("_Alpha", alpha);
             }
         }
-        else if (GetComponentInChildren<SkinnedMeshRenderer>() != null)
+        else
         {
-            _skinnedMaterials = GetComponentInChildren<SkinnedMeshRenderer>().materials;
+            SkinnedMeshRenderer skinned = GetComponentInChildren<SkinnedMeshRenderer>();
+            if (skinned != null)
+            {
+                _skinnedMaterials = skinned.materials;
+            }
         }
     }
 

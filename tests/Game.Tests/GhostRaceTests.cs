@@ -268,14 +268,11 @@ public class GhostRaceTests
             float timePrecision = format is GhostBikeSerializer_JSon ? 0f : 0.005f;
             AssertSameRun(saved, format.Deserialize(text), timePrecision, 0.0101f);
             // A phone set to decimal commas reads the same file, and writes one that this one reads.
-            System.Globalization.CultureInfo here = System.Globalization.CultureInfo.CurrentCulture;
-            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
-            try
+            World.InCulture("de-DE", () =>
             {
                 AssertSameRun(saved, format.Deserialize(text), timePrecision, 0.0101f);
                 text = format.Serialize(saved);
-            }
-            finally { System.Globalization.CultureInfo.CurrentCulture = here; }
+            });
             AssertSameRun(saved, format.Deserialize(text), timePrecision, 0.0101f);
         }
         Assert.Empty(Host.Exceptions);

@@ -152,10 +152,7 @@ public class OptionsTests
         OpenOptions();
         Tap("UiGameOptions.SaveGame");
         // Saved on a phone set to decimal commas, loaded below on one set to points.
-        System.Globalization.CultureInfo here = System.Globalization.CultureInfo.CurrentCulture;
-        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
-        try { Tap("UIGenericPopUp.Accept"); }
-        finally { System.Globalization.CultureInfo.CurrentCulture = here; }
+        World.InCulture("de-DE", () => Tap("UIGenericPopUp.Accept"));
         Host.Run(0.5f);
         Assert.StartsWith("[UiGenericPopUp] " + LanguageSettings.GetString("txtSavedSucces"), Screen("UiGenericPopUp"));
         DateTime saved = Configuration.Instance.Time.getGPSLastSaveTime();

@@ -38,6 +38,15 @@ public static class World
         return logged;
     }
 
+    /// <summary>Runs run on a phone set to that culture (its decimal separator, say), then sets the culture back.</summary>
+    public static void InCulture(string name, Action run)
+    {
+        System.Globalization.CultureInfo here = System.Globalization.CultureInfo.CurrentCulture;
+        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo(name);
+        try { run(); }
+        finally { System.Globalization.CultureInfo.CurrentCulture = here; }
+    }
+
     /// <summary>Whether that screen is on show.</summary>
     public static bool OnShow(string gui)
     {
