@@ -695,12 +695,9 @@ public class CarController : MonoBehaviour
 
     private void OnDestroy()
     {
-        if (!_isIA)
-        {
-            // A new delegate with the same target and method compares equal, so this removes the
-            // one added in Start.
-            GameMessenger.RemoveListener(GameMessageType.changecamera, new Action<int>(OnChangeCamera));
-        }
+        // A new delegate with the same target and method compares equal, so this removes the
+        // one added in Start, for every car.
+        GameMessenger.RemoveListener(GameMessageType.changecamera, new Action<int>(OnChangeCamera));
     }
 
     private void OnChangeCamera(int id)

@@ -323,8 +323,8 @@ public class UiCharacterSelection : MonoBehaviour
     IEnumerator animAndChangeGui(string _targetGui)
     {
         _animator.Play("exit");
-        // This reads the state active right after Play, which may still be the previous clip
-        // within the same frame.
+        // The state changes on the animator's next update, so its length is read a frame later.
+        yield return null;
         float _time = _animator.GetCurrentAnimatorStateInfo(0).length/2.0f;//seconds
         while(_time>0)
         {

@@ -57,6 +57,7 @@ public class UiMotoSelection : MonoBehaviour
     DragMouseOrbit _dragMouseOrbit;
     eBike _selectedCarType;
     GameObject _MotoSelected;
+    GameObject _lookAt;
     Color _color = Color.black;
     Vector3 _offScreenPosition = new Vector3(-7, 0, -2.5f);
     Vector3 _onScreenPosition = new Vector3(-.5f, 0, -2.5f);
@@ -227,10 +228,15 @@ public class UiMotoSelection : MonoBehaviour
         _MotoSelected = getMoto(pMoto);
         Configuration.Instance.Bike.LastViewedBike = _selectedCarType;
         // This empty object becomes a child of the bike and sits at its origin, giving the orbit
-        // camera a target that moves with the bike. A new one is made on every selection.
-        GameObject lookAt = new GameObject();
-        lookAt.transform.parent = _MotoSelected.transform;
-        _dragMouseOrbit.setTarget(lookAt.transform);
+        // camera a target that moves with the bike. A new one is made on every selection, and the
+        // previous one destroyed.
+        if (_lookAt != null)
+        {
+            Destroy(_lookAt);
+        }
+        _lookAt = new GameObject();
+        _lookAt.transform.parent = _MotoSelected.transform;
+        _dragMouseOrbit.setTarget(_lookAt.transform);
         ShowBikeInfo();
     }
 
@@ -593,8 +599,9 @@ public class UiMotoSelection : MonoBehaviour
 
     IEnumerator animAndChangeGui(string _targetGui) {
         _animator.Play("exit");
-        // The GUI switches halfway through the exit clip, not at its end. The first frame after
-        // Play may still report the previous state's length.
+        // The GUI switches halfway through the exit clip, not at its end. The length is read a
+        // frame after Play, once the animator has changed state.
+        yield return null;
         float _time = _animator.GetCurrentAnimatorStateInfo(0).length/2;
         while (_time > 0)
         {

@@ -155,6 +155,7 @@ public class UiStore : MonoBehaviour
 	private IEnumerator animAndChangeGui()
 	{
 		_animator.Play("exit");
+		yield return null;
 		float _time = _animator.GetCurrentAnimatorStateInfo(0).length / 2f;
 		while (_time > 0f)
 		{

@@ -181,7 +181,7 @@ public class UiTest : MonoBehaviour
 
 	public void setQuestScoreValue(string pValue)
 	{
-		_questEventScore = int.Parse(pValue);
+		int.TryParse(pValue, out _questEventScore);
 	}
 
 	public void IncrementEventQuest()

@@ -126,8 +126,9 @@ namespace UnityEngine.UI.Extensions
         private IEnumerator animAndChangeGui(string _targetGui)
         {
             _animator.Play("exit");
-            // Waits half of the current state length, read in the same frame as Play, so it may
-            // still be the state that was playing before exit.
+            // Waits half of the exit state's length, read a frame after Play, once the animator
+            // has changed state.
+            yield return null;
             var _time = _animator.GetCurrentAnimatorStateInfo(0).length / 2;
             while (_time > 0)
             {

@@ -205,8 +205,8 @@ namespace UnityEngine.UI.Extensions
             _animator.Play("exit");
 
             // Waits half the length of the exit clip before changing screen, so the switch happens
-            // mid-animation. The length is read straight after Play, which may still return the
-            // state that was playing before.
+            // mid-animation. The length is read a frame after Play, once the state has changed.
+            yield return null;
             float _time = _animator.GetCurrentAnimatorStateInfo(0).length / 2;
 
             while (_time > 0)
@@ -220,6 +220,7 @@ namespace UnityEngine.UI.Extensions
         IEnumerator animExit()
         {
             _animator.Play("exit");
+            yield return null;
 
             float _time = _animator.GetCurrentAnimatorStateInfo(0).length / 2;
 
