@@ -606,8 +606,7 @@ public class Game : MonoBehaviour
 
     public void setGameState(eGameState pState)
     {
-        eGameState gameState = _gameState;
-        if(gameState != pState)
+        if(_gameState != pState)
         {
             _gameState = pState;
 			if (pState == eGameState.showrevive)

@@ -333,10 +333,7 @@ public class IxviRo : MonoBehaviour
 	/// </summary>
 	public bool ShowRate()
 	{
-		bool done = false;
-		done = true;
-
-		return done;
+		return true;
 	}
 
 	public void SendFeedback()
@@ -365,9 +362,7 @@ public class IxviRo : MonoBehaviour
 
 	public bool IsGPGAuthenticated()
 	{
-		bool done = false;
-
-		return done;
+		return false;
 	}
 
 	private void InitCrossPromotion() {

@@ -43,8 +43,7 @@ public class LeaderboardContainer : MonoBehaviour
 		_pointsLg = pPoints;
 		_positionInt = pPosition;
 		_titles.SetActive(value: false);
-		bool flag = pName == GooglePlayServicesHandler.Instance.getUserName();
-		if (!flag)
+		if (pName != GooglePlayServicesHandler.Instance.getUserName())
 		{
 			_bg.color = new Color(_bg.color.r, _bg.color.g, _bg.color.b, 0.7f);
 		}

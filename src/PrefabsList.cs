@@ -83,13 +83,11 @@ public class PrefabsList : MonoBehaviour {
 
     public List<GameObject> getBikes()
     {
-    	GameObject result = null;
-
     				// load all bikes si no ya estan loadados
     				if(_bikes.Count < 15){
     					for(int i=0; i<15;i++)
     			        {
-    			    		result = getBike((eBike)i);
+    			    		getBike((eBike)i);
     			    	}
     				}
 
@@ -120,13 +118,11 @@ public class PrefabsList : MonoBehaviour {
     }
 	public List<GameObject> getDrivers()
     {
-    	GameObject result = null;
-
     				// load all drivers si no ya estan loadados
     				if(_drivers.Count < 5){
     					for(int i=0; i<5;i++)
     			        {
-    			    		result = getDriver((eDriver)i);
+    			    		getDriver((eDriver)i);
     			    	}
     				}
 
