@@ -358,10 +358,10 @@ public class ScoresManager : MonoBehaviour
     /// </summary>
     private void CalcScores()
     {
-        _score.Distance = Mathf.FloorToInt((float)_distanceMts * _baseScoreDistance);
+        _score.Distance = Mathf.FloorToInt(_distanceMts * _baseScoreDistance);
         _score.Overtakes = Mathf.FloorToInt((float)(_overtakes * _baseScoreOverTake));
-        _score.HighSpeedSeconds = Mathf.FloorToInt((float)_highSpeedSeconds * _baseScoreHighSpeedTime);
-        _score.BadDirectionSeconds = Mathf.FloorToInt((float)_badDirectionSeconds * _baseScorBadDirectionTime);
+        _score.HighSpeedSeconds = Mathf.FloorToInt(_highSpeedSeconds * _baseScoreHighSpeedTime);
+        _score.BadDirectionSeconds = Mathf.FloorToInt(_badDirectionSeconds * _baseScorBadDirectionTime);
         _score.Checkpoints = 0;
         _score.WinRace = 0;
         if (_computeDistance && _weatherBonusMultiplier > 0)

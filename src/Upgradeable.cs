@@ -20,7 +20,7 @@ public class Upgradeable
         get
         {
             // With coefficient 0.1 and level 2, this gives 1.2.
-            return (float)(1f + coeficiente * upgradeLevel);
+            return 1f + coeficiente * upgradeLevel;
         }
     }
 
@@ -28,7 +28,7 @@ public class Upgradeable
     {
         get
         {
-            return (float)(1f + coeficiente * 3);
+            return 1f + coeficiente * 3;
         }
     }
 
@@ -46,7 +46,7 @@ public class Upgradeable
             {
                 upgradeval = upgradeLevel + 1;
             }
-            return (float)(1f + coeficiente * upgradeval);
+            return 1f + coeficiente * upgradeval;
         }
     }
 }
