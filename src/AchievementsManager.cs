@@ -77,7 +77,7 @@ public class AchievementsManager : MonoBehaviour
 	void onovertake(int i)
 	{
 		// An overtake counts only above 150 km/h.
-		if (Game.Instance.getPlayerBikeController().Speedometer.KPH > 150)
+		if (Game.Instance.getPlayerBikeController().Speedometer.KPH > Common.Achievement_FirstOvertakeMinVel)
 			_firstOvertake=true;
 	}
 	void onextremedie()

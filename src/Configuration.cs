@@ -409,10 +409,10 @@ public class Configuration
 
 			// The slot numbers, Speed 0, Handling 1, Brake 2, Nitro 4, must match the keys the
 			// bike configuration reads.
-			keyList.Add("C" + i + "_" + 0, "i" + Bike.GetAccesory((eBike)i, eAccesory.Speed));
-			keyList.Add("C" + i + "_" + 2, "i" + Bike.GetAccesory((eBike)i, eAccesory.Brake));
-			keyList.Add("C" + i + "_" + 1, "i" + Bike.GetAccesory((eBike)i, eAccesory.Handling));
-			keyList.Add("C" + i + "_" + 4, "i" + Bike.GetAccesory((eBike)i, eAccesory.Nitro));
+			keyList.Add("C" + i + "_" + (int)eAccesory.Speed, "i" + Bike.GetAccesory((eBike)i, eAccesory.Speed));
+			keyList.Add("C" + i + "_" + (int)eAccesory.Brake, "i" + Bike.GetAccesory((eBike)i, eAccesory.Brake));
+			keyList.Add("C" + i + "_" + (int)eAccesory.Handling, "i" + Bike.GetAccesory((eBike)i, eAccesory.Handling));
+			keyList.Add("C" + i + "_" + (int)eAccesory.Nitro, "i" + Bike.GetAccesory((eBike)i, eAccesory.Nitro));
 		}
 	}
 	

@@ -434,7 +434,7 @@ public class ScoresManager : MonoBehaviour
     /// </summary>
     private void onOvertake(int i)
     {
-        if (Game.Instance.getPlayerBikeController().Speedometer.KPH > 100)
+        if (Game.Instance.getPlayerBikeController().Speedometer.KPH > Common.Score_OvertakeMinVel)
         {
             _overtakes += i;
         }
@@ -445,7 +445,7 @@ public class ScoresManager : MonoBehaviour
     /// </summary>
     private void onHighSpeed(int i)
     {
-        if (Game.Instance.getPlayerBikeController().Speedometer.KPH > 120)
+        if (Game.Instance.getPlayerBikeController().Speedometer.KPH > Common.Score_HighSpeedMinVel)
         {
             _highSpeedSeconds += i;
 

@@ -67,8 +67,8 @@ public class StarterPackLabels : MonoBehaviour
             // The old price is twice the product price, without currency formatting. Example:
             // Price 4.99 shows "9.98".
             _oldprice.text = (MyStore.Instance.FindProduct(eStoreId.StarterPack1).Price * 2).ToString();
-            _item1.text = (1).ToString("n0") + " " + LanguageSettings.GetString("txtBike");
-            _item2.text = (1).ToString("n0") + " " + LanguageSettings.GetString("txtCharacter");
+            _item1.text = Common.StarterPack1_Bikes.ToString("n0") + " " + LanguageSettings.GetString("txtBike");
+            _item2.text = Common.StarterPack1_Drivers.ToString("n0") + " " + LanguageSettings.GetString("txtCharacter");
             _item3.text = PushiapManager.Instance.GetPackCoins(eStoreId.StarterPack1).ToString("n0") + " " + LanguageSettings.GetString("txtCoins");
         }
 
@@ -78,8 +78,8 @@ public class StarterPackLabels : MonoBehaviour
             _title.text = LanguageSettings.GetString("txtStarter2");
             _price.text = MyStore.Instance.FindProduct(eStoreId.StarterPack2).LocalizedPriceString;
             _oldprice.text = (MyStore.Instance.FindProduct(eStoreId.StarterPack2).Price * 2).ToString();
-            _item1.text = (2).ToString("n0") + " " + LanguageSettings.GetString("txtBike");
-            _item2.text = (2).ToString("n0") + " " + LanguageSettings.GetString("txtCharacter");
+            _item1.text = Common.StarterPack2_Bikes.ToString("n0") + " " + LanguageSettings.GetString("txtBike");
+            _item2.text = Common.StarterPack2_Drivers.ToString("n0") + " " + LanguageSettings.GetString("txtCharacter");
             _item3.text = PushiapManager.Instance.GetPackCoins(eStoreId.StarterPack2).ToString("n0") + " " + LanguageSettings.GetString("txtCoins");
         }
 

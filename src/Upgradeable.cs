@@ -28,7 +28,7 @@ public class Upgradeable
     {
         get
         {
-            return 1f + coeficiente * 3;
+            return 1f + coeficiente * Common.cMaxUpgrade;
         }
     }
 
@@ -38,7 +38,7 @@ public class Upgradeable
         {
             int upgradeval;
             // Once at level 3, the next factor equals the current one.
-            if (upgradeLevel == 3)
+            if (upgradeLevel == Common.cMaxUpgrade)
             {
                 upgradeval = upgradeLevel;
             }
