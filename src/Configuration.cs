@@ -374,9 +374,9 @@ public class Configuration
 		keyList.Clear();
 		addCarKeys();
 
-		foreach(var a in keyList)
+		foreach(var entry in keyList)
 		{
-			cs.SetConfigurationKey(a.Key,a.Value);
+			cs.SetConfigurationKey(entry.Key,entry.Value);
 		}
 
 		return cs.SerializeToByteArray();
@@ -421,16 +421,16 @@ public class Configuration
 		ConfigurationSerializer cs = new ConfigurationSerializer();
 		cs.DeserializeFromByteArray(pArray);
 
-		// Values with any prefix other than 'i' or 'f' are ignored; an empty value throws on a[0],
+		// Values with any prefix other than 'i' or 'f' are ignored; an empty value throws on entry.Value[0],
 		// and bad numbers throw in Parse.
-		foreach(var a in cs.configurationkeys)
+		foreach(var entry in cs.configurationkeys)
 		{
-			if(a.Value[0] == 'i')
+			if(entry.Value[0] == 'i')
 			{
-				PlayerPrefs.SetInt(a.Key, int.Parse(a.Value.Substring(1, a.Value.Length-1)));
+				PlayerPrefs.SetInt(entry.Key, int.Parse(entry.Value.Substring(1, entry.Value.Length-1)));
 			}
-			else if (a.Value[0] == 'f')
-				PlayerPrefs.SetFloat(a.Key,float.Parse(a.Value.Substring(1, a.Value.Length-1), CultureInfo.InvariantCulture));
+			else if (entry.Value[0] == 'f')
+				PlayerPrefs.SetFloat(entry.Key,float.Parse(entry.Value.Substring(1, entry.Value.Length-1), CultureInfo.InvariantCulture));
 		}
 	}
 

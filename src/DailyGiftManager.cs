@@ -114,18 +114,18 @@ public class DailyGiftManager : MonoBehaviour
 	{
 		GameObject giftBike = null;
 
-		List<GameObject> l = new List<GameObject>();
+		List<GameObject> qualifyingBikes = new List<GameObject>();
 		foreach(GameObject bike in PrefabsList.Instance.getBikes()) {
 			if((bike.GetComponent<CarAccesories>().Price.Quantity >= cMinBikePrice) 
 				&& 	!MyStore.Instance.FindCar(bike.GetComponent<CarController>().getCarType()).IsBought()) 
 			{
 				giftBike = bike;
-				l.Add(bike);
+				qualifyingBikes.Add(bike);
 			}
 		}
 
 		if(giftBike != null) {
-			foreach(var bike in l) {
+			foreach(var bike in qualifyingBikes) {
 				if(giftBike.GetComponent<CarAccesories>().Price.Quantity > bike.GetComponent<CarAccesories>().Price.Quantity)
 					giftBike = bike;
 			}

@@ -79,13 +79,13 @@ public class GooglePlayServicesSavedGames : MonoBehaviour {
 		MemoryStream stream  = new MemoryStream();
 		BinaryWriter writer = new BinaryWriter(stream);
 		System.DateTime saveTime = System.DateTime.Now;
-		string data = Configuration.Instance.Time.DateTimeUnParse(saveTime);
+		string saveDate = Configuration.Instance.Time.DateTimeUnParse(saveTime);
 		// Description is date|device model; openSavedGameCallback parses the part before the first
 		// '|'.
-		string description = data + "|" + SystemInfo.deviceModel;
+		string description = saveDate + "|" + SystemInfo.deviceModel;
 
 
-		writer.Write(data);		
+		writer.Write(saveDate);		
 		writer.Write(storeData.Length);
 		writer.Write(storeData);
 		writer.Write(configData.Length);
@@ -168,7 +168,7 @@ public class GooglePlayServicesSavedGames : MonoBehaviour {
 			MemoryStream stream  = new MemoryStream(pArray ?? new byte[0]);
 			BinaryReader reader = new BinaryReader(stream);
 			if(pArray != null && pArray.Length >0){
-				string data = reader.ReadString();
+				string saveDate = reader.ReadString();
 				int length = reader.ReadInt32();
 				_savedGameData.StoreData = reader.ReadBytes(length);
 				length = reader.ReadInt32();

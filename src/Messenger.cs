@@ -112,9 +112,9 @@ public static class Messenger
 
         // Select is lazy, so each handler runs just before its result goes to returnCall: h1,
         // returnCall(r1), h2, returnCall(r2). An exception in either stops the remaining handlers.
-        foreach (var del in handlers.Select(del => del()))
+        foreach (var result in handlers.Select(del => del()))
         {
-            returnCall(del);
+            returnCall(result);
         }
     }
 
@@ -228,9 +228,9 @@ public static class Messenger<T>
 
         // Same lazy interleaving as Messenger.Broadcast<TReturn>: each result reaches returnCall
         // before the next handler runs.
-        foreach (var del in handlers.Select(del => del(arg1)))
+        foreach (var result in handlers.Select(del => del(arg1)))
         {
-            returnCall(del);
+            returnCall(result);
         }
     }
 
@@ -346,9 +346,9 @@ public static class Messenger<T, U>
         Func<T, U, TReturn>[] handlers = MessengerInternal.GetInvocationList<Func<T, U, TReturn>>(eventType);
 
         // Handlers and returnCall interleave as in the other returning overloads.
-        foreach (var del in handlers.Select(del => del(arg1, arg2)))
+        foreach (var result in handlers.Select(del => del(arg1, arg2)))
         {
-            returnCall(del);
+            returnCall(result);
         }
     }
 

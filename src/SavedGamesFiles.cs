@@ -28,15 +28,15 @@ public void OpenGameData(openSavedGameDelegate pOpenSavedGameDelegate){
 	StartCoroutine(WaitOpen(readfile));
 }
 
-IEnumerator WaitOpen(string b){
+IEnumerator WaitOpen(string fileText){
 		// Scaling by timeScale means a timeScale of 0 removes the delay; e.g. _time 2 at scale 0.5
 		// waits 1 second of scaled time.
 		openSavedGameDelegate callback = _openSavedGameDelegate;
 		yield return new WaitForSeconds(_time *Time.timeScale);
-		if(b != null){
+		if(fileText != null){
 			// Expects playtime#description, as written by SaveGame; a file without '#' throws when
 			// reading split[1]. The description keeps any '#' of its own.
-			string[] split = b.Split(new char[] {'#'}, 2);
+			string[] split = fileText.Split(new char[] {'#'}, 2);
 			callback(true,System.TimeSpan.Parse(split[0]),split[1]);
 		}else{
 			callback(false,new TimeSpan(0),System.DateTime.Now.ToString());
@@ -51,12 +51,12 @@ IEnumerator WaitOpen(string b){
 		_LoadCallback = pGetArraySavedDelegate;
 		StartCoroutine(WaitLoad(readfile));
 	}
-	IEnumerator WaitLoad(byte[] b){
+	IEnumerator WaitLoad(byte[] fileBytes){
 		// Each call answers its own caller, though a later call replaces _LoadCallback meanwhile.
 		getArraySavedDelegate callback = _LoadCallback;
 		yield return new WaitForSeconds(_time *Time.timeScale);
 
-		callback(b);
+		callback(fileBytes);
 		_LoadCallback = null;
 	}
 	[SerializeField] int _time; //time to wait to simulate a network connection

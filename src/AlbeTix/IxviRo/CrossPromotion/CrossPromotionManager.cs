@@ -60,7 +60,7 @@ namespace AlbeTix.IxviRo.CrossPromotion
 
 
 		/// <summary>
-		/// Format: a count followed by that many name#link pairs, all separated by '#'. On a parse
+		/// Format: a count followed by that many url#imageUrl pairs, all separated by '#'. On a parse
 		/// error the ads added before the failure stay in the list and IsInitialized stays false.
 		/// </summary>
 		public void SetAds (string crossPromotionString)
@@ -76,11 +76,11 @@ namespace AlbeTix.IxviRo.CrossPromotion
 				// add app ads
 				for (int i = 0; i < numberOfAds; ++i)
 				{
-					string producName = vals[index];
+					string url = vals[index];
 					index++;
-					string link = vals[index];
+					string imageUrl = vals[index];
 					index++;
-					CrossPromotionAd crossPromotionAd = new CrossPromotionAd(producName, link);
+					CrossPromotionAd crossPromotionAd = new CrossPromotionAd(url, imageUrl);
 					_adsList.Add (crossPromotionAd);
 				}
 				isInitialized = true;
