@@ -117,7 +117,7 @@ public class BikeNitro : MonoBehaviour {
         get
         {
             // Level 0 gives 1x _maxCarga and level 3 gives 4x, matching maxUpgradeFactor.
-            return (float)(upgradeLevel + 1);
+            return upgradeLevel + 1;
         }
     }
 
@@ -140,7 +140,7 @@ public class BikeNitro : MonoBehaviour {
             else
                 idx = upgradeLevel + 1;
 
-            return (float)(idx + 1);
+            return idx + 1;
         }
     }
 

@@ -47,7 +47,7 @@ public class BikeSpawner : MonoBehaviour
 	/// </summary>
 	public GameObject SpawnIABike()
 	{
-		eBikeCategory category = (eBikeCategory)(int)Game.Instance._IARaceLevel;
+		eBikeCategory category = (eBikeCategory)Game.Instance._IARaceLevel;
 		List<GameObject> bikes = new List<GameObject>();
 		foreach (GameObject bike in PrefabsList.Instance.getBikes())
 		{

@@ -106,7 +106,7 @@ public class CarAccesories : MonoBehaviour {
         // Always forced off at start, whatever the inspector says.
         _debug = false;
 
-        _carController = (CarController)GetComponent<CarController>();
+        _carController = GetComponent<CarController>();
         _carType = _carController.getCarType();
 
         // BikeNitro fills its charge in its own Start using the level set at that moment. Start

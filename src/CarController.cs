@@ -518,7 +518,7 @@ public class CarController : MonoBehaviour
                 _highspeedTimer += Time.fixedDeltaTime;
                 if (_highspeedTimer > 1)
                 {
-                    GameMessenger.Broadcast(GameMessageType.highspeedseconds, (int)1);
+                    GameMessenger.Broadcast(GameMessageType.highspeedseconds, 1);
                     _highspeedTimer -= 1;
                 }
 
@@ -528,7 +528,7 @@ public class CarController : MonoBehaviour
                     _badDirectionTimer += Time.fixedDeltaTime;
                     if (_badDirectionTimer > 1)
                     {
-                        GameMessenger.Broadcast(GameMessageType.baddirectionseconds, (int)1);
+                        GameMessenger.Broadcast(GameMessageType.baddirectionseconds, 1);
                         _badDirectionTimer -= 1;
                     }
                 }

@@ -137,11 +137,11 @@ public class CarDriver : MonoBehaviour {
             {
                 if (_isMale)
                 {
-                    _animador.runtimeAnimatorController = (RuntimeAnimatorController)cac.AnimatorMale;
+                    _animador.runtimeAnimatorController = cac.AnimatorMale;
                 }
                 else
                 {
-                    _animador.runtimeAnimatorController = (RuntimeAnimatorController)cac.AnimatorFemale;
+                    _animador.runtimeAnimatorController = cac.AnimatorFemale;
                 }
             }
             else if (_manubrio != null)

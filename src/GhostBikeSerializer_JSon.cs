@@ -34,13 +34,13 @@ public class GhostBikeSerializer_JSon : GhostBikeSerializerAbstract  {
         // The header values must all be present and parse as numbers; a missing or non-numeric key
         // throws.
         ghost.Time = float.Parse(values["time"], CultureInfo.InvariantCulture);
-        ghost.Bike = (eBike) int.Parse((string)values["bike"]);
-        ghost.Category = (eBikeCategory)int.Parse((string)values["category"]);
+        ghost.Bike = (eBike) int.Parse(values["bike"]);
+        ghost.Category = (eBikeCategory)int.Parse(values["category"]);
 
         JSONNode paint = values["paint"];
         ghost.Color = new Color(float.Parse(paint["r"], CultureInfo.InvariantCulture), float.Parse(paint["g"], CultureInfo.InvariantCulture), float.Parse(paint["b"], CultureInfo.InvariantCulture));
         
-        ghost.Driver = (eDriver)int.Parse((string)values["driver"]);
+        ghost.Driver = (eDriver)int.Parse(values["driver"]);
 
         ghost.Country = values["country"];
         ghost.PlayerName = values["playername"];

@@ -303,7 +303,7 @@ public class IACarController : MonoBehaviour
 
 	static float laneX(int carril)
 	{
-		return AnchoCarril * (float)(-2 + carril) + CentroCarril;
+		return AnchoCarril * (-2 + carril) + CentroCarril;
 	}
 
 	bool isTwoWay()

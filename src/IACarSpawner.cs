@@ -91,7 +91,7 @@ public class IACarSpawner : MonoBehaviour
 		_centroCarril = 1.25f;
 		_PosicionCarriles = new float[4];
 		for (int i = 0; i < 4; i++)
-			_PosicionCarriles[i] = _anchoCarril * (float)(-2 + i) + _centroCarril;
+			_PosicionCarriles[i] = _anchoCarril * (-2 + i) + _centroCarril;
 		_TimerControl = 0.0f;
 		_lastDrunkDriverPosition = Game.Instance.getPlayerBike ().transform.position.z;;
 

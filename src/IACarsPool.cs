@@ -26,11 +26,11 @@ public class IACarsPool
 			GameObject prefab = PrefabsList.Instance.getIACar(types[i]);
 			if (prefab == null)
 				Debug.LogError("IACarsPool: no traffic car prefab of type " + types[i]);
-			_iacarList[i] = (GameObject)Object.Instantiate(prefab, parentTransform);
+			_iacarList[i] = Object.Instantiate(prefab, parentTransform);
 		}
 
 		if (_drunkDriver == null)
-			_drunkDriver = (GameObject)Object.Instantiate(PrefabsList.Instance.DrunkDriver, parentTransform);
+			_drunkDriver = Object.Instantiate(PrefabsList.Instance.DrunkDriver, parentTransform);
 		else
 			_drunkDriver.GetComponent<IACarController>().setIsActive(false);
 

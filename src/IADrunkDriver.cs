@@ -36,7 +36,7 @@ public class IADrunkDriver : MonoBehaviour
 
 		_PosicionCarriles = new float[4];
 		for (int i = 0; i < 4; i++)
-			_PosicionCarriles[i] = (2.5f) * (float)(-2 + i) + (_centroCarril);
+			_PosicionCarriles[i] = (2.5f) * (-2 + i) + (_centroCarril);
 	}
 
 	public void Move()
@@ -78,7 +78,7 @@ public class IADrunkDriver : MonoBehaviour
 	{
 		// Colliders are expected to have a parent. Only cars within 2 units sideways, in this
 		// car's space, explode.
-		Collider[] hitColliders = Physics.OverlapSphere(transform.position, 3.5f, (int)m_mask);
+		Collider[] hitColliders = Physics.OverlapSphere(transform.position, 3.5f, m_mask);
 		for (int i = hitColliders.Length -1 ; i >= 0 ; --i)
 		{
 			if (hitColliders[i].transform.parent.gameObject != gameObject)

@@ -359,7 +359,7 @@ public class SoundController : MonoBehaviour
 			sis.GetComponent<AudioSource>().Play();
 		}
 
-		return (AudioSource)(sis.GetComponent<AudioSource> ());
+		return sis.GetComponent<AudioSource> ();
 	}
 	
 	public void playContDown(int countVal)

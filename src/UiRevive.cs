@@ -51,7 +51,7 @@ public class UiRevive : MonoBehaviour
 			num = 0.1f;
 		}
 		_distance.text = num.ToString("n1") + " Kmts";
-		_reviveBonus.SetAttribute((ScoresManager.Instance.BaseScoreMultiplierCheckpoint * (float)(ScoresManager.Instance.Checkpoints + 1) * 100f).ToString("n0"));
+		_reviveBonus.SetAttribute((ScoresManager.Instance.BaseScoreMultiplierCheckpoint * (ScoresManager.Instance.Checkpoints + 1) * 100f).ToString("n0"));
 		_reviveCost.SetIdString("txtUseRevives", 1);
 		_revivePackQuantity.SetIdString("txtQuantityPackLives", PushiapManager.Instance.GetRevivePackLives());
 		_txtRevivesPrice.text = MyStore.Instance.FindProduct(eStoreId.Revives).LocalizedPriceString;
