@@ -255,18 +255,18 @@ public class CarController : MonoBehaviour
     /// </summary>
     private void CheckColision(){
         //Impedir que el jugador atravise la IA
-        Vector3 origin = previousPosition - Rigidbody.position;
-        float sqrMag = origin.sqrMagnitude; 
+        Vector3 movement = previousPosition - Rigidbody.position;
+        float sqrMag = movement.sqrMagnitude; 
         float dist = Mathf.Sqrt(sqrMag); 
-        RaycastHit ray;
+        RaycastHit hit;
         Ray rayo = new Ray(transform.position + Vector3.up + Vector3.forward, transform.position - previousPosition);
         Debug.DrawRay(rayo.origin, rayo.direction, Color.magenta);
-        if (Physics.SphereCast(rayo, 0.25f, out ray, dist)) {
-            if (ray.collider.tag == "IACarCollider")
+        if (Physics.SphereCast(rayo, 0.25f, out hit, dist)) {
+            if (hit.collider.tag == "IACarCollider")
             {
                 if (!Collided && Game.Instance.getGameMode() != eGameMode.Race)
                 {
-                    IACarController iaCar = ray.transform.gameObject.GetComponentInParent<IACarController>();
+                    IACarController iaCar = hit.transform.gameObject.GetComponentInParent<IACarController>();
                     colliderAction(iaCar);
                 }
                 else
@@ -614,10 +614,10 @@ public class CarController : MonoBehaviour
         // IA cars go to the full crash check. Other objects with these tags only lose 10% speed.
         if (col.gameObject.tag == "IACarCollider" || col.gameObject.tag == "IACarRace")
         {
-            IACarController componentInParent = col.gameObject.GetComponentInParent<IACarController>();
-            if (componentInParent != null)
+            IACarController iaCar = col.gameObject.GetComponentInParent<IACarController>();
+            if (iaCar != null)
             {
-                CollisionIACar(componentInParent, col);
+                CollisionIACar(iaCar, col);
             }
             else
             {

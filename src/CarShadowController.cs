@@ -34,7 +34,7 @@ public class CarShadowController : MonoBehaviour {
 
 	}
 
-	public void SetActive(bool p){
-		_mesh.gameObject.SetActive (p);
+	public void SetActive(bool active){
+		_mesh.gameObject.SetActive (active);
 	}
 }

@@ -249,9 +249,9 @@ public class IACarSpawner : MonoBehaviour
 				bool easyLevel = Game.Instance.GameMode == eGameMode.Race && Game.Instance._IARaceLevel == eIALevel.Easy;
 				// A normal car is used until the player has covered _minDrunkDriverDistance since
 				// the last drunk driver. On Easy race level it is always a normal car.
-				bool showDrunkDriver = !drunkDriverTimerExpired || easyLevel;
+				bool useNormalCar = !drunkDriverTimerExpired || easyLevel;
 
-				if (showDrunkDriver)
+				if (useNormalCar)
 					iacar = _iaCarsPool.getIACar ();
 				else
 					iacar = _iaCarsPool.getDrunkDriver ();

@@ -338,28 +338,28 @@ public class SoundController : MonoBehaviour
 	private AudioSource CreateAudioSource (AudioClip clip, bool loop, bool playImmediately, Vector3 position)
 	{
 		// Create new child object with audiosource
-		GameObject sis = new GameObject ("audio");
-		sis.transform.tag = "audio";
-		sis.transform.parent = this.transform;
+		GameObject audioObject = new GameObject ("audio");
+		audioObject.transform.tag = "audio";
+		audioObject.transform.parent = this.transform;
 
-		sis.transform.localPosition = position;
-		sis.transform.localRotation = Quaternion.identity;
-		sis.AddComponent (typeof(AudioSource));
-		sis.GetComponent<AudioSource> ().clip = clip;
-		sis.GetComponent<AudioSource> ().playOnAwake = false;
+		audioObject.transform.localPosition = position;
+		audioObject.transform.localRotation = Quaternion.identity;
+		audioObject.AddComponent (typeof(AudioSource));
+		audioObject.GetComponent<AudioSource> ().clip = clip;
+		audioObject.GetComponent<AudioSource> ().playOnAwake = false;
 
 		if (loop) {
-			sis.GetComponent<AudioSource> ().volume = 0;
-			sis.GetComponent<AudioSource> ().loop = true;
+			audioObject.GetComponent<AudioSource> ().volume = 0;
+			audioObject.GetComponent<AudioSource> ().loop = true;
 		} else {
-			sis.GetComponent<AudioSource>().loop = false;
+			audioObject.GetComponent<AudioSource>().loop = false;
 		}
 
 		if (playImmediately) {
-			sis.GetComponent<AudioSource>().Play();
+			audioObject.GetComponent<AudioSource>().Play();
 		}
 
-		return sis.GetComponent<AudioSource> ();
+		return audioObject.GetComponent<AudioSource> ();
 	}
 	
 	public void playContDown(int countVal)

@@ -45,12 +45,12 @@ public class UiRevive : MonoBehaviour
 	private void Start()
 	{
 		InitTimer();
-		float num = (Game.Instance.Checkpoint.transform.position.z - Game.Instance.getPlayerBike().transform.position.z) * 0.001f;
-		if (num < 0.1f)
+		float distanceKm = (Game.Instance.Checkpoint.transform.position.z - Game.Instance.getPlayerBike().transform.position.z) * 0.001f;
+		if (distanceKm < 0.1f)
 		{
-			num = 0.1f;
+			distanceKm = 0.1f;
 		}
-		_distance.text = num.ToString("n1") + " Kmts";
+		_distance.text = distanceKm.ToString("n1") + " Kmts";
 		_reviveBonus.SetAttribute((ScoresManager.Instance.BaseScoreMultiplierCheckpoint * (ScoresManager.Instance.Checkpoints + 1) * 100f).ToString("n0"));
 		_reviveCost.SetIdString("txtUseRevives", 1);
 		_revivePackQuantity.SetIdString("txtQuantityPackLives", PushiapManager.Instance.GetRevivePackLives());
@@ -91,26 +91,26 @@ public class UiRevive : MonoBehaviour
 	private void setButtons()
 	{
 		int lives = Configuration.Instance.Bike.GetLives();
-		bool flag = lives >= 1;
-		bool flag2 = BxWrapper.Instance.IsRewardedAdAvailableToShow() && Configuration.Instance.Pushiap.GetShowRewardedRevives();
-		bool active = Configuration.Instance.Pushiap.RevivesPushedTimes < 5;
-		if (flag)
+		bool hasLives = lives >= 1;
+		bool showVideo = BxWrapper.Instance.IsRewardedAdAvailableToShow() && Configuration.Instance.Pushiap.GetShowRewardedRevives();
+		bool showBuyLives = Configuration.Instance.Pushiap.RevivesPushedTimes < 5;
+		if (hasLives)
 		{
-			active = false;
-			flag2 = false;
+			showBuyLives = false;
+			showVideo = false;
 		}
-		else if (!flag2)
+		else if (!showVideo)
 		{
-			active = true;
+			showBuyLives = true;
 		}
-		_BuyLivesButton.SetActive(active);
-		_ReviveLivesButton.SetActive(flag);
-		_VideoButton.SetActive(flag2);
-		if (active)
+		_BuyLivesButton.SetActive(showBuyLives);
+		_ReviveLivesButton.SetActive(hasLives);
+		_VideoButton.SetActive(showVideo);
+		if (showBuyLives)
 		{
 			Configuration.Instance.Pushiap.RevivesPushedTimes++;
 		}
-		if (!flag2)
+		if (!showVideo)
 		{
 			Vector3 localPosition = _BuyLivesButton.transform.localPosition;
 			localPosition.x = 0f;
@@ -120,11 +120,11 @@ public class UiRevive : MonoBehaviour
 		{
 			Configuration.Instance.Pushiap.ResetReviveRewardedPlayedTimes();
 		}
-		if (!active)
+		if (!showBuyLives)
 		{
-			Vector3 localPosition2 = _VideoButton.transform.localPosition;
-			localPosition2.x = 0f;
-			_VideoButton.transform.localPosition = localPosition2;
+			Vector3 videoLocalPosition = _VideoButton.transform.localPosition;
+			videoLocalPosition.x = 0f;
+			_VideoButton.transform.localPosition = videoLocalPosition;
 		}
 	}
 
