@@ -705,7 +705,7 @@ public class CarController : MonoBehaviour
         if (!_isIA)
         {
             // Only id 2 selects the HD model.
-            ChangeModel(id == 2);
+            ChangeModel(id == (int)eCamara.CamaraFirstPerson);
         }
     }
 

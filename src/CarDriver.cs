@@ -228,7 +228,7 @@ public class CarDriver : MonoBehaviour {
 	/// Camera id 2 selects the HD model.
 	/// </summary>
 	private void OnChangeCamera(int id){
-		ChangeModel (id == 2);
+		ChangeModel (id == (int)eCamara.CamaraFirstPerson);
 	}
 
 	private void ChangeModel(bool hd){
