@@ -85,8 +85,7 @@ public class CarDriver : MonoBehaviour {
                 // CurveMaterial affect only this rider and not every rider sharing the material.
                 for (int i = materials.Length-1; i >=0; --i)
                 {
-                    Material tmp = new Material(materials[i] ) ;
-                    materials[i] = tmp;
+                    materials[i] = new Material(materials[i] ) ;
                 }
                 _meshRenderer.materials = materials;
                 CurveMaterial curvematerial = GetComponent<CurveMaterial>();

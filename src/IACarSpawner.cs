@@ -392,8 +392,7 @@ public class IACarSpawner : MonoBehaviour
 			IACarController controller = iacar.GetComponent<IACarController>();
 			float laneDisplacement = CalcLaneDisplacement( iacar, data.rightDisplacement );
 			float posX = _PosicionCarriles [data.lane] + laneDisplacement;
-			float posZ2 = data.position;
-			Vector3 initPos = new Vector3 (posX, 0, posZ2);
+			Vector3 initPos = new Vector3 (posX, 0, data.position);
 			controller.setLaneDisplacement( laneDisplacement );
 			controller.SetMultiLaneActions (false);
 			controller.setNumeroCarril (data.lane);
