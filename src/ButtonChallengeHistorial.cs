@@ -61,9 +61,9 @@ public class ButtonChallengeHistorial : MonoBehaviour {
 		// back if the check fails or the server refuses the claim.
 		_buttonClaim.SetActive (false);
         FindObjectOfType<UIServerChallengeCheck>().CheckServer(
-            delegate(bool a)
+            delegate(bool serverOk)
             {
-                if (a)
+                if (serverOk)
                 {
                     _ChallengesController.SetChallengeAcknowledgedResult(_challengeData, delegate (bool result) {
                         // The server refused the claim: nothing is paid and the button comes back.

@@ -145,12 +145,12 @@ public class ButtonChallengeObj : MonoBehaviour {
 			_active = false;
 			GuiManager.Instance.AddGui ("UILoadingSimple");
             FindObjectOfType<UIServerChallengeCheck>().CheckServer(
-                delegate(bool a)
+                delegate(bool serverOk)
                 {
                     // The simple loader is removed before the result is checked, so it goes away
                     // on both success and failure.
                     GuiManager.Instance.DestroyGui("UILoadingSimple");
-                    if (a)
+                    if (serverOk)
                     {
                         Configuration.Instance.setGameMode(eGameMode.Race);
                         Configuration.Instance.setRaceMode(eRaceMode.RaceFBChallenge);
@@ -187,10 +187,10 @@ public class ButtonChallengeObj : MonoBehaviour {
 			_active = false;
 			GuiManager.Instance.AddGui ("UILoadingSimple");
             FindObjectOfType<UIServerChallengeCheck>().CheckServer(
-                delegate(bool a)
+                delegate(bool serverOk)
                 {
                     GuiManager.Instance.DestroyGui("UILoadingSimple"); 
-                    if (a)
+                    if (serverOk)
                     {
                         // The timeout watcher and the response callback both use _dataLoaded.
                         // Whichever sets it first wins, so a late response after a timeout is
@@ -252,9 +252,9 @@ public class ButtonChallengeObj : MonoBehaviour {
 			_active = false;
 			GuiManager.Instance.AddGui ("UILoadingSimple");
             FindObjectOfType<UIServerChallengeCheck>().CheckServer(
-                delegate(bool a) {
+                delegate(bool serverOk) {
                     GuiManager.Instance.DestroyGui("UILoadingSimple");
-                    if (a)
+                    if (serverOk)
                     {
                         Debug.Log("GoQuickmatch");
 				NortaVoController.Instance.ButtonPress ("GoQuickmatch");

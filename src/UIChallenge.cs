@@ -204,9 +204,9 @@ public class UIChallenge : MonoBehaviour, IUiListener
             // only if the check fails.
             _active = false;
             FindObjectOfType<UIServerChallengeCheck>().CheckServer(
-                (bool a) =>
+                (bool serverOk) =>
                 {
-                    if (a)
+                    if (serverOk)
                     {
                         Debug.Log("GoQuickmatch");
                         NortaVoController.Instance.ButtonPress("GoQuickmatch");

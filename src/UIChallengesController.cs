@@ -52,8 +52,8 @@ public class UIChallengesController : MonoBehaviour
         _facebookManager = FacebookManagerRTTM.Instance;
         _callback = callback;
         _localFBUserId = _facebookManager.userLocalId;
-        UnityEngine.Object.FindObjectOfType<UIServerChallengeCheck>().CheckServer((bool a) => {
-            if (a)
+        UnityEngine.Object.FindObjectOfType<UIServerChallengeCheck>().CheckServer((bool serverOk) => {
+            if (serverOk)
             {
                 StartCoroutine(iCheckTimeout(_ChallengesWebServiceManager.Timeout));
                 StartCoroutine(iLoadData());
