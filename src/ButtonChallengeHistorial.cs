@@ -109,7 +109,7 @@ public class ButtonChallengeHistorial : MonoBehaviour {
 	public void Share(){
 		
 
-			UiShareChallenge _comp = GuiManager.Instance.AddGui ("UiShareChallenge").GetComponent<UiShareChallenge> ();
+			UiShareChallenge shareChallenge = GuiManager.Instance.AddGui ("UiShareChallenge").GetComponent<UiShareChallenge> ();
 
 		string timeResult = _challengeData.player1.Time.ToString("n2") + "s";
 		string bestTimeResult = _challengeData.player2.Time.ToString("n2") + "s";
@@ -121,17 +121,17 @@ public class ButtonChallengeHistorial : MonoBehaviour {
 		if ( _challengeData.player1.Time < _challengeData.player2.Time) {
 			
 			if (_challengeData.player1.Time != 0){
-				_comp.SetValues (_challengeData.player1.AvatarSprite, _challengeData.player2.AvatarSprite, _challengeData.player1.BikeSprite, _challengeData.player2.BikeSprite, _challengeData.player1.Name, _challengeData.player2.Name, timeResult, bestTimeResult);
+				shareChallenge.SetValues (_challengeData.player1.AvatarSprite, _challengeData.player2.AvatarSprite, _challengeData.player1.BikeSprite, _challengeData.player2.BikeSprite, _challengeData.player1.Name, _challengeData.player2.Name, timeResult, bestTimeResult);
 			}else{
-				_comp.SetValues (_challengeData.player2.AvatarSprite, _challengeData.player1.AvatarSprite, _challengeData.player2.BikeSprite, _challengeData.player1.BikeSprite, _challengeData.player2.Name, _challengeData.player1.Name, bestTimeResult, wentTooSlow);
+				shareChallenge.SetValues (_challengeData.player2.AvatarSprite, _challengeData.player1.AvatarSprite, _challengeData.player2.BikeSprite, _challengeData.player1.BikeSprite, _challengeData.player2.Name, _challengeData.player1.Name, bestTimeResult, wentTooSlow);
 			}
    
 
 		} else {
 			if (_challengeData.player2.Time != 0){
-				_comp.SetValues (_challengeData.player2.AvatarSprite, _challengeData.player1.AvatarSprite, _challengeData.player2.BikeSprite, _challengeData.player1.BikeSprite, _challengeData.player2.Name, _challengeData.player1.Name, bestTimeResult, timeResult);
+				shareChallenge.SetValues (_challengeData.player2.AvatarSprite, _challengeData.player1.AvatarSprite, _challengeData.player2.BikeSprite, _challengeData.player1.BikeSprite, _challengeData.player2.Name, _challengeData.player1.Name, bestTimeResult, timeResult);
 			}else{
-				_comp.SetValues (_challengeData.player1.AvatarSprite, _challengeData.player2.AvatarSprite, _challengeData.player1.BikeSprite, _challengeData.player2.BikeSprite, _challengeData.player1.Name, _challengeData.player2.Name, timeResult, wentTooSlow);
+				shareChallenge.SetValues (_challengeData.player1.AvatarSprite, _challengeData.player2.AvatarSprite, _challengeData.player1.BikeSprite, _challengeData.player2.BikeSprite, _challengeData.player1.Name, _challengeData.player2.Name, timeResult, wentTooSlow);
 			}
 		}
 		

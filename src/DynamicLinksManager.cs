@@ -166,11 +166,11 @@ public class DynamicLinksManager : MonoBehaviour {
 	public void createLongDynamicLink(string pUserId, string pTitle, string pDescription){
 		string domain = "veldavex";
 		string host = "veldavexapps.page.link";
-		string q = "/veldavex/"+ pUserId +"/profile";
+		string path = "/veldavex/"+ pUserId +"/profile";
 
 		DynamicLinkComponents components = new DynamicLinkComponents(
 				  new System.Uri(domain + "://" + host)){
-					Path = q
+					Path = path
 				  };
 
 		FacebookManagerRTTM.Instance.GetUserPicture(FacebookManagerRTTM.Instance.userLocalId, (image) => { 

@@ -144,14 +144,14 @@ public class EnemyInfo : MonoBehaviour
     _flagProgressBar.sprite = countryFlag;
   }
 
-  void SetAvatar(Sprite s)
+  void SetAvatar(Sprite avatar)
   {
     // A null avatar also falls back to the default flag.
-    if (s != null)
+    if (avatar != null)
     {
-      _flag.sprite = s;
-      _distantPos.sprite = s;
-      _flagProgressBar.sprite = s;
+      _flag.sprite = avatar;
+      _distantPos.sprite = avatar;
+      _flagProgressBar.sprite = avatar;
     }
     else
     {

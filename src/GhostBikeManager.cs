@@ -386,14 +386,14 @@ public class GhostBikeManager : MonoBehaviour
 
 		                // After the challenge is created, the friend is looked up again to get
 		                // their messaging token and language for the notification.
-		                _ChallengesWebService.GetPlayerByFacebookId(_friendId_FB, (p) =>
+		                _ChallengesWebService.GetPlayerByFacebookId(_friendId_FB, (friend) =>
 		                {
-					Debug.Log("Friend Nickname: " + (p != null ? p.Nickname : null));
-					if (p != null) {
+					Debug.Log("Friend Nickname: " + (friend != null ? friend.Nickname : null));
+					if (friend != null) {
 						Debug.Log("Friend not null");
 						
 						string friendFirebaseId = string.Empty;
-						p.PlayerIdCollection.Ids.TryGetValue ("firebase_messaging_token", out friendFirebaseId);
+						friend.PlayerIdCollection.Ids.TryGetValue ("firebase_messaging_token", out friendFirebaseId);
 
 						Debug.Log("Friend FirebaseId: " + friendFirebaseId);
 
@@ -402,7 +402,7 @@ public class GhostBikeManager : MonoBehaviour
 							return;
 						}
 
-		                        PlayerCustomData _customData = new PlayerCustomDataSerializer().Deserialize(p.Data);
+		                        PlayerCustomData _customData = new PlayerCustomDataSerializer().Deserialize(friend.Data);
 
 		                        SystemLanguage _language = (SystemLanguage)int.Parse(_customData.language);
 

@@ -163,7 +163,7 @@ public class MessagingManager : MonoBehaviour
     /// Only Available leads to initialization; any other status is logged and messaging stays
     /// uninitialized. task.Result blocks if the task has not finished.
     /// </summary>
-    void ait(System.Threading.Tasks.Task<DependencyStatus> task)
+    void OnDependenciesChecked(System.Threading.Tasks.Task<DependencyStatus> task)
     {
         dependencyStatus = task.Result;
 

@@ -213,9 +213,9 @@ public class UIChallenge : MonoBehaviour, IUiListener
                         Debug.Log("GetGhostBikeLocal init...");
                         // The quickmatch level and the ghost both follow the category of the
                         // player's current bike.
-                        eBikeCategory rc = PrefabsList.Instance.getBike(Configuration.Instance.Bike.GetBike()).GetComponent<CarController>().BikeCategory;
-                        Configuration.Instance.SetQuickmatchLevel(rc);
-                        GhostBike ghostbike = Main.Instance.GhostBikeManager.GetGhostBikeLocal(rc, true);
+                        eBikeCategory bikeCategory = PrefabsList.Instance.getBike(Configuration.Instance.Bike.GetBike()).GetComponent<CarController>().BikeCategory;
+                        Configuration.Instance.SetQuickmatchLevel(bikeCategory);
+                        GhostBike ghostbike = Main.Instance.GhostBikeManager.GetGhostBikeLocal(bikeCategory, true);
 
                         Debug.Log("GetGhostBikeLocal finish ");
                         // Weather and night are taken from the chosen ghost so the race conditions
@@ -251,13 +251,13 @@ public class UIChallenge : MonoBehaviour, IUiListener
     public void goMotoSelection()
     {
         SoundControllerUI.Instance.playButtonSound();
-        var b = FindObjectOfType<GarageBackground>();
+        var garageBackground = FindObjectOfType<GarageBackground>();
         // If the garage background exists, it shifts two steps left before the screen changes to
         // bike selection.
-        if (b)
+        if (garageBackground)
         {
-            b.moveLeft();
-            b.moveLeft();
+            garageBackground.moveLeft();
+            garageBackground.moveLeft();
         }
         GuiManager.Instance.ChangeGui("UiMotoSelection");
         NortaVoController.Instance.ButtonPress("goBack");

@@ -244,9 +244,9 @@ public class UIChallengesController : MonoBehaviour
         _callback = null;
     }
 
-    private void AutenticateCallback(bool p)
+    private void AutenticateCallback(bool authenticated)
     {
-        if (p)
+        if (authenticated)
         {
             DebugTime("AutenticateCallback", false);
             _ChallengesWebServiceManager.GetPlayerByFacebookId(_localFBUserId, delegate (Player player)
@@ -429,21 +429,21 @@ public class UIChallengesController : MonoBehaviour
         {
             foreach (Player player in players)
             {
-                bool isCR = false;
+                bool alreadyListed = false;
                 bool isBXNotFBFriend = false;
 
                 for (int i = 0; i < _ChallengesDataList.Count; i++)
                 {
                     if (_ChallengesDataList[i].fbid == player.PlayerIdCollection.FacebookId)
                     {
-                        isCR = true;
+                        alreadyListed = true;
                         _ChallengesDataList[i].player = player;
                     }
                 }
 
                 // Only server friends without a Facebook entry get a new row, so Facebook friends
                 // are not duplicated.
-                if (!isCR)
+                if (!alreadyListed)
                 {
                     for (int i = 0; i < _bxfriendIds.Count; i++)
                     {
@@ -454,7 +454,7 @@ public class UIChallengesController : MonoBehaviour
                     }
                 }
 
-                if (!isCR && isBXNotFBFriend)
+                if (!alreadyListed && isBXNotFBFriend)
                 {
                     ChallengePlayerData CPD = new ChallengePlayerData();
                     CPD.fbid = player.PlayerIdCollection.FacebookId;
@@ -467,11 +467,11 @@ public class UIChallengesController : MonoBehaviour
                     ChallengePlayerData tailCPD = CPD;
 
                     //Get FB data
-                    GetFBFriendData(tailCPD, delegate (ChallengePlayerData a) {
-                        tailCPD.name = a.name;
-                        if (a.avatar != null)
+                    GetFBFriendData(tailCPD, delegate (ChallengePlayerData friendData) {
+                        tailCPD.name = friendData.name;
+                        if (friendData.avatar != null)
                         {
-                            tailCPD.avatar = a.avatar;
+                            tailCPD.avatar = friendData.avatar;
                         }
                     });
 
@@ -541,11 +541,11 @@ public class UIChallengesController : MonoBehaviour
                 ChallengePlayerData tailCPD = CPD;
 
                 //Get FB data
-                GetFBFriendData(tailCPD, delegate (ChallengePlayerData a) {
-                    tailCPD.name = a.name;
-                    if (a.avatar != null)
+                GetFBFriendData(tailCPD, delegate (ChallengePlayerData friendData) {
+                    tailCPD.name = friendData.name;
+                    if (friendData.avatar != null)
                     {
-                        tailCPD.avatar = a.avatar;
+                        tailCPD.avatar = friendData.avatar;
                     }
                 });
             }
@@ -620,8 +620,8 @@ public class UIChallengesController : MonoBehaviour
         _localRandomChallengesToPlay = randomPlayerCount / 2;
         if (randomPlayerCount > 0)
         {
-            int i = BxWrapper.Instance.GetIntProperty("challenge_random_players_from", 15300);
-            _ChallengesWebServiceManager.GetRandomPlayerList(i, randomPlayerCount, delegate (List<Player> result)
+            int randomPlayersFrom = BxWrapper.Instance.GetIntProperty("challenge_random_players_from", 15300);
+            _ChallengesWebServiceManager.GetRandomPlayerList(randomPlayersFrom, randomPlayerCount, delegate (List<Player> result)
             {
                 int addedLocalChallengePlayers = 0;
                 for (int j = 0; j < result.Count; j++)
@@ -774,10 +774,10 @@ public class UIChallengesController : MonoBehaviour
 
     public void Invite()
     {
-        DynamicLinksManager Configuration = GameObject.FindObjectOfType<DynamicLinksManager>();
+        DynamicLinksManager dynamicLinksManager = GameObject.FindObjectOfType<DynamicLinksManager>();
         // The local server player id is placed in the link, so a receiver adds this player as a
         // friend through AddBXFriends.
-        Configuration.createLongDynamicLink(_localBxPlayer.PlayerId, string.Empty, string.Empty);
+        dynamicLinksManager.createLongDynamicLink(_localBxPlayer.PlayerId, string.Empty, string.Empty);
     }
 
     private void SetNewFriends()
@@ -802,32 +802,32 @@ public class UIChallengesController : MonoBehaviour
     {
         _ChallengesDataList.Sort(delegate (ChallengePlayerData a, ChallengePlayerData b)
         {
-            int state = 0;
+            int comparison = 0;
 
             // Random players always sort after friends. Among entries of the same kind, new
             // friends added through invite links come first. After that the order is play, then
             // send, then sent, then finished.
             if (a.isRandomPlayer == true && b.isRandomPlayer == false)
             {
-                state = 1;
+                comparison = 1;
             }
             else if (a.isRandomPlayer == false && b.isRandomPlayer == true)
             {
-                state = -1;
+                comparison = -1;
             }
             else if (a.newBxFriend == true && b.newBxFriend == false)
             {
-                state = -1;
+                comparison = -1;
             }
             else if (b.newBxFriend == true && a.newBxFriend == false)
             {
-                state = 1;
+                comparison = 1;
             }
             else
             {
-                state = SortOrder(a.state).CompareTo(SortOrder(b.state));
+                comparison = SortOrder(a.state).CompareTo(SortOrder(b.state));
             }
-            return state;
+            return comparison;
         });
     }
 

@@ -52,11 +52,11 @@ public class UiSearchingPlayers : MonoBehaviour
 		{
 			loadingWheel.rectTransform.Rotate(0f, 0f, -1f);
 		}
-		float num = 0.5f;
+		float interval = 0.5f;
 		_timer += Time.deltaTime;
-		if (_timer > num)
+		if (_timer > interval)
 		{
-			_seconds -= num;
+			_seconds -= interval;
 			_timer = 0f;
 		}
 		if (_seconds < _infoSeconds && !_ghostInfoShown)
