@@ -56,7 +56,6 @@ public class ButtonChallengeHistorial : MonoBehaviour {
 
 	public void ClaimOnClick(){
 
-		Vector3 tempPos = _buttonClaim.gameObject.transform.position;
 		// The claim button is hidden before the server check so it can't be pressed twice. It comes
 		// back if the check fails or the server refuses the claim.
 		_buttonClaim.SetActive (false);

@@ -44,7 +44,7 @@ public class FacebookManager<T> : MonoBehaviour where T : AUserData, new()
 		{
 			string userId = string.Empty;
 			// Empty string until a successful Login has created the local user.
-			if ((object)m_localUser != null)
+			if (m_localUser != null)
 			{
 				userId = m_localUser.userId;
 			}

@@ -464,14 +464,12 @@ public class UIChallengesController : MonoBehaviour
                     CPD.avatar = null;
                     CPD.name = player.Nickname;
 
-                    ChallengePlayerData tailCPD = CPD;
-
                     //Get FB data
-                    GetFBFriendData(tailCPD, delegate (ChallengePlayerData friendData) {
-                        tailCPD.name = friendData.name;
+                    GetFBFriendData(CPD, delegate (ChallengePlayerData friendData) {
+                        CPD.name = friendData.name;
                         if (friendData.avatar != null)
                         {
-                            tailCPD.avatar = friendData.avatar;
+                            CPD.avatar = friendData.avatar;
                         }
                     });
 
@@ -538,14 +536,12 @@ public class UIChallengesController : MonoBehaviour
 
                 _ChallengesDataList.Add(CPD);
 
-                ChallengePlayerData tailCPD = CPD;
-
                 //Get FB data
-                GetFBFriendData(tailCPD, delegate (ChallengePlayerData friendData) {
-                    tailCPD.name = friendData.name;
+                GetFBFriendData(CPD, delegate (ChallengePlayerData friendData) {
+                    CPD.name = friendData.name;
                     if (friendData.avatar != null)
                     {
-                        tailCPD.avatar = friendData.avatar;
+                        CPD.avatar = friendData.avatar;
                     }
                 });
             }
