@@ -49,7 +49,7 @@ public class DragMouseOrbit : MonoBehaviour
 
 	private void LateUpdate()
 	{
-		if ((bool)target)
+		if (target)
 		{
 			leerTouch();
 			rotationYAxis += velocityX;
@@ -59,8 +59,8 @@ public class DragMouseOrbit : MonoBehaviour
 			Quaternion quaternion2 = quaternion;
 			if (Input.touchCount == 2 && Input.GetTouch(0).phase == TouchPhase.Moved && Input.GetTouch(1).phase == TouchPhase.Moved)
 			{
-				Vector3 vector = (Vector3)(Input.GetTouch(0).position - Input.GetTouch(1).position);
-				Vector3 vector2 = (Vector3)(Input.GetTouch(0).position - Input.GetTouch(0).deltaPosition - (Input.GetTouch(1).position - Input.GetTouch(1).deltaPosition));
+				Vector3 vector = Input.GetTouch(0).position - Input.GetTouch(1).position;
+				Vector3 vector2 = Input.GetTouch(0).position - Input.GetTouch(0).deltaPosition - (Input.GetTouch(1).position - Input.GetTouch(1).deltaPosition);
 				if (vector.magnitude > vector2.magnitude)
 				{
 					distance = Mathf.Clamp(distance - Time.deltaTime * 5f, distanceMin, distanceMax);

@@ -67,7 +67,7 @@ public class UiAchievements : MonoBehaviour {
 	{
 		foreach(IAchievementDescription _achievement in pValue)
 		{
-			AchievementContainer espacio = Instantiate(_btnAchievement,Vector3.zero,Quaternion.identity) as AchievementContainer;
+			AchievementContainer espacio = Instantiate(_btnAchievement,Vector3.zero,Quaternion.identity);
 			_scroll.AddChild(espacio.gameObject);
 			_scroll.PreviousScreen();
 			espacio.transform.localScale = new Vector3(1,1,1);
@@ -83,7 +83,7 @@ public class UiAchievements : MonoBehaviour {
 	{
 		for(int i = 0 ; i < cant ; i++)
 		{
-			AchievementContainer espacio = Instantiate(_btnAchievement,Vector3.zero,Quaternion.identity) as AchievementContainer;
+			AchievementContainer espacio = Instantiate(_btnAchievement,Vector3.zero,Quaternion.identity);
 			_scroll.AddChild(espacio.gameObject);
 			_scroll.PreviousScreen();
 			espacio.transform.localScale = new Vector3(1,1,1);

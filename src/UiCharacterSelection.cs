@@ -171,7 +171,7 @@ public class UiCharacterSelection : MonoBehaviour
 
         for(int i = 0; i < drivers.Length; i++)
         {
-            GameObject auxCharacter = Instantiate(PrefabsList.Instance.getDriver(drivers[i]), _offScreenPosition, Quaternion.Euler(_onScreenRotation)) as GameObject;
+            GameObject auxCharacter = Instantiate(PrefabsList.Instance.getDriver(drivers[i]), _offScreenPosition, Quaternion.Euler(_onScreenRotation));
 			auxCharacter.transform.eulerAngles = _onScreenRotation;
 			auxCharacter.transform.localScale = Vector3.one*_realScale;
 			_characterList.Add(auxCharacter);
@@ -204,7 +204,7 @@ public class UiCharacterSelection : MonoBehaviour
 		{
 			//Instantiate the button and set it as child of the scroll snap object
 
-			GameObject _button = Instantiate(_btnPrefab) as GameObject;
+			GameObject _button = Instantiate(_btnPrefab);
 
             eDriver _thisCharacter = drivers[i];
 

@@ -78,7 +78,7 @@ public class UiLeaderboard : MonoBehaviour {
     {
         bool first = true;
 		foreach (sLeaderboardUserInfo i in pInfo){
-			GameObject lbItem = (GameObject) GameObject.Instantiate(_lbItem);
+			GameObject lbItem = GameObject.Instantiate(_lbItem);
 
             lbItem.SetActive(true);
             lbItem.transform.SetParent(_body, false);

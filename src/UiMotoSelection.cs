@@ -358,7 +358,7 @@ public class UiMotoSelection : MonoBehaviour
         Sprite icon = null;
         for (int i = 0; i < bikes.Count; i++)
         {
-            GameObject button = (GameObject)Instantiate(_btnPrefab);
+            GameObject button = Instantiate(_btnPrefab);
             eBike lvlType = bikes[i];
 
             // If the last viewed bike is not in the list, startIndex keeps its default of 0.

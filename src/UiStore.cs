@@ -127,7 +127,7 @@ public class UiStore : MonoBehaviour
 			Active = false;
 			Adunion4Unity.Instance.logInformation("### button-uistore-goback");
 			GarageBackground garageBackground = Object.FindObjectOfType<GarageBackground>();
-			if ((bool)garageBackground)
+			if (garageBackground)
 			{
 				garageBackground.BackFromStore();
 			}

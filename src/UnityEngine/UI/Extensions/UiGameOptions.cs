@@ -397,7 +397,7 @@ namespace UnityEngine.UI.Extensions
             SoundControllerUI.Instance.playButtonSound();
             if (GooglePlayServicesHandler.Instance.Logued)
             {
-                UIGenericPopUp txtPopup = (UIGenericPopUp)GuiManager.Instance.AddGui("UiGenericPopUp").GetComponent<UIGenericPopUp>();
+                UIGenericPopUp txtPopup = GuiManager.Instance.AddGui("UiGenericPopUp").GetComponent<UIGenericPopUp>();
                 txtPopup.SetProperties(ePopUpType.Desition, LanguageSettings.GetString("txtSaveGame"), LanguageSettings.GetString("txtSaveDescription"), SaveGameConfirm);
             }
             else
@@ -416,12 +416,12 @@ namespace UnityEngine.UI.Extensions
         {
             if (result)
             {
-                UIGenericPopUp txtPopup = (UIGenericPopUp)GuiManager.Instance.AddGui("UiGenericPopUp").GetComponent<UIGenericPopUp>();
+                UIGenericPopUp txtPopup = GuiManager.Instance.AddGui("UiGenericPopUp").GetComponent<UIGenericPopUp>();
                 txtPopup.SetProperties(ePopUpType.Desition, LanguageSettings.GetString("txtSaveGame"), LanguageSettings.GetString("txtSaveDescription"), SaveGameConfirm);
             }
             else
             {
-                UIGenericPopUp txtPopup = (UIGenericPopUp)GuiManager.Instance.AddGui("UiGenericPopUp").GetComponent<UIGenericPopUp>();
+                UIGenericPopUp txtPopup = GuiManager.Instance.AddGui("UiGenericPopUp").GetComponent<UIGenericPopUp>();
                 txtPopup.SetProperties(ePopUpType.Notification, LanguageSettings.GetString("txtError"), LanguageSettings.GetString("txtNotLogged"), null);
             }
         }
@@ -430,7 +430,7 @@ namespace UnityEngine.UI.Extensions
         {
             if (desition)
             {
-                UIWaiting txtPopup = (UIWaiting)GuiManager.Instance.AddGui("UiWaiting").GetComponent<UIWaiting>();
+                UIWaiting txtPopup = GuiManager.Instance.AddGui("UiWaiting").GetComponent<UIWaiting>();
                 txtPopup.SetProperties(LanguageSettings.GetString("txtSaving"));
 
                 GooglePlayServicesHandler.Instance.SavedGames.Save(SaveGameCallback);
@@ -447,14 +447,14 @@ namespace UnityEngine.UI.Extensions
                 GuiManager.Instance.DestroyGui("UiWaiting");
                 if (success)
                 {
-                    UIGenericPopUp txtPopup = (UIGenericPopUp)GuiManager.Instance.AddGui("UiGenericPopUp").GetComponent<UIGenericPopUp>();
+                    UIGenericPopUp txtPopup = GuiManager.Instance.AddGui("UiGenericPopUp").GetComponent<UIGenericPopUp>();
                     txtPopup.SetProperties(ePopUpType.Notification, LanguageSettings.GetString("txtSavedSucces"), LanguageSettings.GetString("txtSavedSuccesDescription"), null);
 
                     showSaveDate();
                 }
                 else
                 {
-                    UIGenericPopUp txtPopup = (UIGenericPopUp)GuiManager.Instance.AddGui("UiGenericPopUp").GetComponent<UIGenericPopUp>();
+                    UIGenericPopUp txtPopup = GuiManager.Instance.AddGui("UiGenericPopUp").GetComponent<UIGenericPopUp>();
                     txtPopup.SetProperties(ePopUpType.Notification, LanguageSettings.GetString("txtError"), LanguageSettings.GetString("txtErrorDescription"), null);
                 }
 
@@ -478,7 +478,7 @@ namespace UnityEngine.UI.Extensions
             SoundControllerUI.Instance.playButtonSound();
             if (GooglePlayServicesHandler.Instance.Logued)
             {
-                UIGenericPopUp txtPopup = (UIGenericPopUp)GuiManager.Instance.AddGui("UiGenericPopUp").GetComponent<UIGenericPopUp>();
+                UIGenericPopUp txtPopup = GuiManager.Instance.AddGui("UiGenericPopUp").GetComponent<UIGenericPopUp>();
                 txtPopup.SetProperties(ePopUpType.Desition, LanguageSettings.GetString("txtLoadGame"), LanguageSettings.GetString("txtLoadDescription"), LoadGameConfirm);
 
 
@@ -498,12 +498,12 @@ namespace UnityEngine.UI.Extensions
             {
                 if (result)
                 {
-                    UIGenericPopUp txtPopup = (UIGenericPopUp)GuiManager.Instance.AddGui("UiGenericPopUp").GetComponent<UIGenericPopUp>();
+                    UIGenericPopUp txtPopup = GuiManager.Instance.AddGui("UiGenericPopUp").GetComponent<UIGenericPopUp>();
                     txtPopup.SetProperties(ePopUpType.Desition, LanguageSettings.GetString("txtLoadGame"), LanguageSettings.GetString("txtLoadDescription"), LoadGameConfirm);
                 }
                 else
                 {
-                    UIGenericPopUp txtPopup = (UIGenericPopUp)GuiManager.Instance.AddGui("UiGenericPopUp").GetComponent<UIGenericPopUp>();
+                    UIGenericPopUp txtPopup = GuiManager.Instance.AddGui("UiGenericPopUp").GetComponent<UIGenericPopUp>();
                     txtPopup.SetProperties(ePopUpType.Notification, LanguageSettings.GetString("txtError"), LanguageSettings.GetString("txtErrorDescription"), null);
                 }
             }
@@ -513,7 +513,7 @@ namespace UnityEngine.UI.Extensions
         {
             if (desition)
             {
-                UIWaiting txtPopup = (UIWaiting)GuiManager.Instance.AddGui("UiWaiting").GetComponent<UIWaiting>();
+                UIWaiting txtPopup = GuiManager.Instance.AddGui("UiWaiting").GetComponent<UIWaiting>();
                 txtPopup.SetProperties(LanguageSettings.GetString("txtLoadingCloud"));
 
                 GooglePlayServicesHandler.Instance.SavedGames.OpenSavedGame(OpenSavedGameCallback);
@@ -533,7 +533,7 @@ namespace UnityEngine.UI.Extensions
             else
             {
                 GuiManager.Instance.DestroyGui("UiWaiting");
-                UIGenericPopUp txtPopup = (UIGenericPopUp)GuiManager.Instance.AddGui("UiGenericPopUp").GetComponent<UIGenericPopUp>();
+                UIGenericPopUp txtPopup = GuiManager.Instance.AddGui("UiGenericPopUp").GetComponent<UIGenericPopUp>();
                 txtPopup.SetProperties(ePopUpType.Notification, LanguageSettings.GetString("txtError"), LanguageSettings.GetString("txtErrorDescription"), null);
             }
         }
@@ -548,12 +548,12 @@ namespace UnityEngine.UI.Extensions
             GuiManager.Instance.DestroyGui("UiWaiting");
             if (success)
             {
-                UIGenericPopUp txtPopup = (UIGenericPopUp)GuiManager.Instance.AddGui("UiGenericPopUp").GetComponent<UIGenericPopUp>();
+                UIGenericPopUp txtPopup = GuiManager.Instance.AddGui("UiGenericPopUp").GetComponent<UIGenericPopUp>();
                 txtPopup.SetProperties(ePopUpType.Notification, LanguageSettings.GetString("txtLoadedSucces"), LanguageSettings.GetString("txtLoadedSuccesDescription"), null);
             }
             else
             {
-                UIGenericPopUp txtPopup = (UIGenericPopUp)GuiManager.Instance.AddGui("UiGenericPopUp").GetComponent<UIGenericPopUp>();
+                UIGenericPopUp txtPopup = GuiManager.Instance.AddGui("UiGenericPopUp").GetComponent<UIGenericPopUp>();
                 txtPopup.SetProperties(ePopUpType.Notification, LanguageSettings.GetString("txtError"), LanguageSettings.GetString("txtErrorDescription"), null);
             }
         }
