@@ -56,7 +56,6 @@ public class DragMouseOrbit : MonoBehaviour
 			rotationXAxis -= velocityY;
 			rotationXAxis = ClampAngle(rotationXAxis, yMinLimit, yMaxLimit);
 			Quaternion quaternion = Quaternion.Euler(rotationXAxis, rotationYAxis, 0f);
-			Quaternion quaternion2 = quaternion;
 			if (Input.touchCount == 2 && Input.GetTouch(0).phase == TouchPhase.Moved && Input.GetTouch(1).phase == TouchPhase.Moved)
 			{
 				Vector3 vector = Input.GetTouch(0).position - Input.GetTouch(1).position;
@@ -71,8 +70,8 @@ public class DragMouseOrbit : MonoBehaviour
 				}
 			}
 			Vector3 vector3 = new Vector3(0f, 0f, 0f - distance);
-			Vector3 position = quaternion2 * vector3 + target.position;
-			base.transform.rotation = quaternion2;
+			Vector3 position = quaternion * vector3 + target.position;
+			base.transform.rotation = quaternion;
 			base.transform.position = position;
 			velocityX = Mathf.Lerp(velocityX, 0f, Time.deltaTime * smoothTime);
 			velocityY = Mathf.Lerp(velocityY, 0f, Time.deltaTime * smoothTime);
@@ -97,9 +96,6 @@ public class DragMouseOrbit : MonoBehaviour
 		Touch[] touches = Input.touches;
 		foreach (Touch touch in touches)
 		{
-			Vector3 zero = Vector3.zero;
-			zero.x = touch.position.x;
-			zero.y = touch.position.y;
 			if (touch.phase == TouchPhase.Moved)
 			{
 				velocityX += xSpeed * Input.GetAxis("Mouse X") * distance * 0.02f;

@@ -95,8 +95,7 @@ public class GuiManager : MonoBehaviour
 	{
 		Configuration.Instance.Gps.AnalyticsEvent(eAnalyticsEvent.event_screen, pName, "event_screen", "ChangeGui", pName);
 		NortaVoController.Instance.EnterScreen(pName);
-		GameObject[] array = GameObject.FindGameObjectsWithTag("Gui");
-		foreach (GameObject gameObject in array)
+		foreach (GameObject gameObject in GameObject.FindGameObjectsWithTag("Gui"))
 		{
 			UnityEngine.Object.Destroy(gameObject);
 			onRemoveUi(gameObject.name);
@@ -122,8 +121,7 @@ public class GuiManager : MonoBehaviour
 	{
 		Configuration.Instance.Gps.AnalyticsEvent(eAnalyticsEvent.event_screen, pName, "event_screen", "AddGui", pName);
 		NortaVoController.Instance.EnterScreen(pName);
-		GameObject[] array = GameObject.FindGameObjectsWithTag("Gui");
-		foreach (GameObject gameObject in array)
+		foreach (GameObject gameObject in GameObject.FindGameObjectsWithTag("Gui"))
 		{
 			gameObject.transform.position += _distance;
 		}
@@ -141,8 +139,7 @@ public class GuiManager : MonoBehaviour
 
 	public void DestroyAllGui()
 	{
-		GameObject[] array = GameObject.FindGameObjectsWithTag("Gui");
-		foreach (GameObject gameObject in array)
+		foreach (GameObject gameObject in GameObject.FindGameObjectsWithTag("Gui"))
 		{
 			UnityEngine.Object.Destroy(gameObject);
 			onRemoveUi(gameObject.name);
@@ -152,8 +149,7 @@ public class GuiManager : MonoBehaviour
 	public void DestroyGui(string pName)
 	{
 		float num = 0f;
-		GameObject[] array = GameObject.FindGameObjectsWithTag("Gui");
-		foreach (GameObject gameObject in array)
+		foreach (GameObject gameObject in GameObject.FindGameObjectsWithTag("Gui"))
 		{
 			if (gameObject.name == pName)
 			{
@@ -162,8 +158,7 @@ public class GuiManager : MonoBehaviour
 				onRemoveUi(gameObject.name);
 			}
 		}
-		GameObject[] array2 = GameObject.FindGameObjectsWithTag("Gui");
-		foreach (GameObject gameObject2 in array2)
+		foreach (GameObject gameObject2 in GameObject.FindGameObjectsWithTag("Gui"))
 		{
 			if (num < gameObject2.transform.position.z)
 			{
@@ -174,12 +169,10 @@ public class GuiManager : MonoBehaviour
 
 	public void DestroyGui(GameObject item)
 	{
-		float num = 0f;
-		num = item.transform.position.z;
+		float num = item.transform.position.z;
 		UnityEngine.Object.Destroy(item);
 		onRemoveUi(item.name);
-		GameObject[] array = GameObject.FindGameObjectsWithTag("Gui");
-		foreach (GameObject gameObject in array)
+		foreach (GameObject gameObject in GameObject.FindGameObjectsWithTag("Gui"))
 		{
 			if (num < gameObject.transform.position.z)
 			{
@@ -190,8 +183,7 @@ public class GuiManager : MonoBehaviour
 
 	public bool getIsFrontGui(GameObject pObject)
 	{
-		GameObject[] array = GameObject.FindGameObjectsWithTag("Gui");
-		foreach (GameObject gameObject in array)
+		foreach (GameObject gameObject in GameObject.FindGameObjectsWithTag("Gui"))
 		{
 			if (gameObject.transform.position.z < pObject.transform.position.z)
 			{

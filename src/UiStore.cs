@@ -144,8 +144,7 @@ public class UiStore : MonoBehaviour
 		_removeAds.SetActive(BxWrapper.Instance.IsAdsEnabled());
 		GameObject[] childItems;
 		Hsp.RemoveAllChildren(out childItems);
-		GameObject[] array = childItems;
-		foreach (GameObject child in array)
+		foreach (GameObject child in childItems)
 		{
 			UnityEngine.Object.Destroy(child);
 		}
@@ -163,8 +162,7 @@ public class UiStore : MonoBehaviour
 			yield return null;
 		}
 		Hsp.RemoveAllChildren(out GameObject[] childItems);
-		GameObject[] array = childItems;
-		foreach (GameObject child in array)
+		foreach (GameObject child in childItems)
 		{
 			UnityEngine.Object.Destroy(child);
 		}

@@ -83,8 +83,7 @@ public class UiTest : MonoBehaviour
 			break;
 		}
 		Debug.Log(text);
-		Text text2 = _textDebug;
-		text2.text = text2.text + "\n " + text;
+		_textDebug.text += "\n " + text;
 	}
 
 	public void testQuestsGoogle()
@@ -193,8 +192,7 @@ public class UiTest : MonoBehaviour
 	{
 		GhostBikeManager ghostBikeManager = Main.Instance.GhostBikeManager;
 		ghostBikeManager.RecordGhostBike = !ghostBikeManager.RecordGhostBike;
-		Text text = _textDebug;
-		text.text = text.text + "\n RecordGhostBike " + ghostBikeManager.RecordGhostBike;
+		_textDebug.text += "\n RecordGhostBike " + ghostBikeManager.RecordGhostBike;
 	}
 
 	public void PlayGhostBike()
@@ -214,8 +212,7 @@ public class UiTest : MonoBehaviour
 	public void testFile()
 	{
 		Debug.Log("GetCountry " + BxWrapper.Instance.GetCountry());
-		Text text = _textDebug;
-		text.text = text.text + "\n " + BxWrapper.Instance.GetCountry();
+		_textDebug.text += "\n " + BxWrapper.Instance.GetCountry();
 	}
 
 	public void testRandomSeed()
@@ -227,12 +224,10 @@ public class UiTest : MonoBehaviour
 	{
 		FacebookManagerRTTM.Instance.Login(delegate(ILoginResult result)
 		{
-			Text text = _textDebug;
-			text.text = text.text + "\nFacebook Login UserId: " + result.AccessToken.UserId;
+			_textDebug.text += "\nFacebook Login UserId: " + result.AccessToken.UserId;
 			FacebookManagerRTTM.Instance.GetUserName(result.AccessToken.UserId, delegate(string name)
 			{
-				Text text2 = _textDebug;
-				text2.text = text2.text + "\nName: " + name;
+				_textDebug.text += "\nName: " + name;
 			});
 		});
 	}
@@ -248,8 +243,7 @@ public class UiTest : MonoBehaviour
 		{
 			foreach (RTTMUserData dict in result)
 			{
-				Text text = _textDebug;
-				text.text = text.text + "\n Amigo: " + dict.userId;
+				_textDebug.text += "\n Amigo: " + dict.userId;
 			}
 		});
 	}
@@ -273,12 +267,10 @@ public class UiTest : MonoBehaviour
 
 	public void FacebookShare()
 	{
-		Text textDebug = _textDebug;
-		textDebug.text += "\nShareando....";
+		_textDebug.text += "\nShareando....";
 		FacebookManagerRTTM.Instance.Share("RTTM2", "Juga este juego de motos", delegate(IShareResult result)
 		{
-			Text text = _textDebug;
-			text.text = text.text + "\nShared! " + result.PostId;
+			_textDebug.text += "\nShared! " + result.PostId;
 		});
 	}
 
