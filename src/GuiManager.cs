@@ -213,7 +213,7 @@ public class GuiManager : MonoBehaviour
 		if (_inGame)
 		{
 			_nextScene = pScene;
-			if (pScene != 0)
+			if (pScene != eScenes.SceneInGame)
 			{
 				_inGame = false;
 			}
