@@ -55,12 +55,12 @@ public class DragMouseOrbit : MonoBehaviour
 			rotationYAxis += velocityX;
 			rotationXAxis -= velocityY;
 			rotationXAxis = ClampAngle(rotationXAxis, yMinLimit, yMaxLimit);
-			Quaternion quaternion = Quaternion.Euler(rotationXAxis, rotationYAxis, 0f);
+			Quaternion rotation = Quaternion.Euler(rotationXAxis, rotationYAxis, 0f);
 			if (Input.touchCount == 2 && Input.GetTouch(0).phase == TouchPhase.Moved && Input.GetTouch(1).phase == TouchPhase.Moved)
 			{
-				Vector3 vector = Input.GetTouch(0).position - Input.GetTouch(1).position;
-				Vector3 vector2 = Input.GetTouch(0).position - Input.GetTouch(0).deltaPosition - (Input.GetTouch(1).position - Input.GetTouch(1).deltaPosition);
-				if (vector.magnitude > vector2.magnitude)
+				Vector3 touchGap = Input.GetTouch(0).position - Input.GetTouch(1).position;
+				Vector3 previousTouchGap = Input.GetTouch(0).position - Input.GetTouch(0).deltaPosition - (Input.GetTouch(1).position - Input.GetTouch(1).deltaPosition);
+				if (touchGap.magnitude > previousTouchGap.magnitude)
 				{
 					distance = Mathf.Clamp(distance - Time.deltaTime * 5f, distanceMin, distanceMax);
 				}
@@ -69,9 +69,9 @@ public class DragMouseOrbit : MonoBehaviour
 					distance = Mathf.Clamp(distance + Time.deltaTime * 5f, distanceMin, distanceMax);
 				}
 			}
-			Vector3 vector3 = new Vector3(0f, 0f, 0f - distance);
-			Vector3 position = quaternion * vector3 + target.position;
-			base.transform.rotation = quaternion;
+			Vector3 offset = new Vector3(0f, 0f, 0f - distance);
+			Vector3 position = rotation * offset + target.position;
+			base.transform.rotation = rotation;
 			base.transform.position = position;
 			velocityX = Mathf.Lerp(velocityX, 0f, Time.deltaTime * smoothTime);
 			velocityY = Mathf.Lerp(velocityY, 0f, Time.deltaTime * smoothTime);

@@ -104,12 +104,12 @@ public class GuiManager : MonoBehaviour
 		{
 			cv = GetCanvas();
 		}
-		GameObject gameObject2 = UnityEngine.Object.Instantiate(PrefabsList.Instance.getGui(pName), _distance, Quaternion.identity);
-		gameObject2.transform.SetParent(cv.transform, worldPositionStays: false);
-		gameObject2.transform.localPosition = _distance;
-		gameObject2.name = pName;
+		GameObject gui = UnityEngine.Object.Instantiate(PrefabsList.Instance.getGui(pName), _distance, Quaternion.identity);
+		gui.transform.SetParent(cv.transform, worldPositionStays: false);
+		gui.transform.localPosition = _distance;
+		gui.name = pName;
 		onAddUi(pName);
-		return gameObject2;
+		return gui;
 	}
 
 	public void ChangePreviousGui()
@@ -129,12 +129,12 @@ public class GuiManager : MonoBehaviour
 		{
 			cv = GetCanvas();
 		}
-		GameObject gameObject2 = UnityEngine.Object.Instantiate(PrefabsList.Instance.getGui(pName), _distance, Quaternion.identity);
-		gameObject2.transform.SetParent(cv.transform, worldPositionStays: false);
-		gameObject2.transform.localPosition = _distance;
-		gameObject2.name = pName;
+		GameObject gui = UnityEngine.Object.Instantiate(PrefabsList.Instance.getGui(pName), _distance, Quaternion.identity);
+		gui.transform.SetParent(cv.transform, worldPositionStays: false);
+		gui.transform.localPosition = _distance;
+		gui.name = pName;
 		onAddUi(pName);
-		return gameObject2;
+		return gui;
 	}
 
 	public void DestroyAllGui()
@@ -148,33 +148,33 @@ public class GuiManager : MonoBehaviour
 
 	public void DestroyGui(string pName)
 	{
-		float num = 0f;
+		float removedZ = 0f;
 		foreach (GameObject gameObject in GameObject.FindGameObjectsWithTag("Gui"))
 		{
 			if (gameObject.name == pName)
 			{
-				num = gameObject.transform.position.z;
+				removedZ = gameObject.transform.position.z;
 				UnityEngine.Object.Destroy(gameObject);
 				onRemoveUi(gameObject.name);
 			}
 		}
-		foreach (GameObject gameObject2 in GameObject.FindGameObjectsWithTag("Gui"))
+		foreach (GameObject gui in GameObject.FindGameObjectsWithTag("Gui"))
 		{
-			if (num < gameObject2.transform.position.z)
+			if (removedZ < gui.transform.position.z)
 			{
-				gameObject2.transform.position -= _distance;
+				gui.transform.position -= _distance;
 			}
 		}
 	}
 
 	public void DestroyGui(GameObject item)
 	{
-		float num = item.transform.position.z;
+		float removedZ = item.transform.position.z;
 		UnityEngine.Object.Destroy(item);
 		onRemoveUi(item.name);
 		foreach (GameObject gameObject in GameObject.FindGameObjectsWithTag("Gui"))
 		{
-			if (num < gameObject.transform.position.z)
+			if (removedZ < gameObject.transform.position.z)
 			{
 				gameObject.transform.position -= _distance;
 			}
@@ -196,12 +196,12 @@ public class GuiManager : MonoBehaviour
 	private Canvas GetCanvas()
 	{
 		Canvas result = null;
-		Canvas[] array = UnityEngine.Object.FindObjectsOfType<Canvas>();
-		for (int num = array.Length - 1; num >= 0; num--)
+		Canvas[] canvases = UnityEngine.Object.FindObjectsOfType<Canvas>();
+		for (int i = canvases.Length - 1; i >= 0; i--)
 		{
-			if (array[num].renderMode == RenderMode.ScreenSpaceOverlay)
+			if (canvases[i].renderMode == RenderMode.ScreenSpaceOverlay)
 			{
-				result = array[num];
+				result = canvases[i];
 			}
 		}
 		return result;

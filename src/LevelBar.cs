@@ -65,13 +65,13 @@ public class LevelBar : MonoBehaviour
 
 	public void setLevel(float pCarLevel, float pMaxCarLevel, float pNextLevel, float pMaxLevelStat)
 	{
-		float num = pMaxCarLevel * width / pMaxLevelStat;
-		float x = pCarLevel * num / pMaxCarLevel;
+		float maxLevelWidth = pMaxCarLevel * width / pMaxLevelStat;
+		float x = pCarLevel * maxLevelWidth / pMaxCarLevel;
 		_imgLevel.rectTransform.sizeDelta = new Vector2(x, _imgLevel.rectTransform.sizeDelta.y);
-		x = pNextLevel * num / pMaxCarLevel;
+		x = pNextLevel * maxLevelWidth / pMaxCarLevel;
 		_imgNextLevel.rectTransform.sizeDelta = new Vector2(x, _imgNextLevel.rectTransform.sizeDelta.y);
-		_imgMaxLevel.rectTransform.sizeDelta = new Vector2(num, _imgMaxLevel.rectTransform.sizeDelta.y);
-		float arg = pCarLevel / pMaxLevelStat * 10f;
-		_text.SetAttribute(arg.ToString("n1"));
+		_imgMaxLevel.rectTransform.sizeDelta = new Vector2(maxLevelWidth, _imgMaxLevel.rectTransform.sizeDelta.y);
+		float levelOutOfTen = pCarLevel / pMaxLevelStat * 10f;
+		_text.SetAttribute(levelOutOfTen.ToString("n1"));
 	}
 }
