@@ -10,7 +10,7 @@ public class UiCoinPool : MonoBehaviour
 
     public UiCoinBoost[] coinBoosts;
 
-    int x = 0;
+    int cursor = 0;
 
     // Use this for initialization
     void Start()
@@ -41,17 +41,17 @@ public class UiCoinPool : MonoBehaviour
 
         while (!coinFound && tryAttempts < 3)
         {
-            if (coinBoosts[x].coin.activeSelf == false)
+            if (coinBoosts[cursor].coin.activeSelf == false)
             {
-                coinBoosts[x].Show(amount, pos);
+                coinBoosts[cursor].Show(amount, pos);
                 coinFound = true;
             }
 
             // The cursor advances even after a hit, so the next call starts at the following slot.
-            x++;
+            cursor++;
             tryAttempts++;
-            if (x == coinBoosts.Length)
-                x = 0;
+            if (cursor == coinBoosts.Length)
+                cursor = 0;
             
         }
 

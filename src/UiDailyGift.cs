@@ -73,9 +73,9 @@ public class UiDailyGift : MonoBehaviour
         // gift enum value, so the child count must not exceed the sprite count.
         foreach (Transform parentItem in _giftItemsParent.transform)
         {
-            GameObject tmp = Instantiate(_giftItemPrefab, parentItem.position, Quaternion.identity, parentItem);
-            var itemScript = tmp.GetComponent<UiDailyGift_Item>();
-            tmp.SetActive(true);
+            GameObject giftItem = Instantiate(_giftItemPrefab, parentItem.position, Quaternion.identity, parentItem);
+            var itemScript = giftItem.GetComponent<UiDailyGift_Item>();
+            giftItem.SetActive(true);
             Sprite img;
             // Index 4 is the fifth slot, matching the day5 bike gift.
             bool isBike = (cont == 4 && bike != null);

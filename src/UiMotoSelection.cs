@@ -285,11 +285,11 @@ public class UiMotoSelection : MonoBehaviour
             }
         }
 
-        CarController moto1 = _MotoSelected.GetComponent<CarController>();
-        _levelSpeed.setLevel(moto1.getSpeedLevel(), moto1.getMaxSpeedLevel(), moto1.getNextSpeedLevel(), _maxEngineLevel);
-        _levelHandling.setLevel(moto1.Handling.getLevel(), moto1.Handling.getMaxLevel(), moto1.Handling.getNextLevel(), _maxHandlingLevel);
-        _levelBrake.setLevel(moto1.BreakSystem.getLevel(), moto1.BreakSystem.getMaxLevel(), moto1.BreakSystem.getNextLevel(), _maxBrakeLevel);
-        _levelNitro.setLevel(moto1.getNitro().getLevel(), moto1.getNitro().getMaxLevel(), moto1.getNitro().getNextLevel(), _maxNitroLevel);
+        CarController selectedMoto = _MotoSelected.GetComponent<CarController>();
+        _levelSpeed.setLevel(selectedMoto.getSpeedLevel(), selectedMoto.getMaxSpeedLevel(), selectedMoto.getNextSpeedLevel(), _maxEngineLevel);
+        _levelHandling.setLevel(selectedMoto.Handling.getLevel(), selectedMoto.Handling.getMaxLevel(), selectedMoto.Handling.getNextLevel(), _maxHandlingLevel);
+        _levelBrake.setLevel(selectedMoto.BreakSystem.getLevel(), selectedMoto.BreakSystem.getMaxLevel(), selectedMoto.BreakSystem.getNextLevel(), _maxBrakeLevel);
+        _levelNitro.setLevel(selectedMoto.getNitro().getLevel(), selectedMoto.getNitro().getMaxLevel(), selectedMoto.getNitro().getNextLevel(), _maxNitroLevel);
         
         ProductCar carTicket = MyStore.Instance.FindCar(_selectedCarType);
         bool buyed = carTicket.stock > 0;
@@ -300,7 +300,7 @@ public class UiMotoSelection : MonoBehaviour
         CarAccesories carAcc = _MotoSelected.GetComponent<CarAccesories>();
         if (buyed)
         {
-            setButtonsColors(carAcc.PaintsColors ,Configuration.Instance.Bike.GetCarColorRGB(moto1.getCarType()));
+            setButtonsColors(carAcc.PaintsColors ,Configuration.Instance.Bike.GetCarColorRGB(selectedMoto.getCarType()));
         }
         else
         {
@@ -359,10 +359,10 @@ public class UiMotoSelection : MonoBehaviour
         for (int i = 0; i < bikes.Count; i++)
         {
             GameObject button = Instantiate(_btnPrefab);
-            eBike lvlType = bikes[i];
+            eBike bikeType = bikes[i];
 
             // If the last viewed bike is not in the list, startIndex keeps its default of 0.
-            if (lvlType == _selectedCarType)
+            if (bikeType == _selectedCarType)
             {
                 startIndex = i;
             }
@@ -371,13 +371,13 @@ public class UiMotoSelection : MonoBehaviour
             // icon, because icon is not reset inside the loop.
             foreach (sMotoImage item in PrefabsList.Instance.GetBikeIcons())
             {
-                if (item.type == lvlType)
+                if (item.type == bikeType)
                 {
                     icon = item.image;
                 }
             }
 
-            button.GetComponent<ButtonMoto>().createButton(lvlType.ToString(), lvlType, this, i, icon);
+            button.GetComponent<ButtonMoto>().createButton(bikeType.ToString(), bikeType, this, i, icon);
             Hsp.AddChild(button);
         }
     }

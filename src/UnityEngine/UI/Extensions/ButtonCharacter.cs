@@ -34,7 +34,7 @@ namespace UnityEngine.UI.Extensions
 		
 		}
 
-		public void createButton(global::eDriver pCharacterType,  global::UiCharacterSelection pUiMotoSelection, int pIndex, Sprite image)
+		public void createButton(global::eDriver pCharacterType,  global::UiCharacterSelection pUiCharacterSelection, int pIndex, Sprite image)
 		{
 			_characterType = pCharacterType;
 			_index = pIndex;
@@ -44,7 +44,7 @@ namespace UnityEngine.UI.Extensions
 				_image.sprite = image;
 			}
 
-			_uiCharacterSelection = pUiMotoSelection;
+			_uiCharacterSelection = pUiCharacterSelection;
 		}
 
 		public void pressButton()

@@ -287,10 +287,10 @@ namespace UnityEngine.UI.Extensions
             _loadingScreen.SetActive(true);
             // The loading screen covers the wait for the connection result and is hidden in both
             // outcomes.
-            Main.Instance.ChallengesWebService.GetInternetConnectionAvailable(x =>
+            Main.Instance.ChallengesWebService.GetInternetConnectionAvailable(connected =>
             {
                 _loadingScreen.SetActive(false);
-                if (x)
+                if (connected)
                 {
                     // The 5 and 8 second values are passed to the searching screen along with the
                     // ghost bike; the callback loads the race scene.

@@ -428,9 +428,9 @@ namespace UnityEngine.UI.Extensions
                 // becomes the challenge target before restarting.
                 if (_playChallenge)
                 {
-                    UnityEngine.Object.FindObjectOfType<UIServerChallengeCheck>().CheckServer(delegate(bool a)
+                    UnityEngine.Object.FindObjectOfType<UIServerChallengeCheck>().CheckServer(delegate(bool serverOk)
                     {
-                        if (a)
+                        if (serverOk)
                         {
                             GhostBikeManager ghostBikeManager = Main.Instance.GhostBikeManager;
                             ghostBikeManager.SetSendChallenge(ghostBikeManager.Challenge.Player1.PlayerIdCollection.FacebookId, ghostBikeManager.IsRandomPlayer);
@@ -471,9 +471,9 @@ namespace UnityEngine.UI.Extensions
         {
             if (_gameMode == eGameMode.Race && _game.RaceMode == eRaceMode.RaceGhostLocal)
             {
-                UnityEngine.Object.FindObjectOfType<UIServerChallengeCheck>().CheckServer(delegate(bool a)
+                UnityEngine.Object.FindObjectOfType<UIServerChallengeCheck>().CheckServer(delegate(bool serverOk)
                 {
-                    if (a)
+                    if (serverOk)
                     {
                         GuiManager.Instance.DestroyGui(gameObject);
 

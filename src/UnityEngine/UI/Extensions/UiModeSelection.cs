@@ -340,7 +340,7 @@ namespace UnityEngine.UI.Extensions
                 _active = false;
 
                 //check if _gameMode is not race or (race vs ghost)
-                bool yes = !(_gameMode == eGameMode.Race) || (_gameMode == eGameMode.Race && _raceMode == eRaceMode.RaceGhostLocal);
+                bool notRaceOrVsGhost = !(_gameMode == eGameMode.Race) || (_gameMode == eGameMode.Race && _raceMode == eRaceMode.RaceGhostLocal);
 
                 // Saved before branching, so the scene load or the next screen reads the current
                 // choices.
@@ -350,7 +350,7 @@ namespace UnityEngine.UI.Extensions
 
 
 
-                if (yes)
+                if (notRaceOrVsGhost)
                 {
                     // Race versus ghost uses the online-looking quick match flow. OneWay and
                     // TwoWay go straight to the game scene.
@@ -392,9 +392,9 @@ namespace UnityEngine.UI.Extensions
             Adunion4Unity.Instance.logInformation("### button-uimode-weather");
 
             //check if the game mode is not race or race is not vs ghost
-            bool yes = !(_gameMode == eGameMode.Race) || (_gameMode == eGameMode.Race && _raceMode != eRaceMode.RaceGhostLocal);
+            bool weatherSelectable = !(_gameMode == eGameMode.Race) || (_gameMode == eGameMode.Race && _raceMode != eRaceMode.RaceGhostLocal);
 
-            if (yes)
+            if (weatherSelectable)
             {
                 Configuration.Instance.setGameMode(_gameMode);
                 Configuration.Instance.setRaceMode(_raceMode);
@@ -501,9 +501,9 @@ namespace UnityEngine.UI.Extensions
             Configuration.Instance.SetNightRaceMode(gbike.Night);
 
             //Check if Internet connection is available
-            Main.Instance.ChallengesWebService.GetInternetConnectionAvailable((bool a) =>
+            Main.Instance.ChallengesWebService.GetInternetConnectionAvailable((bool connected) =>
            {
-               if (a)
+               if (connected)
                { //Internet connection is available
                    
                    // The values 5 and 8 and the callback go to the searching-players screen. The
@@ -539,9 +539,9 @@ namespace UnityEngine.UI.Extensions
         {
             StartCoroutine(animExit());
 
-            Main.Instance.ChallengesWebService.GetInternetConnectionAvailable((bool a) =>
+            Main.Instance.ChallengesWebService.GetInternetConnectionAvailable((bool connected) =>
             {
-                if (a)
+                if (connected)
                 { //se procede si hay internet
 
                     // A logged-in player goes straight to the challenge screen. Otherwise a
