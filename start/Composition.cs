@@ -8,7 +8,7 @@ public static class Composition
         Scenes.Register();
         GamePrefabs.Register();
         MenuScreens.Register();
-        MenuScreens2.Register();
+        MenuScreens.RegisterStoreOptionsChallenges();
         RaceScreens.Register();
         RaceScene.Register();
     }

@@ -4,9 +4,9 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.UI.Extensions;
 
-public static class MenuScreens2
+public static partial class MenuScreens
 {
-    public static void Register()
+    public static void RegisterStoreOptionsChallenges()
     {
         Host.RegisterPrefab("Ui/UiStore", BuildStore);
         Host.RegisterPrefab("Ui/UiPushIap", BuildPushIap);
@@ -30,12 +30,6 @@ public static class MenuScreens2
         HorizontalScrollSnap snap = Inspector.Child<HorizontalScrollSnap>(parent, "Scroll");
         snap.gameObject.AddComponent<ScrollRect>();
         return snap;
-    }
-
-    /// <summary>A Text with a StringLanguageSettings and no id: the code gives it its string.</summary>
-    static StringLanguageSettings CodeLabel(GameObject parent, string name)
-    {
-        return Inspector.Label(parent, name).gameObject.AddComponent<StringLanguageSettings>();
     }
 
     // ---- store ------------------------------------------------------------------------------
