@@ -187,7 +187,7 @@ public class ChallengeTests : IDisposable
         ChallengePlayers.OpenLobby();
     }
 
-    // ---- jobs -------------------------------------------------------------------------------
+    // ---- what the player does ---------------------------------------------------------------
 
     [Fact]
     public void Lobby_ListsTheFacebookFriends_WithTheirServerRecord_AndSignsThePlayerIn()

@@ -89,7 +89,7 @@ public class GhostRaceTests
         return runs;
     }
 
-    // ---- jobs ---------------------------------------------------------------------------------
+    // ---- what the player does -----------------------------------------------------------------
 
     /// <summary>Mode selection, race vs AI, the level on the difficulty screen (its reward shown), play, and the race ridden to the finish.</summary>
     static void RaceTheAI(eBike bike, string level, eIALevel expected, Func<ScoresManager, int> baseScore)

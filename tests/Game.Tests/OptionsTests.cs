@@ -64,7 +64,7 @@ public class OptionsTests
 
     static AudioSource Music { get { return GameObject.Find("MusicSource").GetComponent<AudioSource>(); } }
 
-    // ---- jobs -------------------------------------------------------------------------------
+    // ---- what the player does ---------------------------------------------------------------
 
     [Fact]
     public void SoundAndMusic_SwitchFromTheOptions_AndStaySwitchedAcrossStarts()

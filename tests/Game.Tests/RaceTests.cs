@@ -82,7 +82,7 @@ public class RaceTests
         Input.SetAxis("Horizontal", 0f);
         return until();
     }
-    // ---- jobs ---------------------------------------------------------------------------------
+    // ---- what the player does -----------------------------------------------------------------
 
     [Fact]
     public void OneWay_RideCrashDeclineTheRevive_GameOverShowsTheScore_AndTheCoinsArePaid()
