@@ -38,13 +38,11 @@ public static class GamePrefabs
     {
         foreach (eBike bike in Enum.GetValues(typeof(eBike)))
         {
-            eBike type = bike;
-            Host.RegisterPrefab("Bikes/Moto" + type, () => Bike(type));
+            Host.RegisterPrefab("Bikes/Moto" + bike, () => Bike(bike));
         }
         foreach (eDriver driver in Enum.GetValues(typeof(eDriver)))
         {
-            eDriver type = driver;
-            Host.RegisterPrefab("Drivers/" + type, () => Driver(type));
+            Host.RegisterPrefab("Drivers/" + driver, () => Driver(driver));
         }
         Host.RegisterPrefab("SpriteLists", SpriteLists);
         Host.RegisterPrefab("MusicSource", MusicSource);

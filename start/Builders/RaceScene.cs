@@ -37,9 +37,8 @@ public static class RaceScene
             int index = i;
             Host.RegisterPrefab(RoadPath(index), () => Road(RoadSections[index], index));
         }
-        foreach (eIAcar type in Enum.GetValues(typeof(eIAcar)))
+        foreach (eIAcar car in Enum.GetValues(typeof(eIAcar)))
         {
-            eIAcar car = type;
             Host.RegisterPrefab("IACars/" + car, () => TrafficCar(car));
         }
         Host.RegisterPrefab("IACars/IADrunkDriver", DrunkDriverCar);
