@@ -176,14 +176,14 @@ public class ChallengeTests : IDisposable
     }
 
     /// <summary>Ann and Bob, Facebook friends on one server, who have each opened the lobby once; Ann's app is open.</summary>
-    static void AnnAndBobMet(out string a, out string b)
+    static void AnnAndBobMet(out string annDevice, out string bobDevice)
     {
         ChallengePlayers.NewServer();
-        a = ChallengePlayers.NewPlayer("1001", "Ann", Bob);
-        b = ChallengePlayers.NewPlayer("1002", "Bob", Ann);
-        ChallengePlayers.Boot(b);
+        annDevice = ChallengePlayers.NewPlayer("1001", "Ann", Bob);
+        bobDevice = ChallengePlayers.NewPlayer("1002", "Bob", Ann);
+        ChallengePlayers.Boot(bobDevice);
         ChallengePlayers.OpenLobby();
-        ChallengePlayers.Boot(a);
+        ChallengePlayers.Boot(annDevice);
         ChallengePlayers.OpenLobby();
     }
 
@@ -193,16 +193,16 @@ public class ChallengeTests : IDisposable
     public void Lobby_ListsTheFacebookFriends_WithTheirServerRecord_AndSignsThePlayerIn()
     {
         ChallengePlayers.NewServer();
-        string a = ChallengePlayers.NewPlayer("1001", "Ann", Bob);
-        string b = ChallengePlayers.NewPlayer("1002", "Bob", Ann);
+        string annDevice = ChallengePlayers.NewPlayer("1001", "Ann", Bob);
+        string bobDevice = ChallengePlayers.NewPlayer("1002", "Bob", Ann);
 
-        ChallengePlayers.Boot(b);
+        ChallengePlayers.Boot(bobDevice);
         Assert.False(FacebookManagerRTTM.Instance.isPlayerLogged);
         ChallengePlayers.OpenLobby();
         Assert.True(FacebookManagerRTTM.Instance.isPlayerLogged);
         Assert.Equal("Bob", Configuration.Instance.GetPlayerName());
 
-        ChallengePlayers.Boot(a);
+        ChallengePlayers.Boot(annDevice);
         ChallengePlayers.OpenLobby();
         ChallengePlayerData bob = Assert.Single(ChallengePlayers.Rows());
         Assert.Equal("1002", bob.fbid);
@@ -214,7 +214,7 @@ public class ChallengeTests : IDisposable
         Assert.Empty(Host.Exceptions);
 
         // The next start is signed in already, and the server holds this device's messaging token.
-        ChallengePlayers.Boot(a);
+        ChallengePlayers.Boot(annDevice);
         Assert.True(FacebookManagerRTTM.Instance.isPlayerLogged);
         string token = PlayerPrefs.GetString("FirebaseToken");
         Assert.StartsWith("token-", token);
@@ -224,8 +224,8 @@ public class ChallengeTests : IDisposable
     [Fact]
     public void Send_AnnWinsARaceAgainstBob_HisLobbyHasItToPlay()
     {
-        string a, b;
-        AnnAndBobMet(out a, out b);
+        string annDevice, bobDevice;
+        AnnAndBobMet(out annDevice, out bobDevice);
         List<string> logged = new List<string>();
         Action<LogType, string> log = (type, text) => logged.Add(text);
         Host.LogReceived += log;
@@ -242,7 +242,7 @@ public class ChallengeTests : IDisposable
         Assert.StartsWith("[UiGameOverMultiplayer] " + LanguageSettings.GetString("txtChallengeSended"), ChallengePlayers.GameOver());
         Assert.DoesNotContain(LanguageSettings.GetString("txtYouWon"), ChallengePlayers.GameOver());
 
-        ChallengePlayers.Boot(b);
+        ChallengePlayers.Boot(bobDevice);
         // The badge in mode selection counts it.
         ChallengePlayers.Do("tap GuiManager.ChangeGui UiMotoSelection", "wait 1", "tap UiMotoSelection.goNext", "wait 1");
         UiModeSelection_NotificationsCount badge = UnityEngine.Object.FindObjectOfType<UiModeSelection_NotificationsCount>();
@@ -260,14 +260,14 @@ public class ChallengeTests : IDisposable
     [Fact]
     public void Play_BobRacesAnnsGhost_TheResultGoesBackToAnnsHistory()
     {
-        string a, b;
-        AnnAndBobMet(out a, out b);
+        string annDevice, bobDevice;
+        AnnAndBobMet(out annDevice, out bobDevice);
         ChallengePlayers.StartRace("Bob", "ChallengeOnClick");
         ChallengePlayers.RideToTheEnd(120f);
         float annTime = Game.Instance.getFinishRaceTime();
         Host.Run(2f);
 
-        ChallengePlayers.Boot(b);
+        ChallengePlayers.Boot(bobDevice);
         ChallengePlayers.OpenLobby();
         List<string> logged = new List<string>();
         Action<LogType, string> log = (type, text) => logged.Add(text);
@@ -290,7 +290,7 @@ public class ChallengeTests : IDisposable
         Assert.Contains(logged, l => l.StartsWith("FirebaseMessaging: sent to token-") && l.Contains("NotificationType=NotificationChallengeFinished"));
 
         // Ann's history holds both times; the badge counts what she can claim.
-        ChallengePlayers.Boot(a);
+        ChallengePlayers.Boot(annDevice);
         UIChallenge lobby = ChallengePlayers.OpenLobby();
         Assert.Equal(eChallegeState.send, ChallengePlayers.Row("Bob").state);
         // Ann's wins and losses against Bob.
@@ -307,15 +307,15 @@ public class ChallengeTests : IDisposable
     [Fact]
     public void History_ClaimsTheRewardOfAWonChallenge_Once()
     {
-        string a, b;
-        AnnAndBobMet(out a, out b);
+        string annDevice, bobDevice;
+        AnnAndBobMet(out annDevice, out bobDevice);
 
         // Ann's run of 60 s, which Bob raced in 70 s.
         Challenge sent = ChallengePlayers.ServerAs("1001").StartChallenge("1002", ChallengePlayers.CustomData(eBike.Vespa, 60f), "run");
         sent.CustomData = ChallengePlayers.CustomData(eBike.Vespa, 60f, eBike.Vespa, 70f);
         Assert.True(ChallengePlayers.ServerAs("1002").FinishChallenge(sent, false));
 
-        ChallengePlayers.Boot(a);
+        ChallengePlayers.Boot(annDevice);
         float coins = ChallengePlayers.Coins;
         UIChallenge lobby = ChallengePlayers.OpenLobby();
         Assert.Equal("1", ((UnityEngine.UI.Text)Inspector.Get(lobby, "_countText")).text);
@@ -335,7 +335,7 @@ public class ChallengeTests : IDisposable
         Assert.True(((GameObject)Inspector.Get(item, "_buttonClaim")).activeSelf);
 
         // On the next visit the result is there, with nothing more to claim.
-        ChallengePlayers.Boot(a);
+        ChallengePlayers.Boot(annDevice);
         Assert.Equal(coins + reward, ChallengePlayers.Coins);
         lobby = ChallengePlayers.OpenLobby();
         Assert.False(((GameObject)Inspector.Get(lobby, "_countContainer")).activeSelf);
@@ -357,35 +357,35 @@ public class ChallengeTests : IDisposable
     public void Invite_TheLinkAnnSharesMakesHerAFriendInTheLobbyOfWhoOpensIt()
     {
         ChallengePlayers.NewServer();
-        string a = ChallengePlayers.NewPlayer("1001", "Ann");
-        string c = ChallengePlayers.NewPlayer("1003", "Cid");
-        ChallengePlayers.Boot(a);
+        string annDevice = ChallengePlayers.NewPlayer("1001", "Ann");
+        string cidDevice = ChallengePlayers.NewPlayer("1003", "Cid");
+        ChallengePlayers.Boot(annDevice);
         ChallengePlayers.OpenLobby();
-        CidOpensTheLink(a, c, SharedLink("tap UIChallenge.GoInvite"));
+        CidOpensTheLink(annDevice, cidDevice, SharedLink("tap UIChallenge.GoInvite"));
     }
 
     [Fact]
     public void Invite_FromTheModeScreensPopup_MakesAFriendToo()
     {
         ChallengePlayers.NewServer();
-        string a = ChallengePlayers.NewPlayer("1001", "Ann");
-        string c = ChallengePlayers.NewPlayer("1003", "Cid");
-        ChallengePlayers.Boot(a);
+        string annDevice = ChallengePlayers.NewPlayer("1001", "Ann");
+        string cidDevice = ChallengePlayers.NewPlayer("1003", "Cid");
+        ChallengePlayers.Boot(annDevice);
         ChallengePlayers.OpenLobby();
         // After three quick matches, the mode screen asks a player signed in to invite friends.
-        ChallengePlayers.Boot(a);
+        ChallengePlayers.Boot(annDevice);
         for (int i = 0; i < 3; i++) Configuration.Instance.AddQuickMatchPlayed();
         ChallengePlayers.Do("tap GuiManager.ChangeGui UiMotoSelection", "wait 1", "tap UiMotoSelection.goNext", "wait 1");
         Assert.Contains(LanguageSettings.GetString("txtInviteToChallengeTitle"), ChallengePlayers.Screen("UiGenericPopUp"));
-        CidOpensTheLink(a, c, SharedLink("tap UIGenericPopUp.Accept"));
+        CidOpensTheLink(annDevice, cidDevice, SharedLink("tap UIGenericPopUp.Accept"));
     }
 
     /// <summary>Cid opens the app by Ann's link, before he has signed in to Facebook: she is his friend, and he hers.</summary>
-    static void CidOpensTheLink(string a, string c, string link)
+    static void CidOpensTheLink(string annDevice, string cidDevice, string link)
     {
-        ChallengePlayers.Use(c);
-        File.WriteAllText(Path.Combine(c, "firebase.json"), "{\"link\": \"" + link + "\"}");
-        ChallengePlayers.Boot(c);
+        ChallengePlayers.Use(cidDevice);
+        File.WriteAllText(Path.Combine(cidDevice, "firebase.json"), "{\"link\": \"" + link + "\"}");
+        ChallengePlayers.Boot(cidDevice);
         Assert.True(Configuration.Instance.OpenFromDynamicLink);
         ChallengePlayers.OpenLobby();
         ChallengePlayerData ann = ChallengePlayers.Row("Ann");
@@ -397,7 +397,7 @@ public class ChallengeTests : IDisposable
         Assert.Empty(Host.Exceptions);
 
         // Both are friends on the server: Cid is in Ann's lobby too.
-        ChallengePlayers.Boot(a);
+        ChallengePlayers.Boot(annDevice);
         ChallengePlayers.OpenLobby();
         Assert.Equal(eChallegeState.send, ChallengePlayers.Row("Cid").state);
         Assert.False(ChallengePlayers.Row("Cid").isRandomPlayer);
@@ -407,8 +407,8 @@ public class ChallengeTests : IDisposable
     public void LoginTile_LogsIn_PaysItsRewardOnce_AndOpensTheLobby()
     {
         ChallengePlayers.NewServer();
-        string a = ChallengePlayers.NewPlayer("1001", "Ann", Bob);
-        ChallengePlayers.Boot(a);
+        string annDevice = ChallengePlayers.NewPlayer("1001", "Ann", Bob);
+        ChallengePlayers.Boot(annDevice);
         float coins = ChallengePlayers.Coins;
         ChallengePlayers.Do("tap GuiManager.ChangeGui UiMotoSelection", "wait 1", "tap UiMotoSelection.goNext", "wait 1");
         UiModeSelection modes = UnityEngine.Object.FindObjectOfType<UiModeSelection>();
@@ -424,7 +424,7 @@ public class ChallengeTests : IDisposable
         Assert.NotNull(ChallengePlayers.WaitLobby());
 
         // The next start shows the challenge tile: the reward is paid once.
-        ChallengePlayers.Boot(a);
+        ChallengePlayers.Boot(annDevice);
         ChallengePlayers.Do("tap GuiManager.ChangeGui UiMotoSelection", "wait 1", "tap UiMotoSelection.goNext", "wait 1");
         Assert.False(((Component)Inspector.Get(UnityEngine.Object.FindObjectOfType<UiModeSelection>(), "_buttonLoginReward")).gameObject.activeSelf);
         Assert.Equal(coins + ScoresManager.Instance.GetLoginReward(), ChallengePlayers.Coins);
@@ -434,9 +434,9 @@ public class ChallengeTests : IDisposable
     public void ServerRefusing_TheLobbyShowsTheServerPopup_AndGoesBack()
     {
         string server = ChallengePlayers.NewServer();
-        string a = ChallengePlayers.NewPlayer("1001", "Ann", Bob);
+        string annDevice = ChallengePlayers.NewPlayer("1001", "Ann", Bob);
         File.WriteAllText(Path.Combine(server, "server.json"), "{\"refuse\": true}");
-        ChallengePlayers.Boot(a);
+        ChallengePlayers.Boot(annDevice);
         ChallengePlayers.Do("tap GuiManager.ChangeGui UiMotoSelection", "wait 1", "tap UiMotoSelection.goNext", "wait 1",
             "tap UiModeSelection.goChallenge", "wait 0.2", "tap UiModeSelection.goPlay", "wait 2");
         Assert.True(World.OnShow("UiChallenge"));
@@ -459,8 +459,8 @@ public class ChallengeTests : IDisposable
     public void Rows_TakeTheirStateFromTheChallenges_AndSortPlaySendSent()
     {
         ChallengePlayers.NewServer();
-        string a = ChallengePlayers.NewPlayer("1001", "Ann", Bob, "1003:Cid", "1004:Dan");
-        ChallengePlayers.Use(a);
+        string annDevice = ChallengePlayers.NewPlayer("1001", "Ann", Bob, "1003:Cid", "1004:Dan");
+        ChallengePlayers.Use(annDevice);
         foreach (string id in new[] { "1002", "1003", "1004" })
         {
             ChallengePlayers.ServerAs(id);
@@ -469,7 +469,7 @@ public class ChallengeTests : IDisposable
         ChallengePlayers.ServerAs("1001").StartChallenge("1004", ChallengePlayers.CustomData(eBike.Vespa, 60f), "run");
         ChallengePlayers.ServerAs("1003").StartChallenge("1001", ChallengePlayers.CustomData(eBike.YamahaR1, 55f), "run");
 
-        ChallengePlayers.Boot(a);
+        ChallengePlayers.Boot(annDevice);
         ChallengePlayers.OpenLobby();
         List<ChallengePlayerData> rows = ChallengePlayers.Rows();
         Assert.Equal(new[] { "Cid", "Bob", "Dan" }, rows.ConvertAll(r => r.name).ToArray());
